@@ -1,0 +1,135 @@
+using ProtoBuf;
+using System;
+
+/// <summary>
+/// Chat line sent over the wire, with a CSV form produced by ToString and read back by the string
+/// constructor.
+/// </summary>
+[ProtoContractAttribute()]
+public class ChatMessage
+{
+    private string fi_name;
+    [ProtoMemberAttribute(1)]
+    public string name
+    {
+        get
+        {
+            return this.fi_name;
+        }
+        set
+        {
+            this.fi_name = value;
+        }
+    }
+    private long fi_id;
+    [ProtoMemberAttribute(2)]
+    public long id
+    {
+        get
+        {
+            return this.fi_id;
+        }
+        set
+        {
+            this.fi_id = value;
+        }
+    }
+    private string fi_allianceName;
+    [ProtoMemberAttribute(3)]
+    public string allianceName
+    {
+        get
+        {
+            return this.fi_allianceName;
+        }
+        set
+        {
+            this.fi_allianceName = value;
+        }
+    }
+    private long fi_allianceId;
+    [ProtoMemberAttribute(4)]
+    public long allianceId
+    {
+        get
+        {
+            return this.fi_allianceId;
+        }
+        set
+        {
+            this.fi_allianceId = value;
+        }
+    }
+    private string fi_message;
+    [ProtoMemberAttribute(5)]
+    public string message
+    {
+        get
+        {
+            return this.fi_message;
+        }
+        set
+        {
+            this.fi_message = value;
+        }
+    }
+    private int fi_specialMessageType;
+    [ProtoMemberAttribute(6)]
+    public int specialMessageType
+    {
+        get
+        {
+            return this.fi_specialMessageType;
+        }
+        set
+        {
+            this.fi_specialMessageType = value;
+        }
+    }
+    public ChatMessage()
+    {
+    }
+    public ChatMessage(string name, long id, string allianceName, long allianceId, string message)
+    {
+        this.name = name;
+        this.id = id;
+        this.allianceName = allianceName;
+        this.allianceId = allianceId;
+        this.message = message;
+    }
+    /// <summary>
+    /// Reads "prefix,type,name,id,message". The first field is skipped, and message takes
+    /// everything after the fourth comma, so it may contain commas. A bad type or id is ignored and
+    /// the field stays 0. Fewer than four commas makes Substring throw.
+    /// </summary>
+    public ChatMessage(string csv)
+    {
+        int k = csv.IndexOf(',');
+        csv = csv.Substring(k + 1);
+        k = csv.IndexOf(',');
+        try
+        {
+            specialMessageType = int.Parse(csv.Substring(0, k));
+        }
+        catch (Exception e) { }
+        csv = csv.Substring(k + 1);
+        int j = csv.IndexOf(',');
+        name = csv.Substring(0, j);
+        csv = csv.Substring(j + 1);
+        int i = csv.IndexOf(',');
+        try
+        {
+            id = long.Parse(csv.Substring(0, i));
+        }
+        catch (Exception e) { }
+        message = csv.Substring(i + 1);
+    }
+    /// <summary>
+    /// Writes four fields with no leading prefix. The string constructor drops the first field, so
+    /// this output does not parse back as the same message. Alliance fields are left out.
+    /// </summary>
+    public override string ToString()
+    {
+        return specialMessageType.ToString() + "," + name + "," + id + "," + message;
+    }
+}

@@ -1,0 +1,50 @@
+using ProtoBuf;
+
+/// <summary>
+/// Three parallel arrays: the entry at index i of name, data and orderNumber describes one item, so
+/// their lengths should match.
+/// </summary>
+[ProtoContractAttribute()]
+public class Container
+{
+    private string[] fi_name;
+    [ProtoMemberAttribute(1)]
+    public string[] name
+    {
+        get { return this.fi_name; }
+        set { this.fi_name = value; }
+    }
+    private byte[][] fi_data;
+    [ProtoMemberAttribute(2)]
+    public byte[][] data
+    {
+        get { return this.fi_data; }
+        set { this.fi_data = value; }
+    }
+    private int[] fi_orderNumber;
+    [ProtoMemberAttribute(3)]
+    public int[] orderNumber
+    {
+        get { return this.fi_orderNumber; }
+        set { this.fi_orderNumber = value; }
+    }
+    public Container()
+    {
+    }
+
+    public Container(string[] name, byte[][] data, int[] orderNumber)
+    {
+        this.name = name;
+        this.data = data;
+        this.orderNumber = orderNumber;
+    }
+
+    /// <summary>
+    /// Adding a string array to a string prints its type name, not its contents. Throws if data is
+    /// null.
+    /// </summary>
+    public override string ToString()
+    {
+        return name + ": " + data.Length;
+    }
+}
