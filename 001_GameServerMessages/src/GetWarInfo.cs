@@ -30,6 +30,9 @@ public class GetWarInfo {
 	private string[] _allianceAttackDefenseData;
 
 	public GetWarInfo() { }
+	public GetWarInfo(int warId) {
+		this.warId = warId;
+	}
 	/// <summary>
 	/// Parameter order follows tag order 1 to 13, so each argument maps onto the tag at the same
 	/// position.
