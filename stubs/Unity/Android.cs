@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine's AndroidJavaClass and AndroidJavaObject, and the phone behind them: the game's activity with its
-// server-address, sign-in and billing SDKs. Nobody is signed in, and billing answers unpaid unless EngineHost.BillingPays.
+// Stand-in for UnityEngine's AndroidJavaClass and AndroidJavaObject, and the phone behind them (the game's activity with its SDKs).
 using System;
 
+// Nobody is signed in to a sign-in service; billing answers unpaid unless a test sets EngineHost.BillingPays.
 namespace UnityEngine
 {
 	public class AndroidJavaObject

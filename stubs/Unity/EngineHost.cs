@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine's player loop and clock: the host drives the frames, and the scripts' messages
-// (Awake, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDestroy, coroutines, Invoke) are called by reflection.
+// Stand-in for the Unity engine's player loop and clock (Time), driven by the host through EngineHost.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+// The scripts' messages (Awake, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDestroy, coroutines, Invoke) are called by reflection.
 namespace UnityEngine
 {
 	public static class Time

@@ -1,8 +1,8 @@
-// Stand-in for the NGUI widget kit: widgets that hold their text, sprite, colour and size, the click receivers
-// (UIEventListener, UIButtonMessage: a tap is SendMessage("OnClick") on the tapped object), and NGUITools.AddChild.
+// Stand-in for the NGUI widget kit: widgets that hold their values, the click receivers, and NGUITools.AddChild.
 using System.Collections.Generic;
 using UnityEngine;
 
+// A tap is SendMessage("OnClick") on the tapped object, which UIEventListener and UIButtonMessage answer.
 public class UIRect : MonoBehaviour
 {
 	// The nearest UIRect above this one.

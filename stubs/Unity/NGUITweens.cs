@@ -1,8 +1,8 @@
-// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenColor) and EventDelegate: a tween runs its duration to the
-// end value, then calls its finished delegates and sends callWhenFinished to its eventReceiver.
+// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenColor) and EventDelegate.
 using System.Collections.Generic;
 using UnityEngine;
 
+// A tween runs its duration to the end value, then calls its finished delegates and sends callWhenFinished to its eventReceiver.
 public class EventDelegate
 {
 	readonly MonoBehaviour target;

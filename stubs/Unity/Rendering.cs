@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine's drawing parts (Renderer, Material, Mesh, MeshFilter, Camera, ParticleSystem, Animation, colliders):
-// they hold their values; nothing is drawn.
-
+// Stand-in for UnityEngine's Renderer, Material, Mesh, MeshFilter, Camera, ParticleSystem, Animation and colliders: they hold their values; nothing is drawn.
 namespace UnityEngine
 {
 	public class Material : Object

@@ -1,9 +1,10 @@
-// Stand-in for the iTween animation asset: ScaleTo, MoveTo and ValueTo run "time" seconds (easing left out) to the end
-// value, send "onupdate" with each value, then send "oncomplete" (with "oncompleteparams") and remove themselves.
+// Stand-in for the iTween animation asset (ScaleTo, MoveTo, ValueTo).
 using System;
 using System.Collections;
 using UnityEngine;
 
+// Each runs "time" seconds (easing left out) to the end value, sends "onupdate" with each value, then sends "oncomplete"
+// (with "oncompleteparams") and removes itself.
 public class iTween : MonoBehaviour
 {
 	enum Kind
