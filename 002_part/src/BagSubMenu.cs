@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using MyProtoBuffer;
 using System.Collections;
 
 public class BagSubMenu : SubMenuBase {
@@ -105,7 +104,7 @@ public class BagSubMenu : SubMenuBase {
 	private void BagUseItemClicked()
 	{
 		int index = curSelectIndex+(curPage-1)*PageItemCount;
-		int itemtype = ((BagItem)ItemGroupList [index]).type;
+		var itemtype = ((BagItem)ItemGroupList [index]).type;
 		BagManager.BagItemInfo item = BagManager.GetItemInfoByType (itemtype);
 
 		if(item.MainType == BagManager.ItemMainType.Unit)

@@ -262,7 +262,7 @@ public class BlackMarketSubMenu : SubMenuBase
             {
                 ItemIcon.atlas = ControllerHelper.atlasHandler.Atlas_Banners;
                 GVar.SpeedUp _speedUpType = (GVar.SpeedUp)bagItemInfo.SubType;
-                if (_speedUpType == GVar.SpeedUp.BuildingSpeed)
+                if (_speedUpType == GVar.SpeedUp.BuildSpeed)
                 {
                     ItemIcon.spriteName = "HD_battletime_icon_medium";
                     ItemIcon.SetDimensions(65, 79);

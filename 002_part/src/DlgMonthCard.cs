@@ -1,7 +1,5 @@
 using UnityEngine;
 using Base;
-using Utils;
-using IG;
 
 /// <summary>
 /// Dialog for two monthly cards: VIP (the first card) and VIP2 (the medal card). Each shows days

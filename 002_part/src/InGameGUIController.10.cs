@@ -6,7 +6,7 @@ using System;
 /// Hidden developer panel drawn from OnGUI. It grants resources and blueprints, maxes the base,
 /// fakes logs, offers and board posts, and picks an enemy base to attack.
 /// </summary>
-public class InGameGUIController : MonoBehaviour {
+public partial class InGameGUIController : MonoBehaviour {
 	/// <summary>
 	/// Unity can call OnGUI several times per frame. GUI.Button returns true only on the pass that
 	/// handles the click, so each button body runs once per click.

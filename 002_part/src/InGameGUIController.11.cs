@@ -1,11 +1,7 @@
 using UnityEngine;
-using com.selvolio.saveload;
 using System;
 using System.Timers;
-using com.selvolio.pay;
 using System.Text; 
-using MyProtoBuffer;
-using ExitGames.Client.Photon;
 using System.Threading;
 
 public partial class InGameGUIController : MonoBehaviour
@@ -392,7 +388,7 @@ public partial class InGameGUIController : MonoBehaviour
 			{
                 // On the player's own map the group stays visible with a "not joined" hint and
                 // default banner instead of being hidden, so the rows are not moved there.
-                if (GVar.Instance.playerMap.GetCurrentMapMode() != MapMode.PlayerMap )
+                if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home )
                 {
                     for (int a = 0; a < battleRankParent.transform.childCount; a++)
                     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Container;
 using UnityEngine;
 
 public partial class InGameGUIController : MonoBehaviour

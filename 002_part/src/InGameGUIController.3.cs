@@ -44,7 +44,7 @@ public partial class InGameGUIController : MonoBehaviour {
             }
             // A change in resources or caps can change which buildings can be upgraded, so their
             // signs are checked again, but only on the home map.
-            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
                 ControllerHelper.buildingController.CheckBuildingsSingUpgradeAndArmor();
             }
         }
@@ -65,7 +65,7 @@ public partial class InGameGUIController : MonoBehaviour {
             if (supplyLabel != null && supplyMaxLabel != null) {
                 UpdateSupply(supplyAmount, maxSupplyAmount, showSupplyLabelAnimation);
             }
-            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
                 ControllerHelper.buildingController.CheckBuildingsSingUpgradeAndArmor();
             }
         }
@@ -100,7 +100,7 @@ public partial class InGameGUIController : MonoBehaviour {
             if (engineersLabel != null) {
                 UpdateEngineers(engineerAmount, maxEngineerAmount);
             }
-            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
                 ControllerHelper.buildingController.CheckBuildingsSingUpgradeAndArmor();
             }
         }
@@ -123,10 +123,10 @@ public partial class InGameGUIController : MonoBehaviour {
         }
 
         if (updatePlayerAndAlliance == true) {
-            if (allianceName != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+            if (allianceName != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
                 UpdatePlayerAllianceInfo(GVar.Instance.user.allianceName, GVar.Instance.user.allianceBannerNumber, GVar.Instance.user.allianceFrameNumber);
             }
-            if (ServerGUIBridge.playerAndAllianceInfo != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && ServerGUIBridge.playerAndAllianceInfo.id == GVar.Instance.user.userID) {
+            if (ServerGUIBridge.playerAndAllianceInfo != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && ServerGUIBridge.playerAndAllianceInfo.id == GVar.Instance.user.userID) {
                 // Adds a new LabelTimeUpdater each time player info arrives, then initialises it
                 // from the shield end time in ticks.
                 shieldDuration.gameObject.AddComponent<LabelTimeUpdater>();
@@ -147,11 +147,11 @@ public partial class InGameGUIController : MonoBehaviour {
             // is handled once.
             updatePlayerAndAlliance = false;
 
-            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && GVar.Instance.user.allianceId > 0L) {
+            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && GVar.Instance.user.allianceId > 0L) {
                 SetHudForAlliance(true);
             }
 
-            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && ServerGUIBridge.playerAndAllianceInfo != null && ServerGUIBridge.playerAndAllianceInfo.isWarMaster == true) {
+            if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && ServerGUIBridge.playerAndAllianceInfo != null && ServerGUIBridge.playerAndAllianceInfo.isWarMaster == true) {
                 ChangeTopLeftCornerToWarmasterMode(playerName.transform.parent);
             }
         }
@@ -214,7 +214,7 @@ public partial class InGameGUIController : MonoBehaviour {
         // Popups open only in the Basic state on the home map, with no dialog open, and at least
         // one second after Basic was entered; only one popup opens per frame, in the order of the
         // checks below.
-        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && currentState == InGameGUIState.Basic && messageDialogVisible == false && finishWithMedalsVisible == false && lastBasicUiStateTimeStamp + 1.0f < Time.realtimeSinceStartup) { // 1秒経過しているか確認
+        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && currentState == InGameGUIState.Basic && messageDialogVisible == false && finishWithMedalsVisible == false && lastBasicUiStateTimeStamp + 1.0f < Time.realtimeSinceStartup) { // 1秒経過しているか確認
             if (ServerGUIBridge.announcementsMessage != null && ServerGUIBridge.announcementsMessage.mainTopics != null && ServerGUIBridge.announcementsMessage.mainTopics.Length > 0) { // 新しいお知らせがあるか確認
                 ChangeStateTo(InGameGUIState.Announcement);
             }
@@ -402,7 +402,7 @@ public partial class InGameGUIController : MonoBehaviour {
     public void UpdatePlayerAllianceInfo(string allianceName, short banner = 0, short frame = 0) {
         this.allianceName.text = allianceName;
         // With no alliance name on the home map, a hint to join an alliance is shown instead.
-        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && string.IsNullOrEmpty(this.allianceName.text)) {
+        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && string.IsNullOrEmpty(this.allianceName.text)) {
             this.allianceName.text = TextManager.GetText("HINT_ALLIANCE_NOJOIN");
         }
         // Zero banner or frame numbers leave the current sprites as they are.
@@ -640,16 +640,16 @@ public partial class InGameGUIController : MonoBehaviour {
         }
         // At HQ level 3 or above on the home map the editor, daily tasks and community buttons are
         // shown; the community button also needs PaySDK to allow it.
-        if (GVar.Instance.playerBase.GetHQ().level >= 3 && editorButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+        if (GVar.Instance.playerBase.GetHQ().level >= 3 && editorButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
             editorButton.SetActive(true);
         }
-        if (GVar.Instance.playerBase.GetHQ().level >= 3 && dailyTasksButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+        if (GVar.Instance.playerBase.GetHQ().level >= 3 && dailyTasksButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
             dailyTasksButton.SetActive(true);
         }
-        if (GVar.Instance.playerBase.GetHQ().level >= 3 && communityButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home && PaySDK.bShowCommunity()) {
+        if (GVar.Instance.playerBase.GetHQ().level >= 3 && communityButton != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && PaySDK.bShowCommunity()) {
             communityButton.SetActive(true);
         }
-        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMapController.MapMode.Home) {
+        if (GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home) {
             CheckIfWeShouldShowLevelUpNotifications();
         }
     }

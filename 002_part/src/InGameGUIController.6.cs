@@ -480,7 +480,7 @@ public partial class InGameGUIController : MonoBehaviour
 	public void SetupTimerToDestroyable(Transform target, DestroyableBase db, bool isFromLevelStart)
 	{
 		// Destruction timers are created only in Normal map mode.
-		if (GVar.Instance.playerMap.GetCurrentMapMode() != Base.MapMode.Normal)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home)
 		{
 			return;
 		}
@@ -508,7 +508,7 @@ public partial class InGameGUIController : MonoBehaviour
 
 	public void SetupHarvestButtonToBuilding(Vector3 target, BuildingBase bb)
 	{
-		if (GVar.Instance.playerMap.GetCurrentMapMode() != Base.MapMode.Normal)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home)
 		{
 			return;
 		}
@@ -536,7 +536,7 @@ public partial class InGameGUIController : MonoBehaviour
 
 	public void SetupBubbleToBuilding(Vector3 target, BuildingBase bb)
 	{
-		if (GVar.Instance.playerMap.GetCurrentMapMode() != Base.MapMode.Normal)
+		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home)
 		{
 			return;
 		}

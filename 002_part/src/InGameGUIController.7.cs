@@ -447,7 +447,7 @@ public partial class InGameGUIController : MonoBehaviour
 				{
 					// This count already includes the mine just placed.
 					int buildingAmount = GVar.Instance.playerBase.CountBuildingsOfType(newBuildingType);
-					int maxAmount = GVar.Instance.GetBuildingMaxAmountInHqLevel(newBuildingType, GVar.Instance.playerBase.GetHQ().level);
+					maxAmount = GVar.Instance.GetBuildingMaxAmountInHqLevel(newBuildingType, GVar.Instance.playerBase.GetHQ().level);
 					if(buildingAmount < maxAmount) //there are more mines to build
 					{
 						// The next mine is placed at the nearest suitable cell within 2 of the

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using SpellPlusDataNameSpace;
 
 public partial class InGameGUIController : MonoBehaviour
 {

@@ -10,6 +10,7 @@ using Base;
 using System.Collections;
 using ProtoBuf;
 using ProtoBuf.Meta;
+using FenreTia.GameServerMessages;
 
 public static class NetClient
 {

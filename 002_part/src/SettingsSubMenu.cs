@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using com.telvivio.platform.utils;
 using Object = UnityEngine.Object;
 using Random = System.Random;
 

@@ -1380,7 +1380,7 @@ public class User
 		return false;
 	}
 	
-	public void AddBlueprint(BlueprintType type, int amount, bool addToAchievement)
+	public void AddBlueprint(BlueprintType type, int amount, bool addToAchievement = false)
 	{
 		if (addToAchievement)
 		{

@@ -45,6 +45,10 @@ public class UIWidget : UIRect
 	}
 }
 
+public class UIFont : MonoBehaviour
+{
+}
+
 public class UILabel : UIWidget
 {
 	public enum Overflow
@@ -53,6 +57,7 @@ public class UILabel : UIWidget
 	}
 
 	public string text = "";
+	public UIFont bitmapFont;
 	public int fontSize = 16;
 	public int spacingX;
 	public Overflow overflowMethod;

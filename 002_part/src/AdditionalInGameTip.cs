@@ -1,0 +1,10 @@
+public enum AdditionalInGameTip
+{
+	NotInAlliance,
+	UpgradeTroops,
+	AttackEnemy,
+	DevelopCards,
+	RearmMines,
+	AttackPlayer,
+	WarAttack,
+}

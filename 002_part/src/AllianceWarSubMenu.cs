@@ -1,0 +1,39 @@
+/// <summary>
+/// The current alliance war: the alliances with their scores and the time left.
+/// </summary>
+public class AllianceWarSubMenu : SubMenuBase
+{
+	public UILabel scoresLabel;
+
+	public UILabel timeLeftLabel;
+
+	/// <summary>
+	/// The HUD buttons ask the server for the war's latest scores.
+	/// </summary>
+	public void OpenedFromHudButton()
+	{
+		if (GVar.Instance.loadFromNet && GVar.Instance.user.allianceWarId > 0)
+		{
+			NetClient.SendGetWarInfoCommand(GVar.Instance.user.allianceWarId);
+		}
+	}
+
+	protected override void PopulateSubMenu()
+	{
+		GetWarInfo info = ServerGUIBridge.warInfo;
+		scoresLabel.text = string.Empty;
+		if (info != null && info.allianceNames != null && info.allianceScores != null)
+		{
+			for (int i = 0; i < info.allianceNames.Length && i < info.allianceScores.Length; i++)
+			{
+				scoresLabel.text += info.allianceNames[i] + "  " + StringHelper.GetSpaceToResourceAmount(info.allianceScores[i]) + "\n";
+			}
+		}
+		SetEndTime(timeLeftLabel, GVar.Instance.user.GetCurrentWarEndTime());
+	}
+
+	public void HandleAndroidBackButton()
+	{
+		CloseTo(InGameGUIController.InGameGUIState.Basic);
+	}
+}

@@ -1,0 +1,5 @@
+public enum BlueprintBonusType
+{
+	GoldMineBoost,
+	DoubleBattleRank,
+}

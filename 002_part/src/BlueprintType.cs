@@ -1,0 +1,7 @@
+public enum BlueprintType
+{
+	Red,
+	Green,
+	Blue,
+	Gold,
+}

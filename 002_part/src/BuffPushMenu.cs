@@ -1,0 +1,7 @@
+public class BuffPushMenu : SubMenuBase
+{
+	public void BuffPushClose()
+	{
+		CloseTo(InGameGUIController.InGameGUIState.Basic);
+	}
+}

@@ -1,0 +1,7 @@
+public enum DailyMissionType
+{
+	WinBattles,
+	CollectCoins,
+	CollectSupplies,
+	TrainUnits,
+}

@@ -1,0 +1,7 @@
+public enum DailyMissionsState
+{
+	MissionsGenerated,
+	MissionsStarted,
+	MissionsTimeEndedButClaimable,
+	CooldownOn,
+}

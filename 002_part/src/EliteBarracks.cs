@@ -1,0 +1,7 @@
+using System;
+
+// Trains the elite infantry.
+[Serializable]
+public class EliteBarracks : BuildingBase
+{
+}

@@ -1,0 +1,6 @@
+// A red "new" dot on an event tab: shown until the tab is opened.
+public enum EnumDataRed
+{
+	notRead,
+	openRecord,
+}

@@ -1,0 +1,7 @@
+using System;
+
+// Trains the air units.
+[Serializable]
+public class Hangar : BuildingBase
+{
+}

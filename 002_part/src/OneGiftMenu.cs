@@ -1,0 +1,17 @@
+/// <summary>
+/// The one-time gift pack offer with its price.
+/// </summary>
+public class OneGiftMenu : SubMenuBase
+{
+	public UILabel priceLabel;
+
+	protected override void PopulateSubMenu()
+	{
+		priceLabel.text = PaySDK.GetProductPrice(PaySDK.GetOneGiftID()).ToString();
+	}
+
+	public void OneGiftClose()
+	{
+		CloseTo(InGameGUIController.InGameGUIState.Basic);
+	}
+}

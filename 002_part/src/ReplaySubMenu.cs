@@ -1,0 +1,10 @@
+public class ReplaySubMenu : SubMenuBase
+{
+	public void ReturnToBaseButtonClicked()
+	{
+		if (GUIHelper.IsGoodClickTimeFor(ref lastClickTime))
+		{
+			parentScript.BackToBaseButtonClicked();
+		}
+	}
+}

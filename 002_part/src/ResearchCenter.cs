@@ -1,0 +1,7 @@
+using System;
+
+// Its level limits the blueprint boosts.
+[Serializable]
+public class ResearchCenter : BuildingBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The gift offer for big spenders; its panel holds no changing text.
+/// </summary>
+public class SubMenuGiftToR : SubMenuBase
+{
+}

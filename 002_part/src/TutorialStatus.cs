@@ -1,0 +1,5 @@
+public enum TutorialStatus
+{
+	Started,
+	Finished,
+}

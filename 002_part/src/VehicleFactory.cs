@@ -1,0 +1,7 @@
+using System;
+
+// Trains the vehicles.
+[Serializable]
+public class VehicleFactory : BuildingBase
+{
+}
