@@ -73,6 +73,19 @@ static class Program
 
 	static void BuildScene()
 	{
+		// The program's start: GVar, the game server and the player's base.
+		Add("GameLoader").AddComponent<GameLoader>();
+
+		// A tree of the base: its sprite sways, and its shadow with it, except on snow.
+		GameObject tree = Add("Tree");
+		Add("SpriteChild", Add("Shadow", tree.transform).transform).AddComponent<MeshFilter>().mesh = Quad();
+		Transform holder = tree.transform;
+		foreach (string level in new[] { "Wrapper", "Pivot", "Sprite" })
+			holder = Add(level, holder).transform;
+		GameObject sprite = Add("SpriteChild", holder);
+		sprite.AddComponent<MeshFilter>().mesh = Quad();
+		sprite.AddComponent<TreeAnimation>();
+
 		Add("Radar").AddComponent<RotateObject>();
 
 		GameObject smoke = Add("Smoke");
@@ -96,6 +109,13 @@ static class Program
 		GameObject label = Add("DamageLabel");
 		label.AddComponent<UILabel>().text = "-25";
 		label.AddComponent<UILabelMover>();
+	}
+
+	static Mesh Quad()
+	{
+		Mesh mesh = new Mesh();
+		mesh.vertices = new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 0, 0), new Vector3(1, 0, 0) };
+		return mesh;
 	}
 
 	static void Tap(string line)
@@ -143,6 +163,9 @@ static class Program
 		Renderer ren = t.GetComponent<Renderer>();
 		if (ren != null)
 			values[path + " render queue"] = ren.sharedMaterial.renderQueue.ToString();
+		MeshFilter filter = t.GetComponent<MeshFilter>();
+		if (filter != null)
+			values[path + " top left"] = filter.mesh.vertices[0].ToString();
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null)
 			values[path + " text"] = label.text;

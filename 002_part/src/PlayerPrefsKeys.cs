@@ -11,4 +11,5 @@ public static class PlayerPrefsKeys
 	public const string musicVolume = "musicVolume";
 	public const string sfxVolume = "sfxVolume";
 	public const string userId = "userId";
+	public const string additionalId = "additionalId";
 }
