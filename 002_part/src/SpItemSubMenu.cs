@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The speed-up items the player has for one job: finishing a build, upgrade or destruction
 /// (build speed items), or boosting an oil well (coin speed) or a supply factory (supply speed).
@@ -44,13 +46,34 @@ public class SpItemSubMenu : SubMenuBase
 		parentScript.ChangeStateTo(InGameGUIController.InGameGUIState.SpItemUse, true);
 	}
 
+	private BagManager.BagItemType[] Items()
+	{
+		return itemType == SpItemType.GoldUp ? coinSpeedItems : itemType == SpItemType.SteelUp ? supplySpeedItems : buildSpeedItems;
+	}
+
 	protected override void PopulateSubMenu()
 	{
-		BagManager.BagItemType[] items = itemType == SpItemType.GoldUp ? coinSpeedItems : itemType == SpItemType.SteelUp ? supplySpeedItems : buildSpeedItems;
+		BagManager.BagItemType[] items = Items();
 		for (int i = 0; i < itemAmountLabels.Length && i < items.Length; i++)
 		{
 			itemAmountLabels[i].text = GVar.Instance.user.GetBagItemAmount(items[i]).ToString();
 		}
+	}
+
+	/// <summary>
+	/// A tap on an item ("Item 1".."Item 4", as itemAmountLabels): one of it from the bag goes to the
+	/// building (or, for a destruction, the destroyable) the context menu was opened on.
+	/// </summary>
+	public void SpItemUseClicked(GameObject caller)
+	{
+		BagManager.BagItemType type = Items()[int.Parse(caller.name.Substring(5)) - 1];
+		if (GVar.Instance.user.GetBagItemAmount(type) <= 0)
+		{
+			return;
+		}
+		int targetId = itemType == SpItemType.DestructTime ? ControllerHelper.touchClicker.GetLastClickedDestroyable().id : ControllerHelper.touchClicker.GetLastClickedBuilding().id;
+		GVar.Instance.user.userBagItem(type, 1, targetId);
+		PopulateSubMenu();
 	}
 
 	public void SpItemCloseButtonClicked()
