@@ -1,33 +1,40 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 
-// The host's part, what the Unity engine does: it makes the scene, runs the frame loop at 30 frames a second,
-// and turns each typed line into a tap or a key:
-//   <object> <method> [argument]   the method is sent to the object, as an NGUI button sends it
-//   Escape                          a key (any KeyCode name)
-// After each line it runs half a second of frames and prints what changed.
+// The host's part, what the Unity engine does: it makes the scene (Scene.cs), runs the frame loop at
+// 30 frames a second, and turns each typed line into a tap or a key:
+//   <method> [argument]            the method is sent to the HUD object, as an NGUI button sends it
+//   <object> <method> [argument]   the same to another object (e.g. TouchClicker TapDestroyable 3)
+//   <number>                       a tap on the building with that id (0: on empty ground)
+//   press <label>                  a tap on the button of the debug panel (OnGUI) with that label
+//   Escape                         a key (any KeyCode name)
+// An argument is the name of a scene object, a number, a name of the parameter's enum or a text.
+// After each line it runs half a second of frames and prints the HUD labels that changed and the
+// HUD's panels that came or went.
 static class Program
 {
 	const float Frame = 1f / 30f;
 	const int FramesPerLine = 15;
 
-	static readonly List<GameObject> roots = new List<GameObject>();
+	static InGameGUIController hud;
 
 	static Dictionary<string, string> shown = new Dictionary<string, string>();
 
 	static void Main()
 	{
 		EngineHost.Reset();
-		BuildScene();
-		RunAndShow(1);
-
-		// The scene places the turret, as a finished building does; its parts rise in 0.4 s.
-		Console.WriteLine("> (scene) Turret ActivateTurret");
-		GameObject turret = GameObject.Find("Turret");
-		turret.GetComponent<TurretArise>().ActivateTurret(Child(turret, "Wrapper/Part_01"), Child(turret, "Wrapper/Part_02"),
-			Child(turret, "Wrapper/Part_03"), Child(turret, "Shadow"));
-		RunAndShow(6);
+		hud = Scene.Build();
+		// The start: the base comes from the server (or, offline, at once) and the HUD then starts.
+		for (int i = 0; i < 300 && hud.GetCurrentState() != InGameGUIController.InGameGUIState.Basic; i++)
+		{
+			EngineHost.Step(Frame);
+			Thread.Sleep(10);
+		}
+		RunAndShow(FramesPerLine);
 
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
@@ -41,135 +48,130 @@ static class Program
 		}
 	}
 
-	static Transform Child(GameObject go, string path)
-	{
-		return go.transform.Find(path);
-	}
-
 	static void RunAndShow(int frames)
 	{
 		EngineHost.RunFrames(frames, Frame);
-		Dictionary<string, string> now = Snapshot();
-		foreach (KeyValuePair<string, string> entry in shown)
-			if (!now.ContainsKey(entry.Key))
-				Console.WriteLine(entry.Key + ": gone");
+		Dictionary<string, string> now = new Dictionary<string, string>();
+		Transform uiRoot = hud.transform.parent;
+		now["UI Root active"] = uiRoot.gameObject.activeSelf ? "shown" : "hidden";
+		Snapshot(hud.transform, "", 0, now);
+		for (int i = 0; i < uiRoot.childCount; i++)
+			if (uiRoot.GetChild(i) != hud.transform)
+				Snapshot(uiRoot.GetChild(i), uiRoot.GetChild(i).name, 1, now);
+		foreach (Transform t in uiRoot.parent == null ? new[] { GameObject.Find("BuildingSpritesPanel").transform } : new Transform[0])
+			for (int i = 0; i < t.childCount; i++)
+				Snapshot(t.GetChild(i), t.GetChild(i).name, -1, now);
 		foreach (KeyValuePair<string, string> entry in now)
-			if (!shown.TryGetValue(entry.Key, out string before))
-				Console.WriteLine(entry.Key + ": " + entry.Value);
-			else if (before != entry.Value)
-				Console.WriteLine(entry.Key + ": " + before + " -> " + entry.Value);
+		{
+			bool isText = entry.Key.EndsWith(" text");
+			if (shown.TryGetValue(entry.Key, out string before) ? before != entry.Value : isText && entry.Value.Length > 0)
+				Console.WriteLine(entry.Key.Substring(0, entry.Key.LastIndexOf(' ')) + ": " + (entry.Value.Length > 0 ? entry.Value : "\"\""));
+		}
 		shown = now;
 	}
 
-	static GameObject Add(string name, Transform parent = null)
+	// The visible labels' texts and, for the HUD's panels and groups (its children and theirs),
+	// shown or hidden; a child of the HUD away from its place is slid out.
+	static void Snapshot(Transform t, string path, int depth, Dictionary<string, string> values)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent;
-		else
-			roots.Add(go);
-		return go;
-	}
-
-	static void BuildScene()
-	{
-		// The program's start: GVar, the game server and the player's base.
-		Add("GameLoader").AddComponent<GameLoader>();
-
-		// A tree of the base: its sprite sways, and its shadow with it, except on snow.
-		GameObject tree = Add("Tree");
-		Add("SpriteChild", Add("Shadow", tree.transform).transform).AddComponent<MeshFilter>().mesh = Quad();
-		Transform holder = tree.transform;
-		foreach (string level in new[] { "Wrapper", "Pivot", "Sprite" })
-			holder = Add(level, holder).transform;
-		GameObject sprite = Add("SpriteChild", holder);
-		sprite.AddComponent<MeshFilter>().mesh = Quad();
-		sprite.AddComponent<TreeAnimation>();
-
-		Add("Radar").AddComponent<RotateObject>();
-
-		GameObject smoke = Add("Smoke");
-		smoke.AddComponent<ParticleSystem>();
-		smoke.AddComponent<Renderer>().sharedMaterial = new Material();
-		smoke.AddComponent<ParticleRenderOrder>();
-
-		GameObject flare = Add("Flare");
-		flare.AddComponent<ParticleSystem>();
-		flare.AddComponent<Renderer>().sharedMaterial = new Material();
-		flare.AddComponent<ParticleRenderOrderSwitcher>();
-
-		// A turret being built: its parts are hidden until the scene calls ActivateTurret.
-		GameObject turret = Add("Turret");
-		Transform wrapper = Add("Wrapper", turret.transform).transform;
-		for (int i = 1; i <= 3; i++)
-			Add("Part_0" + i, wrapper).SetActive(false);
-		Add("Shadow", turret.transform).SetActive(false);
-		turret.AddComponent<TurretArise>();
-
-		GameObject label = Add("DamageLabel");
-		label.AddComponent<UILabel>().text = "-25";
-		label.AddComponent<UILabelMover>();
-	}
-
-	static Mesh Quad()
-	{
-		Mesh mesh = new Mesh();
-		mesh.vertices = new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 0, 0), new Vector3(1, 0, 0) };
-		return mesh;
+		if (depth == 1 || depth == 2)
+		{
+			// A button shows its icon.
+			Transform icon = t.Find("Sprite");
+			string shownAs = icon != null && icon.GetComponent<UISprite>() != null ? "shown: " + icon.GetComponent<UISprite>().spriteName : "shown";
+			values[path + " active"] = !t.gameObject.activeSelf ? "hidden" : depth == 1 && t.localPosition != Vector3.zero ? "slid out" : shownAs;
+		}
+		if (!t.gameObject.activeSelf)
+			return;
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null)
+			values[path + " text"] = label.text.Replace("\n", " / ");
+		for (int i = 0; i < t.childCount; i++)
+			Snapshot(t.GetChild(i), (path.Length > 0 ? path + "/" : "") + t.GetChild(i).name, depth < 0 ? -1 : depth + 1, values);
 	}
 
 	static void Tap(string line)
 	{
-		if (Enum.TryParse(line, out KeyCode key))
-		{
+		if (int.TryParse(line, out int id))
+			Send(GameObject.Find("TouchClicker"), "TapBuilding", line);
+		else if (line.StartsWith("press "))
+			EngineHost.Press(line.Substring(6).Replace("\\n", "\n"));
+		else if (Enum.TryParse(line, out KeyCode key))
 			EngineHost.PressKey(key);
-			return;
-		}
-		string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-		GameObject target = GameObject.Find(words[0]);
-		if (target == null || words.Length < 2)
+		else
 		{
-			Console.WriteLine("no such object or no method: " + line);
-			return;
+			string[] words = line.Split(' ', 2);
+			GameObject target = GameObject.Find(words[0]);
+			if (target != null && words.Length > 1)
+				words = words[1].Split(' ', 2);
+			else
+				target = hud.gameObject;
+			Send(target, words[0], words.Length > 1 ? words[1] : null);
 		}
-		target.SendMessage(words[1], words.Length > 2 ? Argument(words[2]) : null);
 	}
 
-	static object Argument(string text)
+	// Calls the method on every script of the object that has it, as SendMessage does; an object
+	// that is not on the screen gets no tap.
+	static void Send(GameObject target, string method, string argument)
 	{
-		if (bool.TryParse(text, out bool b))
-			return b;
-		if (int.TryParse(text, out int i))
-			return i;
-		if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f))
-			return f;
-		return text;
+		for (Transform t = target.transform; t != null; t = t.parent)
+			if (!t.gameObject.activeSelf)
+			{
+				Console.WriteLine(target.name + " is not on the screen");
+				return;
+			}
+		bool received = false;
+		foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo m = null;
+			object[] values = null;
+			for (Type t = script.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (candidate.Name == method && Arguments(candidate.GetParameters(), argument, out values))
+					{
+						m = candidate;
+						break;
+					}
+			if (m == null)
+				continue;
+			received = true;
+			try
+			{
+				m.Invoke(script, values);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(e.InnerException);
+			}
+		}
+		if (!received)
+			Console.WriteLine("no " + method + (argument != null ? " for " + argument : "") + " on " + target.name);
 	}
 
-	static Dictionary<string, string> Snapshot()
+	static bool Arguments(ParameterInfo[] parameters, string argument, out object[] values)
 	{
-		Dictionary<string, string> values = new Dictionary<string, string>();
-		foreach (GameObject root in roots)
-			if (root != null)
-				Snapshot(root.transform, root.name, values);
-		return values;
-	}
-
-	static void Snapshot(Transform t, string path, Dictionary<string, string> values)
-	{
-		values[path + " active"] = t.gameObject.activeSelf.ToString();
-		values[path + " scale"] = t.localScale.ToString();
-		values[path + " up"] = t.up.ToString();
-		Renderer ren = t.GetComponent<Renderer>();
-		if (ren != null)
-			values[path + " render queue"] = ren.sharedMaterial.renderQueue.ToString();
-		MeshFilter filter = t.GetComponent<MeshFilter>();
-		if (filter != null)
-			values[path + " top left"] = filter.mesh.vertices[0].ToString();
-		UILabel label = t.GetComponent<UILabel>();
-		if (label != null)
-			values[path + " text"] = label.text;
-		for (int i = 0; i < t.childCount; i++)
-			Snapshot(t.GetChild(i), path + "/" + t.GetChild(i).name, values);
+		values = new object[parameters.Length];
+		for (int i = 0; i < parameters.Length; i++)
+		{
+			if (i == 0 && argument != null)
+			{
+				Type type = parameters[0].ParameterType;
+				if (type.IsEnum && Enum.TryParse(type, argument, true, out object e))
+					values[0] = e;
+				else if (type == typeof(GameObject))
+					values[0] = GameObject.Find(argument);
+				else if (type == typeof(string))
+					values[0] = argument;
+				else if (type.IsPrimitive && !type.IsEnum)
+					try { values[0] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture); } catch (FormatException) { }
+				if (values[0] == null)
+					return false;
+			}
+			else if (parameters[i].HasDefaultValue)
+				values[i] = parameters[i].DefaultValue;
+			else
+				return false;
+		}
+		return argument == null || parameters.Length > 0;
 	}
 }

@@ -134,6 +134,36 @@ public class BuildingBase
 	}
 
 	/// <summary>
+	/// Starts the upgrade to the next level with a free engineer, paying its price; an upgrade that
+	/// takes no time is done at once.
+	/// </summary>
+	public ActionResult StartUpgrade()
+	{
+		GameResource cost = GVar.Instance.GetBuildingUpgradeCost(buildingType, level + 1);
+		if (level >= GVar.Instance.GetBuildingMaxLevel(buildingType))
+		{
+			return ActionResult.AlreadyAtMaxLevel;
+		}
+		if (GVar.Instance.playerBase.GetFreeEngineers() < 1)
+		{
+			return ActionResult.NotEnoughEngineers;
+		}
+		if (!GVar.Instance.user.CanAfford(cost))
+		{
+			return EnumHelper.GetActionResultFromResourceType(cost.type);
+		}
+		GVar.Instance.user.UseResource(cost);
+		upgradeStartedTime = GVar.Instance.timestamp;
+		upgradeCompletedTime = upgradeStartedTime + SpeedUpBuildTime(GVar.Instance.GetBuildingBuildTime(buildingType, level + 1));
+		SendToServer(BuildingActions.Upgrade);
+		if (upgradeCompletedTime <= upgradeStartedTime)
+		{
+			CompleteUpgrade(GVar.Instance.playerBase);
+		}
+		return ActionResult.Success;
+	}
+
+	/// <summary>
 	/// Stops the upgrade and gives half its cost back, as much as the storage still takes.
 	/// </summary>
 	public void CancelUpgrade()

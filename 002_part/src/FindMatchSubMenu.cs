@@ -20,6 +20,19 @@ public class FindMatchSubMenu : SubMenuBase
 		bulletsLabel.text = GVar.Instance.user.GetTotalBullets() + "/" + GVar.Instance.user.GetMaxBullets();
 	}
 
+	/// <summary>
+	/// The HUD's attack button.
+	/// </summary>
+	public void FindMatchButtonClicked()
+	{
+		if (GUIHelper.IsGoodClickTimeFor(ref parentScript.mainHudLastClickTime))
+		{
+			ControllerHelper.touchClicker.ResetBuildingPositionIfBuildingIsSelected();
+			parentScript.PressCancelIfOkAndCancelIsOpen();
+			parentScript.ChangeStateTo(InGameGUIController.InGameGUIState.FindMatch, true);
+		}
+	}
+
 	public void FindMatchCloseButtonClicked()
 	{
 		CloseTo(InGameGUIController.InGameGUIState.Basic);

@@ -32,6 +32,11 @@ public class GameLoader : MonoBehaviour
 	{
 		GVar g = GVar.Instance;
 		baseLoaded = true;
+		if (g.timestamp == DateTime.MinValue)
+		{
+			// Without the server's time the game clock runs from the phone's.
+			g.SetTime(DateTime.Now);
+		}
 		if (g.playerBase == null)
 		{
 			// A new player: the server holds no save yet, so the base starts with its HQ.

@@ -118,7 +118,7 @@ public partial class InGameGUIController : MonoBehaviour
 				title = LocalizationHelper.GetDestroyableName(db.destroyableType);
 			}
 		}
-		else
+		else if (ControllerHelper.touchClicker.GetLastHitType() == TouchClicker.SelectedType.Building)
 		{
 			bb = ControllerHelper.touchClicker.GetLastClickedBuilding();
 		}
@@ -176,8 +176,10 @@ public partial class InGameGUIController : MonoBehaviour
 				RemoveContextMenuButtonTimerIfItExists(contextButtons[i], "Top");
 				contextButtons[i].transform.Find("Label - Top").GetComponent<UILabel>().text = string.Empty;
 			}
-			// The icon moves down to make room for the time over it.
-			contextButtons[i].transform.Find("Sprite").localPosition = contextMenuSpriteLocalPosition + (hasFinishTime ? contextMenuButtonSpriteOffset : Vector3.zero);
+			// The button's icon; it moves down to make room for the time over it.
+			Transform icon = contextButtons[i].transform.Find("Sprite");
+			icon.GetComponent<UISprite>().spriteName = SpriteNameHelper.GetContextButtonSpriteName(actions[i]);
+			icon.localPosition = contextMenuSpriteLocalPosition + (hasFinishTime ? contextMenuButtonSpriteOffset : Vector3.zero);
 			GUIHelper.UpdateBasicButtonState(contextButtons[i], true);
 			if (actions[i] == ContextMenuButtonAction.Harvest)
 			{
@@ -245,15 +247,29 @@ public partial class InGameGUIController : MonoBehaviour
 				break;
 			case Base.BuildingType.Tesla:
 				actions.Add(ContextMenuButtonAction.SelectShootMode);
-				actions.Add(ContextMenuButtonAction.Reload);
-				actions.Add(ContextMenuButtonAction.ReloadAll);
+				// Reloading is offered while charges are missing, here or in another tesla.
+				if (((Tesla)bb).loadedAmount < GVar.Instance.teslaLoadedAmountMax)
+				{
+					actions.Add(ContextMenuButtonAction.Reload);
+				}
+				if (GVar.Instance.playerBase.GetAllTeslasReloadPrice().amount > 0)
+				{
+					actions.Add(ContextMenuButtonAction.ReloadAll);
+				}
 				break;
 			case Base.BuildingType.AAMine:
 			case Base.BuildingType.APMine:
 			case Base.BuildingType.ATMine:
 			case Base.BuildingType.EMPMine:
-				actions.Add(ContextMenuButtonAction.Rearm);
-				actions.Add(ContextMenuButtonAction.RearmAll);
+				// Likewise rearming, while this mine or another one has gone off.
+				if (bb.needRearming)
+				{
+					actions.Add(ContextMenuButtonAction.Rearm);
+				}
+				if (GVar.Instance.playerBase.GetAllMinesRearmingPrice().amount > 0)
+				{
+					actions.Add(ContextMenuButtonAction.RearmAll);
+				}
 				break;
 		}
 	}

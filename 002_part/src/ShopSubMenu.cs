@@ -36,6 +36,33 @@ public class ShopSubMenu : SubMenuBase
 	}
 
 	/// <summary>
+	/// The HUD's shop button.
+	/// </summary>
+	public void ShopButtonClicked()
+	{
+		if (GUIHelper.IsGoodClickTimeFor(ref parentScript.mainHudLastClickTime))
+		{
+			parentScript.PressCancelIfOkAndCancelIsOpen();
+			parentScript.ChangeStateTo(InGameGUIController.InGameGUIState.Shop, true);
+		}
+	}
+
+	/// <summary>
+	/// A building of the Main page, its button named after its Base.BuildingType: the shop closes and
+	/// the new building stands on the free place nearest the middle of the map, for the HUD's Ok
+	/// (OkButtonClicked) or Cancel button.
+	/// </summary>
+	public void BuildingButtonClicked(GameObject caller)
+	{
+		Base.BuildingType type = (Base.BuildingType)System.Enum.Parse(typeof(Base.BuildingType), caller.name);
+		int size = GVar.Instance.GetBuildingSize(type);
+		Vector2i middle = new Vector2i(BaseMap.mapSize / 2, BaseMap.mapSize / 2);
+		Vector2i position = GVar.Instance.playerMap.GetCurrentMap().FindNearestSuitablePositionOfLocation(middle, size);
+		parentScript.ChangeStateTo(InGameGUIController.InGameGUIState.Basic, true);
+		ControllerHelper.touchClicker.SetupNewBuildingToPosition(ControllerHelper.resourceGUI.GetPrefabByType(type), size, type, Positioner.GetWorldCoordinateFromMapPosition(position));
+	}
+
+	/// <summary>
 	/// Back goes from a category page to the main page, and from there out of the shop.
 	/// </summary>
 	public void HandleAndroidBackButton()

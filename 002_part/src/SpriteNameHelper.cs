@@ -38,4 +38,12 @@ public static class SpriteNameHelper
 	{
 		return "HD_badge_red_exclamation";
 	}
+
+	/// <summary>
+	/// The icon of a context menu button: "HD_context_Upgrade".
+	/// </summary>
+	public static string GetContextButtonSpriteName(InGameGUIController.ContextMenuButtonAction action)
+	{
+		return "HD_context_" + action.ToString();
+	}
 }

@@ -109,7 +109,8 @@ public class TouchClicker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A selected building that was moved goes back to where it stood, and is no longer selected.
+	/// A selected building that was moved goes back to where it stood, and is no longer selected: its
+	/// context menu closes.
 	/// </summary>
 	public void ResetBuildingPositionIfBuildingIsSelected()
 	{
@@ -119,6 +120,7 @@ public class TouchClicker : MonoBehaviour
 		}
 		selectedBuilding.transform.position = selectedBuildingOriginalPosition;
 		selectedBuilding = null;
+		ControllerHelper.inGameGUIController.HideContextMenu(true);
 		UpdateBuildingAreas();
 	}
 

@@ -63,6 +63,13 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The old scene's objects are gone, as after a scene load: they compare equal to null.
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			objects.Clear();
 			coroutines.Clear();
 			invokes.Clear();
