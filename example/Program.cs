@@ -30,10 +30,7 @@ static class Program
 		hud = Scene.Build();
 		// The start: the base comes from the server (or, offline, at once) and the HUD then starts.
 		for (int i = 0; i < 300 && hud.GetCurrentState() != InGameGUIController.InGameGUIState.Basic; i++)
-		{
-			EngineHost.Step(Frame);
-			Thread.Sleep(10);
-		}
+			Frames(1);
 		RunAndShow(FramesPerLine);
 
 		string line;
@@ -48,9 +45,19 @@ static class Program
 		}
 	}
 
+	// Frames at their pace, so that the game server's answers come in between.
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			EngineHost.Step(Frame);
+			Thread.Sleep((int)(Frame * 1000));
+		}
+	}
+
 	static void RunAndShow(int frames)
 	{
-		EngineHost.RunFrames(frames, Frame);
+		Frames(frames);
 		Dictionary<string, string> now = new Dictionary<string, string>();
 		Transform uiRoot = hud.transform.parent;
 		now["UI Root active"] = uiRoot.gameObject.activeSelf ? "shown" : "hidden";

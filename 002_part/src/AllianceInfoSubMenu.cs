@@ -22,10 +22,21 @@ public class AllianceInfoSubMenu : SubMenuBase
 		}
 	}
 
+	private GetAllianceData shownData;
+
+	// The server's answer comes after the menu opened.
+	private void Update()
+	{
+		if (targetParent.activeSelf && shownData != ServerGUIBridge.allianceData)
+		{
+			PopulateSubMenu();
+		}
+	}
+
 	protected override void PopulateSubMenu()
 	{
 		// Until the server's answer for this alliance has come, the labels stay empty.
-		GetAllianceData data = ServerGUIBridge.allianceData;
+		GetAllianceData data = shownData = ServerGUIBridge.allianceData;
 		bool known = data != null && data.allianceId == allianceIdToShow;
 		nameLabel.text = known ? data.name : string.Empty;
 		descriptionLabel.text = known ? data.description : string.Empty;

@@ -18,9 +18,20 @@ public class AllianceWarSubMenu : SubMenuBase
 		}
 	}
 
+	private GetWarInfo shownInfo;
+
+	// The server's answer comes after the menu opened.
+	private void Update()
+	{
+		if (targetParent.activeSelf && shownInfo != ServerGUIBridge.warInfo)
+		{
+			PopulateSubMenu();
+		}
+	}
+
 	protected override void PopulateSubMenu()
 	{
-		GetWarInfo info = ServerGUIBridge.warInfo;
+		GetWarInfo info = shownInfo = ServerGUIBridge.warInfo;
 		scoresLabel.text = string.Empty;
 		if (info != null && info.allianceNames != null && info.allianceScores != null)
 		{

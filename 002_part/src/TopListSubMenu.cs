@@ -7,6 +7,8 @@ public class TopListSubMenu : SubMenuBase
 
 	public UILabel myPositionLabel;
 
+	private TopListItem[] shownList;
+
 	protected override void PopulateSubMenu()
 	{
 		if (GVar.Instance.loadFromNet)
@@ -14,6 +16,21 @@ public class TopListSubMenu : SubMenuBase
 			// An empty localization id asks for the global list.
 			NetClient.RequestPlayerTopList(string.Empty);
 		}
+		ShowList();
+	}
+
+	// The server's answer comes after the menu opened.
+	private void Update()
+	{
+		if (targetParent.activeSelf && shownList != ServerGUIBridge.topList)
+		{
+			ShowList();
+		}
+	}
+
+	private void ShowList()
+	{
+		shownList = ServerGUIBridge.topList;
 		topListLabel.text = string.Empty;
 		if (ServerGUIBridge.topList != null)
 		{

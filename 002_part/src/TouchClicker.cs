@@ -4,7 +4,7 @@ using UnityEngine;
 /// What a tap on the world does: it selects a building or a destroyable (opening its context menu),
 /// or, while a new building is being set up, leaves that building where it stands until it is
 /// placed or cancelled. TapBuilding and TapDestroyable are the taps (a tap on empty ground is
-/// TapBuilding(-1)).
+/// TapBuilding(-1)); while a menu covers the base (any state but Basic) they do not reach it.
 /// </summary>
 public class TouchClicker : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class TouchClicker : MonoBehaviour
 
 	public void TapBuilding(int buildingId)
 	{
-		if (newBuilding != null)
+		InGameGUIController gui = ControllerHelper.inGameGUIController;
+		if (newBuilding != null || gui.GetCurrentState() != InGameGUIController.InGameGUIState.Basic)
 		{
 			return;
 		}
 		ResetBuildingPositionIfBuildingIsSelected();
-		InGameGUIController gui = ControllerHelper.inGameGUIController;
 		BuildingBase bb = GetBuildingWithId(buildingId);
 		if (bb == null)
 		{
@@ -56,12 +56,12 @@ public class TouchClicker : MonoBehaviour
 
 	public void TapDestroyable(int destroyableId)
 	{
-		if (newBuilding != null)
+		InGameGUIController gui = ControllerHelper.inGameGUIController;
+		if (newBuilding != null || gui.GetCurrentState() != InGameGUIController.InGameGUIState.Basic)
 		{
 			return;
 		}
 		ResetBuildingPositionIfBuildingIsSelected();
-		InGameGUIController gui = ControllerHelper.inGameGUIController;
 		lastClickedDestroyable = GVar.Instance.GetCurrentBase().GetDestroyableWithId(destroyableId);
 		lastHitType = SelectedType.Destructable;
 		gui.SetBuildingText(lastClickedDestroyable);
