@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop and clock (Time), driven by the host through EngineHost.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -24,7 +25,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour target, string method, float due, int frame)> invokes = new List<(MonoBehaviour, string, float, int)>();
 		static readonly List<Object> destroyQueue = new List<Object>();
-		static readonly Queue<Action> phoneMessages = new Queue<Action>();
+		static readonly ConcurrentQueue<Action> phoneMessages = new ConcurrentQueue<Action>();
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		internal static readonly HashSet<KeyCode> pressedKeys = new HashSet<KeyCode>();
 		internal static string pressedLabel;
@@ -99,8 +100,8 @@ namespace UnityEngine
 			time += deltaTime;
 			Time.realtimeSinceStartup = time;
 			Time.deltaTime = deltaTime;
-			while (phoneMessages.Count > 0)
-				phoneMessages.Dequeue()();
+			while (phoneMessages.TryDequeue(out Action message))
+				message();
 			foreach (MonoBehaviour mb in Behaviours())
 				if (!mb.started && Runs(mb))
 				{
@@ -130,7 +131,7 @@ namespace UnityEngine
 			pressedKeys.Clear();
 		}
 
-		// What the phone side sends to a script arrives at the start of the next frame, as UnitySendMessage does.
+		// What the phone side sends to a script, from any thread, arrives at the start of the next frame, as UnitySendMessage does.
 		internal static void PostFromPhone(Action message)
 		{
 			phoneMessages.Enqueue(message);
