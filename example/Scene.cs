@@ -14,7 +14,7 @@ public static class Scene
 	static readonly string[] World = {
 		"Main Camera Rig:IsometricCameraJalvovik", "Main Camera Rig/Main Camera:Camera",
 		"TouchClicker:TouchClicker", "BuildingController:BuildingController", "ResourceGUI:ResourceGUI",
-		"SoundManager:SoundManager", "AtlasHandler:AtlasHandler",
+		"SoundManager:SoundManager", "AtlasHandler:AtlasHandler", "PaySDK:PaySDK",
 		"BuildingSpritesPanel/OkAndCancel/Button - Ok/Background:UISprite", "BuildingSpritesPanel/OkAndCancel/Button - Cancel/Background:UISprite",
 		"BuildingSpritesPanel/ShowVideo", "BuildingSpritesPanel/TimerObject/Timer:UILabel", "BuildingSpritesPanel/HarvestButton",
 		"BuildingSpritesPanel/HarvestAmountText/Label:UILabel", "BuildingSpritesPanel/Building bubble",
@@ -185,6 +185,7 @@ public static class Scene
 		GameObject.Find("Main Camera").tag = "MainCamera";
 		GameObject.Find("UICamera").tag = "SecondCamera";
 		GameObject.Find("BuildingSpritesPanel").tag = "BuildingSpritesPanel";
+		GameObject.Find("PaySDK").tag = "PaySDK";
 
 		GameObject hudObject = Path(null, "UI Root/InGameGUIController");
 		foreach (string button in new[] { "Button - Claim", "Button - X" })
@@ -213,6 +214,9 @@ public static class Scene
 			EngineHost.AddResource(ResourceGUI.buildingPrefabFolder + type, Path(null, "Prefabs/" + type));
 			Path(root, "ShopSubMenu/Main/" + type + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "BuildingButtonClicked";
 		}
+		// The medal packs and speed-ups on the shop's Treasure page.
+		for (int i = 0; i < PaySDK.vipIndex; i++)
+			Path(root, "ShopSubMenu/Treasure/" + GVar.Products[i] + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "ProductButtonClicked";
 		// The atlases, each with its grey-scaled and its highlighted copy.
 		AtlasHandler atlases = GameObject.Find("AtlasHandler").GetComponent<AtlasHandler>();
 		UIAtlas[][] sets = { atlases.normalAtlases = new UIAtlas[6], atlases.greyScales = new UIAtlas[6], atlases.highlightedAtlases = new UIAtlas[6] };

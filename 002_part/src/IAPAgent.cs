@@ -43,7 +43,7 @@ public static class IAPAgent
 	/// <summary>
 	/// The server answers "IapServerAvailable" or "IapServerNotAvailable".
 	/// </summary>
-	private static void StartPurchase(string product)
+	public static void StartPurchase(string product)
 	{
 		if (currentProduct != null)
 			return;

@@ -10,6 +10,11 @@ public class OneGiftMenu : SubMenuBase
 		priceLabel.text = PaySDK.GetProductPrice(PaySDK.GetOneGiftID()).ToString();
 	}
 
+	public void OneGiftBuy()
+	{
+		IAPAgent.StartPurchase(PaySDK.GetOneGiftID());
+	}
+
 	public void OneGiftClose()
 	{
 		CloseTo(InGameGUIController.InGameGUIState.Basic);

@@ -63,6 +63,15 @@ public class ShopSubMenu : SubMenuBase
 	}
 
 	/// <summary>
+	/// A product of the Treasure page, a medal pack or a speed-up, its button named after the
+	/// product (GVar.Products): the purchase goes through IAPAgent.
+	/// </summary>
+	public void ProductButtonClicked(GameObject caller)
+	{
+		IAPAgent.StartPurchase(caller.name);
+	}
+
+	/// <summary>
 	/// Back goes from a category page to the main page, and from there out of the shop.
 	/// </summary>
 	public void HandleAndroidBackButton()
