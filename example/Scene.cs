@@ -206,6 +206,7 @@ public static class Scene
 			buttons[i].GetComponent<UIButtonMessage>().functionName = "ContextButton" + (i + 1) + "Clicked";
 			Path(buttons[i].transform, "Sprite:UISprite");
 			Path(buttons[i].transform, "Label - Top:UILabel");
+			Path(buttons[i].transform, "Label - Bottom:UILabel");
 		}
 		hud.contextButtons = buttons;
 		// The building prefabs (Resources/Buildings) and their buttons on the shop's building page.

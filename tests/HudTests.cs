@@ -204,6 +204,11 @@ public class HudTests : IDisposable
 			Assert.Equal("Finish now", hud.finishWithMedalsPopup.topicLabel.text);
 			Confirm();
 			Assert.Equal((1, "9"), (barracks.level, Text("TopMid/Medals/Label")));
+			// The speed-up menu is still open: a second finish finds nothing to finish.
+			hud.FinishBuildNow();
+			Run();
+			Confirm();
+			Assert.Equal((1, 9), (barracks.level, g.user.medals));
 			hud.SpItemMenu.SpItemCloseButtonClicked();
 			Run();
 			Select(barracks);
@@ -236,8 +241,9 @@ public class HudTests : IDisposable
 		// No alliance tokens: the medals pay for them.
 		Assert.Equal("Not enough alliance tokens", hud.finishWithMedalsPopup.topicLabel.text);
 		Confirm();
-		Assert.True(barracks.boostEndTime > g.timestamp);
 		Assert.True(g.user.medals < 100);
+		Select(barracks);
+		Assert.Equal("23h 59m", Button(Action.Boost).transform.Find("Label - Bottom").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

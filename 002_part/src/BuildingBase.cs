@@ -113,6 +113,11 @@ public class BuildingBase
 
 	public ActionResult FinishBuildingNow()
 	{
+		// Nothing to finish (the speed-up menu stays open after a finish): no medals, no new level.
+		if (!IsBuildingUnderWork())
+		{
+			return ActionResult.Success;
+		}
 		if (!PayMedals(GetFinishBuildingNowMedalsNeed()))
 		{
 			return ActionResult.NotEnoughMedals;
@@ -124,6 +129,10 @@ public class BuildingBase
 
 	public ActionResult FinishUpgradeNow()
 	{
+		if (!IsUpgradeUnderWork())
+		{
+			return ActionResult.Success;
+		}
 		if (!PayMedals(GetUpgradeNowMedalsNeed()))
 		{
 			return ActionResult.NotEnoughMedals;

@@ -176,6 +176,16 @@ public partial class InGameGUIController : MonoBehaviour
 				RemoveContextMenuButtonTimerIfItExists(contextButtons[i], "Top");
 				contextButtons[i].transform.Find("Label - Top").GetComponent<UILabel>().text = string.Empty;
 			}
+			// The boost button tells how long the building's boost still runs.
+			if (actions[i] == ContextMenuButtonAction.Boost && bb.boostEndTime > GVar.Instance.timestamp)
+			{
+				CreateOrReinitContextMenuButtonTimerText(contextButtons[i], bb.boostEndTime - GVar.Instance.timestamp, "Bottom");
+			}
+			else
+			{
+				RemoveContextMenuButtonTimerIfItExists(contextButtons[i], "Bottom");
+				contextButtons[i].transform.Find("Label - Bottom").GetComponent<UILabel>().text = string.Empty;
+			}
 			// The button's icon; it moves down to make room for the time over it.
 			Transform icon = contextButtons[i].transform.Find("Sprite");
 			icon.GetComponent<UISprite>().spriteName = SpriteNameHelper.GetContextButtonSpriteName(actions[i]);
