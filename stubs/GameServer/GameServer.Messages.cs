@@ -241,30 +241,18 @@ public sealed partial class GameServer
                     Send(c, "LeaveAlliance", q, "Command LeaveAlliance");
                     return "LeaveAlliance";
                 }
+                // IAPAgent asks before each purchase; validation itself stays refused (below).
+                if (q.name == "CheckIapServer")
+                {
+                    Send(c, "IapServerAvailable", q, "Command CheckIapServer");
+                    return "CheckIapServer";
+                }
+                if (q.name == "RequestPlayerTopList" || q.name == "RequestAllianceTopList")
+                    return TopList(c, me, q.name == "RequestAllianceTopList");
                 return q.name + " " + q.parameter + " (accepted, ignored)";
             }
             case "RequestTopList":
-            {
-                var q = Read<RequestTopList>(data);
-                if (q.isAlliance)
-                {
-                    Send(c, "RequestAllianceTopList", AllianceList(alliances.Values.OrderByDescending(RankOf)), "AllianceListMessage " + alliances.Count + " alliances");
-                    return "alliances";
-                }
-                var top = players.Values.OrderByDescending(p => p.BattleRank).ThenBy(p => p.Id).Take(100).ToList();
-                Send(c, "TopListAction", new TopListAction
-                {
-                    names = top.Select(p => p.Name).ToArray(), ids = top.Select(p => p.Id).ToArray(),
-                    battleRanks = top.Select(p => p.BattleRank).ToArray(), allianceIds = top.Select(p => p.AllianceId).ToArray(),
-                    levels = top.Select(p => p.Level).ToArray(), allianceNames = top.Select(p => AllianceOf(p)?.Name ?? "").ToArray(),
-                    allianceStatuses = top.Select(p => (short)p.AllianceStatus).ToArray(),
-                    allianceFrames = top.Select(p => AllianceOf(p)?.Frame ?? 0).ToArray(),
-                    allianceBanners = top.Select(p => AllianceOf(p)?.Banner ?? 0).ToArray(), warMasters = top.Select(p => false).ToArray(),
-                }, "TopListAction " + top.Count + " players");
-                int rank = me == null ? 0 : players.Values.OrderByDescending(p => p.BattleRank).ThenBy(p => p.Id).ToList().IndexOf(me) + 1;
-                Send(c, "OwnRankInToplist", new Command("OwnRankInToplist", rank, DateTime.UtcNow), "Command " + rank);
-                return "players";
-            }
+                return TopList(c, me, Read<RequestTopList>(data).isAlliance);
             case "GetWarInfo":
             case "GetPreviousWarInfo":
             {
@@ -284,6 +272,8 @@ public sealed partial class GameServer
                     return "unit " + q.unitType + " to an absent player";
                 }
                 q.donatorName = me?.Name ?? "";
+                // The client sends no levels and this server holds no research: the unit comes at level 1.
+                (q.damageLevel, q.healthLevel, q.sizeLevel) = ((byte)1, (byte)1, (byte)1);
                 Send(to, "TroopDonationReceived", q, "DonateTroopsAction unit " + q.unitType + " from " + q.donatorName);
                 Send(c, "DonateTroopsResults", q, "DonateTroopsAction slot " + q.unitSlot + " delivered");
                 return "unit " + q.unitType + " to " + q.receiverUserId;
@@ -315,6 +305,28 @@ public sealed partial class GameServer
             default:
                 return "(accepted, ignored)";
         }
+    }
+
+    string TopList(Conn c, Player me, bool alliance)
+    {
+        if (alliance)
+        {
+            Send(c, "RequestAllianceTopList", AllianceList(alliances.Values.OrderByDescending(RankOf)), "AllianceListMessage " + alliances.Count + " alliances");
+            return "alliances";
+        }
+        var top = players.Values.OrderByDescending(p => p.BattleRank).ThenBy(p => p.Id).Take(100).ToList();
+        Send(c, "TopListAction", new TopListAction
+        {
+            names = top.Select(p => p.Name).ToArray(), ids = top.Select(p => p.Id).ToArray(),
+            battleRanks = top.Select(p => p.BattleRank).ToArray(), allianceIds = top.Select(p => p.AllianceId).ToArray(),
+            levels = top.Select(p => p.Level).ToArray(), allianceNames = top.Select(p => AllianceOf(p)?.Name ?? "").ToArray(),
+            allianceStatuses = top.Select(p => (short)p.AllianceStatus).ToArray(),
+            allianceFrames = top.Select(p => AllianceOf(p)?.Frame ?? 0).ToArray(),
+            allianceBanners = top.Select(p => AllianceOf(p)?.Banner ?? 0).ToArray(), warMasters = top.Select(p => false).ToArray(),
+        }, "TopListAction " + top.Count + " players");
+        int rank = me == null ? 0 : players.Values.OrderByDescending(p => p.BattleRank).ThenBy(p => p.Id).ToList().IndexOf(me) + 1;
+        Send(c, "OwnRankInToplist", new Command("OwnRankInToplist", rank, DateTime.UtcNow), "Command " + rank);
+        return "players";
     }
 
     Player NewPlayer(string name, long id)

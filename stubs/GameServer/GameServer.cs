@@ -78,6 +78,39 @@ public sealed partial class GameServer : IDisposable
 
     public void Dispose() => Stop();
 
+    /// <summary>A player the server already holds, with the save it answers a load with, leading an alliance if one is named.</summary>
+    public (long userId, long additionalId) AddPlayer(string name, byte[] save, string allianceName = null)
+    {
+        lock (gate)
+        {
+            Player p = NewPlayer(name, 0);
+            p.Save = save;
+            if (allianceName != null)
+            {
+                var a = new Alliance { Id = nextAllianceId++, Name = allianceName, Description = "" };
+                alliances[a.Id] = a;
+                Join(p, a, 1);
+            }
+            return (p.Id, p.AdditionalId);
+        }
+    }
+
+    /// <summary>What the server says unasked (a correction, a war start or end): goes to every logged-in connection with its next answer.</summary>
+    public void SendToAll<T>(string name, T message)
+    {
+        lock (gate)
+            foreach (Conn c in conns.FindAll(c => c.Player != null && !c.Closed))
+                Send(c, name, message, typeof(T).Name);
+    }
+
+    /// <summary>Closes every connection, as a server that drops its clients.</summary>
+    public void DropConnections()
+    {
+        lock (gate)
+            foreach (Conn c in conns)
+                c.Tcp.Close();
+    }
+
     async Task AcceptLoop()
     {
         while (!cts.IsCancellationRequested)
@@ -150,6 +183,8 @@ public sealed partial class GameServer : IDisposable
                     c.Receipts.Add(order);
                     if (!c.Seen.Add(order))
                     {
+                        // A sync sent again (NetClient re-sends unconfirmed ones) still asks for the receipts.
+                        c.SyncAsked |= name == "sync";
                         Log(c, "<- " + name + " #" + order + " again (already handled, receipted again)");
                         continue;
                     }
