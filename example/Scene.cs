@@ -17,7 +17,7 @@ public static class Scene
 		"SoundManager:SoundManager", "AtlasHandler:AtlasHandler", "PaySDK:PaySDK",
 		"BuildingSpritesPanel/OkAndCancel/Button - Ok/Background:UISprite", "BuildingSpritesPanel/OkAndCancel/Button - Cancel/Background:UISprite",
 		"BuildingSpritesPanel/ShowVideo", "BuildingSpritesPanel/TimerObject/Timer:UILabel", "BuildingSpritesPanel/HarvestButton",
-		"BuildingSpritesPanel/HarvestAmountText/Label:UILabel", "BuildingSpritesPanel/Building bubble",
+		"BuildingSpritesPanel/HarvestAmountText/Label:UILabel,UILabelMover", "BuildingSpritesPanel/Building bubble",
 		"BuildingSpritesPanel/HealthBarHolder/Bar_Enemies:BarHandler", "BuildingSpritesPanel/HealthBarHolder/Bar_Enemies/Health:UIProgressBar",
 		"BuildingSpritesPanel/HealthBarHolder/Bar_Friendlies:BarHandler", "BuildingSpritesPanel/HealthBarHolder/Bar_Friendlies/Health:UIProgressBar",
 		"BuildingSpritesPanel/BuildingTextParent/BuildingText:UILabel", "BuildingSpritesPanel/BuildingTextParent/LevelText:UILabel",

@@ -255,7 +255,12 @@ public class HudTests : IDisposable
 		well.lastTimeHarvested = g.timestamp.AddHours(-2);
 		Select(well);
 		Tap(Action.Harvest);
-		Assert.True(g.user.coins > 1000);
+		Assert.Equal(1400, g.user.coins);
+		// The harvest floats up over the well and goes.
+		Transform floating = GameObject.Find("BuildingSpritesPanel").transform.Find("HarvestAmountText/Label(Clone)");
+		Assert.Equal("+400" + StringHelper.coinsTag, floating.GetComponent<UILabel>().text);
+		Run(50);
+		Assert.True(floating == null);
 		g.user.coins = 1000;
 		BuildingBase mine = Built(BuildingType.APMine);
 		Select(mine);
