@@ -86,7 +86,7 @@ public static class Scene
 		"dailyTasksSubMenu=DailyTasksSubMenu", "NoActionTips=NoActionTipsSubMenu", "BagMenu=BagSubMenu", "SpItemMenu=SpItemSubMenu",
 		"EventMenu=EventSubMenu", "VipTimeoutMenu=VipTimeoutSubMenu", "missionsCombineMenu=MissionsCombineSubMenu",
 		"GiftToBigR=SubMenuGiftToR", "dlgMonthCard=DlgMonthCard", "oneGiftMenu=OneGiftMenu", "buffPushMenu=BuffPushMenu",
-		"blackMarket=BlackMarketSubMenu",
+		"blackMarket=BlackMarketSubMenu", "facebookLikeSubMenu=FacebookLikeSubMenu",
 	};
 
 	// Children the HUD finds by path; the three-part bars get their parts below.
@@ -149,6 +149,7 @@ public static class Scene
 			"Btn_Buy_vip2=VIP2/Btn_Buy", "Btn_Reward_Right_vip2=VIP2/Btn_Reward_Right", "VIP/Btn_Buy/Label:UILabel",
 			"VIP/Btn_Reward_Right/Label:UILabel", "VIP2/Btn_Buy/Label:UILabel", "VIP2/Btn_Reward_Right/Label:UILabel",
 		} },
+		{ typeof(FacebookLikeSubMenu), new[] { "DudeAndBubble/TextWrapper/FacebookLikeText:UILabel", "Button - Like/Label:UILabel" } },
 		{ typeof(EventSubMenu), Join(new[] {
 			"clonableEventListItem=Tabs/Grid/Item:UIToggledObjects,UIToggle", "clonableEventAchievement=Achievement",
 			"TabText:UILabel", "Tabs:UIScrollView", "Tabs/Grid:UIGrid", "Tabs/Grid/Item/TabText:UILabel", "Tabs/Grid/Item/DataRed",

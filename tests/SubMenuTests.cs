@@ -263,26 +263,16 @@ public class SubMenuTests : IDisposable
 	[Fact]
 	public void TheFacebookLikeRewardIsGivenOnce()
 	{
-		// The HUD holds no FacebookLikeSubMenu: here it stands on the HUD object as the others do.
-		FacebookLikeSubMenu like = hud.gameObject.AddComponent<FacebookLikeSubMenu>();
-		like.targetParent = new GameObject("FacebookLike");
-		foreach (string path in new[] { "DudeAndBubble/TextWrapper/FacebookLikeText", "Button - Like/Label" })
+		for (int i = 0; i < 2; i++)
 		{
-			Transform t = like.targetParent.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform child = new GameObject(name).transform;
-				child.parent = t;
-				t = child;
-			}
-			t.gameObject.AddComponent<UILabel>();
+			Tap("DebugButtonClicked");
+			EngineHost.Press("Show FB like");
+			EngineHost.RunFrames(2, 1f / 30f);
+			Assert.Equal(string.Format(TextManager.GetText("FACEBOOK_LIKE_DESCRIPTION"), g.likeUsInFacebookRewardMedals), Text(hud.facebookLikeSubMenu, "DudeAndBubble/TextWrapper/FacebookLikeText"));
+			Tap("LikeButtonClicked");
+			Assert.False(hud.facebookLikeSubMenu.targetParent.activeSelf);
 		}
-		like.Init();
-		like.ShowSubMenu(false);
-		Assert.Equal(string.Format(TextManager.GetText("FACEBOOK_LIKE_DESCRIPTION"), g.likeUsInFacebookRewardMedals), Text(like, "DudeAndBubble/TextWrapper/FacebookLikeText"));
-		Assert.True(u.TryToClaimFacebookLikeBonus());
-		Assert.False(u.TryToClaimFacebookLikeBonus());
-		Assert.Equal(g.likeUsInFacebookRewardMedals, u.medals);
+		Assert.Equal((g.likeUsInFacebookRewardMedals, 2), (u.medals, (int)u.howManyTimesFacebookLikeHasBeenShown));
 	}
 
 	[Fact]

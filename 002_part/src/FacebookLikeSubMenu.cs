@@ -44,6 +44,13 @@ public class FacebookLikeSubMenu : SubMenuBase
         }
     }
 
+    // The like button: the reward's medals come once (User.TryToClaimFacebookLikeBonus), then the dialog closes.
+    public void LikeButtonClicked()
+    {
+        GVar.Instance.user.TryToClaimFacebookLikeBonus();
+        CloseFacebookLikeDialog();
+    }
+
     public void CloseFacebookLikeDialog()
     {
         // Clicks that come too soon after the previous one are ignored, so one tap cannot close

@@ -220,6 +220,10 @@ public partial class InGameGUIController : MonoBehaviour
 			dlgMonthCard.Init();
 		}
 
+		if (facebookLikeSubMenu != null) {
+			facebookLikeSubMenu.Init();
+		}
+
 		if (BagMenu != null) {
 			BagMenu.Init();
 		}

@@ -145,6 +145,10 @@ public partial class InGameGUIController : MonoBehaviour
                 if (discountSubMenu != null)
                     discountSubMenu.HideSubMenu(withAnimation);
                 break;
+            case InGameGUIState.FacebookLike:
+                if (facebookLikeSubMenu != null)
+                    facebookLikeSubMenu.HideSubMenu(withAnimation);
+                break;
             case InGameGUIState.Announcement:
                 if (announcementSubMenu != null)
                     announcementSubMenu.HideSubMenu(withAnimation);
@@ -413,6 +417,10 @@ public partial class InGameGUIController : MonoBehaviour
                 break;
             case InGameGUIState.DiscountInfo:
                 discountSubMenu.ShowSubMenu(withAnimation);
+                ShowBlackVeil(withAnimation);
+                break;
+            case InGameGUIState.FacebookLike:
+                facebookLikeSubMenu.ShowSubMenu(withAnimation);
                 ShowBlackVeil(withAnimation);
                 break;
             case InGameGUIState.Announcement:

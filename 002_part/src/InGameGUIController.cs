@@ -156,6 +156,8 @@ public partial class InGameGUIController : MonoBehaviour
 
 	public BlackMarketSubMenu blackMarket;
 
+	public FacebookLikeSubMenu facebookLikeSubMenu;
+
 	public GameObject topMid;
 
 	public GameObject topRightCorner;
