@@ -13,6 +13,7 @@ using UnityEngine;
 //   press <label>                  a tap on the button of the debug panel (OnGUI) with that label
 //   Escape                         a key (any KeyCode name)
 // An argument is the name of a scene object, a number, a name of the parameter's enum or a text.
+// A point on the ground, where a finger meets the world, is x z (e.g. TouchClicker DragBuilding 12 20).
 // After each line it runs half a second of frames and prints the HUD labels that changed and the
 // HUD's panels that came or went.
 static class Program
@@ -169,6 +170,8 @@ static class Program
 					values[0] = GameObject.Find(argument);
 				else if (type == typeof(string))
 					values[0] = argument;
+				else if (type == typeof(Vector3) && argument.Split(' ').Length == 2)
+					try { values[0] = new Vector3(float.Parse(argument.Split(' ')[0], CultureInfo.InvariantCulture), 0f, float.Parse(argument.Split(' ')[1], CultureInfo.InvariantCulture)); } catch (FormatException) { }
 				else if (type.IsPrimitive && !type.IsEnum)
 					try { values[0] = Convert.ChangeType(argument, type, CultureInfo.InvariantCulture); } catch (FormatException) { }
 				if (values[0] == null)

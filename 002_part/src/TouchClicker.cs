@@ -109,6 +109,59 @@ public class TouchClicker : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The finger drags the selected building over the ground (the world point under it); the
+	/// building follows cell by cell with its name, and the log tells whether it may stand there.
+	/// </summary>
+	public void DragBuilding(Vector3 worldPosition)
+	{
+		if (selectedBuilding == null)
+		{
+			return;
+		}
+		Vector2i position = Positioner.GetMapPositionFromWorldCoordinate(worldPosition);
+		selectedBuilding.transform.position = Positioner.GetWorldCoordinateFromMapPosition(position);
+		ControllerHelper.inGameGUIController.RepositionBuildingText(GetBuildingGuiTargetWithId(selectedBuilding.id).position);
+		Debug.Log(selectedBuilding.buildingType + " " + selectedBuilding.id + (CanSelectedBuildingBePlacedHere() ? " may" : " may not") + " stand at " + position.x + "," + position.y);
+	}
+
+	/// <summary>
+	/// The finger lets go: at a free place the selected building stands there and the server is
+	/// told; on a taken one it goes back.
+	/// </summary>
+	public void ReleaseBuilding()
+	{
+		if (selectedBuilding == null)
+		{
+			return;
+		}
+		if (!CanSelectedBuildingBePlacedHere())
+		{
+			ResetBuildingPositionIfBuildingIsSelected();
+			return;
+		}
+		Vector2i position = Positioner.GetMapPositionFromWorldCoordinate(selectedBuilding.transform.position);
+		if (position.x == selectedBuilding.xPos && position.y == selectedBuilding.yPos)
+		{
+			return;
+		}
+		selectedBuilding.xPos = position.x;
+		selectedBuilding.yPos = position.y;
+		selectedBuildingOriginalPosition = selectedBuilding.transform.position;
+		if (GVar.Instance.loadFromNet)
+		{
+			NetClient.SendMoveCommand("Building", selectedBuilding.id, position.x, position.y);
+		}
+	}
+
+	// The map without the selected building has room for it where it now stands.
+	private bool CanSelectedBuildingBePlacedHere()
+	{
+		BaseMap map = GVar.Instance.playerMap.GetCurrentMap();
+		map.RemoveBuilding(selectedBuilding.id);
+		return map.CanPlaceBuilding(Positioner.GetMapPositionFromWorldCoordinate(selectedBuilding.transform.position), GVar.Instance.GetBuildingSize(selectedBuilding.buildingType));
+	}
+
+	/// <summary>
 	/// A selected building that was moved goes back to where it stood, and is no longer selected: its
 	/// context menu closes.
 	/// </summary>
@@ -118,7 +171,12 @@ public class TouchClicker : MonoBehaviour
 		{
 			return;
 		}
-		selectedBuilding.transform.position = selectedBuildingOriginalPosition;
+		if (selectedBuilding.transform.position != selectedBuildingOriginalPosition)
+		{
+			Debug.Log(selectedBuilding.buildingType + " " + selectedBuilding.id + " goes back to " + selectedBuilding.xPos + "," + selectedBuilding.yPos);
+			selectedBuilding.transform.position = selectedBuildingOriginalPosition;
+			ControllerHelper.inGameGUIController.RepositionBuildingText(GetBuildingGuiTargetWithId(selectedBuilding.id).position);
+		}
 		selectedBuilding = null;
 		ControllerHelper.inGameGUIController.HideContextMenu(true);
 		UpdateBuildingAreas();

@@ -302,6 +302,11 @@ public sealed partial class GameServer
                 Send(c, "InAppPurchaseAndroid", q, "InAppPurchaseAndroid success=false reason=-1");
                 return q.itemID + " (refused)";
             }
+            case "MoveAction":
+            {
+                var q = Read<MoveAction>(data);
+                return q.moveType + " " + q.id + " to " + q.x + "," + q.y;
+            }
             default:
                 return "(accepted, ignored)";
         }
