@@ -218,6 +218,35 @@ public class HudTests : IDisposable
 	}
 
 	[Fact]
+	public void ASelectedBuildingMovesToAFreePlaceAndGoesBackFromATakenOneOrOnAHudButton()
+	{
+		Play();
+		BuildingBase yard = Built(BuildingType.ConstructionYard), barracks = Built(BuildingType.Barracks);
+		TouchClicker touch = ControllerHelper.touchClicker;
+		Vector3 free = new Vector3(30f, 0f, 30f);
+		Select(barracks);
+		// Online, the move goes to NetClient's queue.
+		g.loadFromNet = true;
+		touch.DragBuilding(free);
+		touch.ReleaseBuilding();
+		g.loadFromNet = false;
+		MoveAction sent = ProtoBuf.Serializer.Deserialize<MoveAction>(new MemoryStream((byte[])NetClient.containerDatas[NetClient.containerNames.LastIndexOf("MoveAction")]));
+		Assert.Equal(("Building", barracks.id, 30, 30), (sent.moveType, sent.id, (int)sent.x, (int)sent.y));
+		Assert.Equal((30, 30), (barracks.xPos, barracks.yPos));
+		Assert.False(g.playerMap.GetCurrentMap().CanPlaceBuilding(new Vector2i(30, 30), 1));
+		touch.DragBuilding(yard.transform.position);
+		touch.ReleaseBuilding();
+		Run();
+		Assert.Equal(free, barracks.transform.position);
+		Assert.False(Shown("ContextMenu"));
+		Select(barracks);
+		touch.DragBuilding(new Vector3(10f, 0f, 10f));
+		hud.SettingsButtonClicked();
+		Run();
+		Assert.Equal((free, 30, 30), (barracks.transform.position, barracks.xPos, barracks.yPos));
+	}
+
+	[Fact]
 	public void WhatIsMissingIsToldInRedOrOfferedForMedals()
 	{
 		Play();
