@@ -10,7 +10,7 @@ using State = InGameGUIController.InGameGUIState;
 // The HUD's jobs in the example's scene (example/Scene.cs), run as a tap runs them, through the
 // frames; offline: GAME_SERVER names a loopback address where no server listens.
 [Collection("Engine")]
-public class HudTests : IDisposable
+public partial class HudTests : IDisposable
 {
 	readonly string prefsPath = EngineHost.PlayerPrefsPath, tempPrefs = Path.GetTempFileName();
 	readonly string gameServer = Environment.GetEnvironmentVariable("GAME_SERVER");

@@ -26,7 +26,8 @@ public class FinishWithMedalsPopup : SubMenuBase
 		CancelBuildingUpgrade,
 		CancelDestroyable,
 		SellDecoration,
-		ChangeLanguage
+		ChangeLanguage,
+		PayThenCallback
 	}
 
 	public ActionType actionType;
@@ -172,6 +173,15 @@ public class FinishWithMedalsPopup : SubMenuBase
 	public void SetReloadAllTeslasAction(GameResource reloadCost)
 	{
 		SetAction(ActionType.ReloadAllTeslas, null, null, reloadCost);
+	}
+
+	/// <summary>
+	/// The medals pay for what is lacking, then the callback does the job (a unit's training or research).
+	/// </summary>
+	public void SetPayThenCallbackAction(GameResource lacking, CallAfterPositiveButton positiveAction)
+	{
+		SetAction(ActionType.PayThenCallback, null, null, lacking);
+		callAfterPositiveButton = positiveAction;
 	}
 
 	public void SetCancelBuildingAction(BuildingBase building)
@@ -325,6 +335,12 @@ public class FinishWithMedalsPopup : SubMenuBase
 				break;
 			case ActionType.ChangeLanguage:
 				parentScript.settingsSubMenu.ChangeLanguage(language);
+				break;
+			case ActionType.PayThenCallback:
+				if (PayFor(resource) && callback())
+				{
+					parentScript.ShowFinishWithMedalsPopup(true);
+				}
 				break;
 		}
 	}

@@ -25,6 +25,12 @@ public partial class GVar {
 	public byte[] reserveBuildingMissileTrooperAmount;
 	// unitUpdates.csv: the slots a unit takes, by its size level.
 	private Dictionary<UnitBase.UnitType, byte[]> unitSizes;
+	// units.csv: the building that trains each unit, from which level, and in how many seconds;
+	// unitPrices.csv: what training it costs; unitUpgradeHq.csv: what researching its next levels
+	// costs and takes (the first entry leads to level 2).
+	private Dictionary<UnitBase.UnitType, CSVArrayElement> units;
+	private Dictionary<UnitBase.UnitType, CSVArrayElement> unitPrices;
+	private Dictionary<UnitBase.UnitType, CSVArrayElement> unitUpgrades;
 	// leagueValues.csv: the rewards of the alliances ranked 1st to 3rd in a war league.
 	private Dictionary<int, WarLeagueRewards> warLeagueRewards;
 	// campaigns.csv: the missions of each campaign, in campaign order.
@@ -155,6 +161,9 @@ public partial class GVar {
 				unitSizes[Parse<UnitBase.UnitType>(p.Key)] = Bytes(p.Value);
 			}
 		}
+		units = ReadUnitRows(folder, "units") ?? units;
+		unitPrices = ReadUnitRows(folder, "unitPrices") ?? unitPrices;
+		unitUpgrades = ReadUnitRows(folder, "unitUpgradeHq") ?? unitUpgrades;
 		rows = ReadTable(folder, "leagueValues");
 		if (rows != null) {
 			warLeagueRewards = new Dictionary<int, WarLeagueRewards>();
@@ -229,6 +238,20 @@ public partial class GVar {
 			}
 		}
 		return rows.ToArray();
+	}
+
+	// The table's rows by their Unit column, in the table's order.
+	private static Dictionary<UnitBase.UnitType, CSVArrayElement> ReadUnitRows(string folder, string table)
+	{
+		CSVArrayElement[] rows = ReadTable(folder, table);
+		if (rows == null) {
+			return null;
+		}
+		Dictionary<UnitBase.UnitType, CSVArrayElement> unitRows = new Dictionary<UnitBase.UnitType, CSVArrayElement>(UnitTypeComparer.Instance);
+		foreach (CSVArrayElement row in rows) {
+			unitRows[Parse<UnitBase.UnitType>(row.GetWithId("Unit"))] = row;
+		}
+		return unitRows;
 	}
 
 	// The table as key column -> value column.
@@ -393,6 +416,46 @@ public partial class GVar {
 	public byte GetUnitSizeMaxLevel(UnitBase.UnitType ut)
 	{
 		return (byte)unitSizes[ut].Length;
+	}
+
+	// The units a building of the type trains at the level.
+	public List<UnitBase.UnitType> GetUnitsTrainedIn(Base.BuildingType bt, int level)
+	{
+		List<UnitBase.UnitType> trained = new List<UnitBase.UnitType>();
+		foreach (KeyValuePair<UnitBase.UnitType, CSVArrayElement> unit in units) {
+			if (unit.Value.GetWithId("Building") == bt.ToString() && int.Parse(unit.Value.GetWithId("Building level")) <= level) {
+				trained.Add(unit.Key);
+			}
+		}
+		return trained;
+	}
+
+	public GameResource GetUnitPrice(UnitBase.UnitType ut)
+	{
+		return new GameResource(int.Parse(unitPrices[ut].GetWithId("Price")), Parse<GameResource.ResourceType>(unitPrices[ut].GetWithId("Cost type")));
+	}
+
+	public TimeSpan GetUnitTrainingTime(UnitBase.UnitType ut)
+	{
+		return TimeSpan.FromSeconds(int.Parse(units[ut].GetWithId("Training seconds")));
+	}
+
+	// The highest level a research of the unit reaches; for its size, no higher than its sizes go.
+	public byte GetUnitResearchMaxLevel(UnitBase.UnitType ut, ResearchType researchType)
+	{
+		int maxLevel = Ints(unitUpgrades[ut].GetWithId("Price by next level")).Length + 1;
+		return (byte)(researchType == ResearchType.UnitSize ? Math.Min(maxLevel, GetUnitSizeMaxLevel(ut)) : maxLevel);
+	}
+
+	// What researching the unit up to the level (2 or more) costs.
+	public GameResource GetUnitResearchPrice(UnitBase.UnitType ut, int level)
+	{
+		return new GameResource(Ints(unitUpgrades[ut].GetWithId("Price by next level"))[level - 2], Parse<GameResource.ResourceType>(unitUpgrades[ut].GetWithId("Cost type")));
+	}
+
+	public TimeSpan GetUnitResearchTime(UnitBase.UnitType ut, int level)
+	{
+		return TimeSpan.FromSeconds(Ints(unitUpgrades[ut].GetWithId("Seconds by next level"))[level - 2]);
 	}
 
 	public WarLeagueRewards GetWarLeagueRewards(int league)

@@ -664,6 +664,9 @@ public partial class InGameGUIController : MonoBehaviour {
 
     private void UnitTrainingCompleted(int buildingId) {
         RecheckBuildingTextPositionIfNeeded(buildingId);
+        if (currentState == InGameGUIState.TrainInfantry) {
+            trainSubMenu.ForcePopulateSubMenu();
+        }
     }
 
     private void CardDevelopCompleted(int buildingId) {

@@ -416,6 +416,128 @@ public class PlayerBase
 		return (byte)levelIfUnknown;
 	}
 
+	/// <summary>
+	/// Pays for one unit of the type and puts it into the first empty slot, trained in the building
+	/// after the units it already trains.
+	/// </summary>
+	public ActionResult StartUnitTraining(UnitBase.UnitType unitType, BuildingBase building)
+	{
+		int slotIndex = FindFirstEmptyUnitSlot();
+		if (slotIndex < 0)
+		{
+			return ActionResult.NoSpaceInUnitSlots;
+		}
+		GameResource price = GVar.Instance.GetUnitPrice(unitType);
+		if (!GVar.Instance.user.CanAfford(price))
+		{
+			return EnumHelper.GetActionResultFromResourceType(price.type);
+		}
+		GVar.Instance.user.UseResource(price);
+		UnitSlot slot = unitSlots[slotIndex];
+		slot.unitType = unitType;
+		slot.buildingId = building.id;
+		slot.isTrained = false;
+		slot.ids = new List<int>(GetNextXUnitIdsAndIncreaseAfter(GVar.Instance.GetUnitSizeAtLevel(unitType, GetUnitSizeLevelOfUnit(unitType, 1))));
+		slot.trainingEndTime = GetTrainingEndTime(building.id) + GVar.Instance.GetUnitTrainingTime(unitType);
+		gameEventSystem.AddEvent(new GameEvent(GameEventType.Training, slot.trainingEndTime, building.id));
+		if (GVar.Instance.loadFromNet)
+		{
+			NetClient.SendAddUnitCommand(unitType, 1, building.id, true);
+		}
+		return ActionResult.Success;
+	}
+
+	/// <summary>
+	/// Takes the building's last unit of the type that is not trained yet out of its slot and gives
+	/// half its price back, as a cancelled build does, as much as the storage takes; the units after
+	/// it move up. False when there is none.
+	/// </summary>
+	public bool CancelUnitTraining(UnitBase.UnitType unitType, BuildingBase building)
+	{
+		UnitSlot slot = null;
+		foreach (UnitSlot s in unitSlots)
+		{
+			if (s.unitType == unitType && s.buildingId == building.id && !s.isTrained && (slot == null || s.trainingEndTime > slot.trainingEndTime))
+			{
+				slot = s;
+			}
+		}
+		if (slot == null)
+		{
+			return false;
+		}
+		GameResource refund = GVar.Instance.GetUnitPrice(unitType);
+		refund.amount = Math.Min((int)(refund.amount * 0.5f), GVar.Instance.user.HowMuchCanStillCollect(refund.type));
+		GVar.Instance.user.GiveResource(refund);
+		gameEventSystem.RemoveEvent(GameEventType.Training, slot.trainingEndTime);
+		// The unit in training gives back only the time it had left.
+		TimeSpan gained = GVar.Instance.GetUnitTrainingTime(unitType);
+		if (slot.trainingEndTime - GVar.Instance.timestamp < gained)
+		{
+			gained = slot.trainingEndTime - GVar.Instance.timestamp;
+		}
+		foreach (UnitSlot s in unitSlots)
+		{
+			if (s.buildingId == building.id && !s.IsEmpty() && !s.isTrained && s.trainingEndTime > slot.trainingEndTime)
+			{
+				gameEventSystem.ResetTrainingCompleteTime(s.trainingEndTime, s.trainingEndTime - gained);
+				s.trainingEndTime -= gained;
+			}
+		}
+		unitSlots[unitSlots.IndexOf(slot)] = new UnitSlot();
+		if (GVar.Instance.loadFromNet)
+		{
+			NetClient.SendAddUnitCommand(unitType, 1, building.id, false);
+		}
+		return true;
+	}
+
+	// When the building's units in training are all trained; now when it trains none.
+	public DateTime GetTrainingEndTime(int buildingId)
+	{
+		DateTime end = GVar.Instance.timestamp;
+		foreach (UnitSlot slot in unitSlots)
+		{
+			if (slot.buildingId == buildingId && !slot.IsEmpty() && !slot.isTrained && slot.trainingEndTime > end)
+			{
+				end = slot.trainingEndTime;
+			}
+		}
+		return end;
+	}
+
+	public int GetFinishTrainingNowMedalsNeed(int buildingId)
+	{
+		return GVar.Instance.ConvertTimeToMedals(GetTrainingEndTime(buildingId) - GVar.Instance.timestamp);
+	}
+
+	/// <summary>
+	/// Pays medals to end the building's training now; its Training events then mark the slots
+	/// trained.
+	/// </summary>
+	public ActionResult FinishUnitTrainingNow(int buildingId)
+	{
+		GameResource medals = new GameResource(GetFinishTrainingNowMedalsNeed(buildingId), GameResource.ResourceType.Medals);
+		if (!GVar.Instance.user.CanAfford(medals))
+		{
+			return ActionResult.NotEnoughMedals;
+		}
+		GVar.Instance.user.UseResource(medals);
+		foreach (UnitSlot slot in unitSlots)
+		{
+			if (slot.buildingId == buildingId && !slot.IsEmpty() && !slot.isTrained)
+			{
+				gameEventSystem.ResetTrainingCompleteTime(slot.trainingEndTime, GVar.Instance.timestamp);
+				slot.trainingEndTime = GVar.Instance.timestamp;
+			}
+		}
+		if (GVar.Instance.loadFromNet)
+		{
+			NetClient.SendFinishUnitTrainingCommand(buildingId);
+		}
+		return ActionResult.Success;
+	}
+
 	public GameResource GetAllMinesRearmingPrice()
 	{
 		GameResource price = new GameResource(0, GameResource.ResourceType.Coins);

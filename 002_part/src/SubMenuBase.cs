@@ -82,6 +82,25 @@ public class SubMenuBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// What the price lacks is offered for medals, as for a building; once paid, retry does the job.
+	/// </summary>
+	protected void OfferLackingForMedals(GameResource price, CallAfterPositiveButton retry)
+	{
+		GameResource lacking = GVar.Instance.user.HowMuchMoreIsNeededFor(price);
+		int medals = Functions.CalculateResourcesToMedals(lacking.amount);
+		parentScript.ShowFinishWithMedalsPopup(true);
+		if (price.type == GameResource.ResourceType.Coins)
+		{
+			parentScript.finishWithMedalsPopup.SetNotEnoughCoins(lacking.amount, medals);
+		}
+		else
+		{
+			parentScript.finishWithMedalsPopup.SetNotEnoughSupplies(lacking.amount, medals);
+		}
+		parentScript.finishWithMedalsPopup.SetPayThenCallbackAction(lacking, retry);
+	}
+
 	protected static string BuildingTitle(BuildingBase building, int level)
 	{
 		return LocalizationHelper.GetLocalizedBuildingType(building.buildingType) + " " + TextManager.GetText("LEVEL_CAPITAL") + level;
