@@ -46,4 +46,20 @@ public partial class HudTests
 		Run(2);
 		Assert.Equal((8, "Rifleman x3\nGrenadier x2"), (g.user.medals, menu.slotsLabel.text));
 	}
+
+	[Fact]
+	public void AReserveBuildingKeepsAUnitTypeItsLevelUnlocks()
+	{
+		Play();
+		Reserve reserve = (Reserve)Built(BuildingType.Reserve, 2);
+		Select(reserve);
+		Tap(Action.SelectDefence);
+		SelectDefenceUnitSubMenu menu = hud.selectDefenceUnitSubMenu;
+		Assert.Equal("Rifleman x3\nGrenadier x1", menu.unitsLabel.text);
+		// Missile troopers come with level 3.
+		menu.SelectDefenceUnitButtonClicked(Unit.MissileTrooper);
+		Assert.Equal(Unit.NONE, reserve.reserveUnitType);
+		menu.SelectDefenceUnitButtonClicked(Unit.Grenadier);
+		Assert.Equal((Unit.Grenadier, "Grenadier"), (reserve.reserveUnitType, menu.selectedLabel.text));
+	}
 }

@@ -137,6 +137,8 @@ public class PlayerBase
 			return new VehicleFactory();
 		case Base.BuildingType.ResearchCenter:
 			return new ResearchCenter();
+		case Base.BuildingType.Reserve:
+			return new Reserve();
 		}
 		return new BuildingBase();
 	}
