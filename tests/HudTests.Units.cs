@@ -3,6 +3,7 @@ using Base;
 using UnityEngine;
 using Xunit;
 using Action = InGameGUIController.ContextMenuButtonAction;
+using State = InGameGUIController.InGameGUIState;
 using Unit = UnitBase.UnitType;
 
 // The building menus that train, hold and research units, as the HUD's taps run them.
@@ -61,5 +62,30 @@ public partial class HudTests
 		Assert.Equal(Unit.NONE, reserve.reserveUnitType);
 		menu.SelectDefenceUnitButtonClicked(Unit.Grenadier);
 		Assert.Equal((Unit.Grenadier, "Grenadier"), (reserve.reserveUnitType, menu.selectedLabel.text));
+	}
+
+	[Fact]
+	public void AResearchRunsToItsEndAndTheUnitsTrainedAfterItAreOfTheNewLevel()
+	{
+		Play();
+		Select(Built(BuildingType.ResearchCenter));
+		Tap(Action.Research);
+		ResearchCenterSubMenu menu = hud.researchCenterSubMenu;
+		Assert.StartsWith("Rifleman Damage 1 -> 2 200:coins: 30s\n", menu.researchLabel.text);
+		menu.ResearchButtonClicked(ResearchType.UnitSize);
+		// One research at a time.
+		menu.ResearchButtonClicked(ResearchType.Damage);
+		Run();
+		Assert.Equal((1300, "Rifleman UnitSize"), (g.user.coins, menu.currentResearchLabel.text));
+		g.timestamp += TimeSpan.FromSeconds(31);
+		Run(2);
+		UnitLevels rifleman = g.playerBase.currentUnitLevels[0];
+		Assert.Equal((1, 1, 2), (rifleman.damageLevel, rifleman.healthLevel, rifleman.unitSizeLevel));
+		hud.ChangeStateTo(State.Basic);
+		Run();
+		Select(Built(BuildingType.Barracks));
+		Tap(Action.Train);
+		hud.trainSubMenu.TrainUnitButtonClicked(Unit.Rifleman);
+		Assert.Equal("Rifleman x4 ...", hud.trainSubMenu.slotsLabel.text);
 	}
 }

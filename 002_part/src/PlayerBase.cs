@@ -73,7 +73,8 @@ public class PlayerBase
 
 	/// <summary>
 	/// Runs the base's clock, once a frame: finishes the builds, upgrades and destructions that
-	/// are due (they raise their instant events) and fires the timed events that are due.
+	/// are due (they raise their instant events) and the unit research that is due, and fires the
+	/// timed events that are due.
 	/// </summary>
 	public void UpdateBase(DateTime currentTime)
 	{
@@ -94,6 +95,11 @@ public class PlayerBase
 			{
 				d.CompleteDestruction(this);
 			}
+		}
+		ResearchCenter researchCenter = GetResearchCenter();
+		if (researchCenter != null && researchCenter.IsResearchUnderWork() && researchCenter.researchEndTime <= currentTime)
+		{
+			researchCenter.CompleteResearch(this);
 		}
 		gameEventSystem.CheckListAndProcessHappenedEvents(currentTime);
 	}

@@ -13,4 +13,25 @@ public class UnitLevels
 	{
 		this.type = type;
 	}
+
+	public byte GetLevel(ResearchType researchType)
+	{
+		return researchType == ResearchType.Damage ? damageLevel : researchType == ResearchType.Health ? healthLevel : unitSizeLevel;
+	}
+
+	public void RaiseLevel(ResearchType researchType)
+	{
+		if (researchType == ResearchType.Damage)
+		{
+			damageLevel++;
+		}
+		else if (researchType == ResearchType.Health)
+		{
+			healthLevel++;
+		}
+		else
+		{
+			unitSizeLevel++;
+		}
+	}
 }
