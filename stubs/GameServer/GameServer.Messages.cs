@@ -278,6 +278,24 @@ public sealed partial class GameServer
                 Send(c, "DonateTroopsResults", q, "DonateTroopsAction slot " + q.unitSlot + " delivered");
                 return "unit " + q.unitType + " to " + q.receiverUserId;
             }
+            // The building menus' unit actions: accepted, logged with what they carry.
+            case "TrainUnit":
+            {
+                var q = Read<TrainUnit>(data);
+                return (q.adding ? "adds " : "takes back ") + q.trainAmount + " of unit " + q.unitType + " in building " + q.buildingId;
+            }
+            case "FinishUnitTrainingAction":
+                return "building " + Read<FinishUnitTrainingAction>(data).buildingId + " finishes its training now";
+            case "ResearchUnitAction":
+            {
+                var q = Read<ResearchUnitAction>(data);
+                return "unit " + q.unitType + " research " + q.researchType;
+            }
+            case "SetReserveUnitAction":
+            {
+                var q = Read<SetReserveUnitAction>(data);
+                return "building " + q.buildingId + " holds unit " + q.unitType;
+            }
             // Every purchase validation is refused.
             case "InAppPurchase":
             {
