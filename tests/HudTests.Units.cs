@@ -19,6 +19,8 @@ public partial class HudTests
 		Tap(Action.Train);
 		TrainSubMenu menu = hud.trainSubMenu;
 		Assert.Equal("Rifleman 50:steel: 10s\nGrenadier 80:steel: 15s", menu.unitsLabel.text);
+		// Paratroopers come with level 3.
+		menu.TrainUnitButtonClicked(Unit.Paratrooper);
 		menu.TrainUnitButtonClicked(Unit.Rifleman);
 		menu.TrainUnitButtonClicked(Unit.Grenadier);
 		Run();

@@ -59,11 +59,15 @@ public class TrainSubMenu : SubMenuBase
 	}
 
 	/// <summary>
-	/// A tap on a unit: it goes into a free slot to be trained, its timer over the building, or the
-	/// HUD says what is missing.
+	/// A tap on a unit the building trains: it goes into a free slot to be trained, its timer over
+	/// the building, or the HUD says what is missing.
 	/// </summary>
 	public void TrainUnitButtonClicked(UnitBase.UnitType unitType)
 	{
+		if (!GVar.Instance.GetUnitsTrainedIn(trainingBuilding.buildingType, trainingBuilding.level).Contains(unitType))
+		{
+			return;
+		}
 		ActionResult result = GVar.Instance.playerBase.StartUnitTraining(unitType, trainingBuilding);
 		if (result == ActionResult.NoSpaceInUnitSlots)
 		{
