@@ -525,6 +525,11 @@ public class PlayerBase
 	/// </summary>
 	public ActionResult FinishUnitTrainingNow(int buildingId)
 	{
+		// Nothing in training: no medals, nothing sent.
+		if (GetTrainingEndTime(buildingId) <= GVar.Instance.timestamp)
+		{
+			return ActionResult.Success;
+		}
 		GameResource medals = new GameResource(GetFinishTrainingNowMedalsNeed(buildingId), GameResource.ResourceType.Medals);
 		if (!GVar.Instance.user.CanAfford(medals))
 		{
