@@ -479,7 +479,7 @@ public partial class InGameGUIController : MonoBehaviour
 
 	public void SetupTimerToDestroyable(Transform target, DestroyableBase db, bool isFromLevelStart)
 	{
-		// Destruction timers are created only in Normal map mode.
+		// Destruction timers are created only in Home map mode.
 		if (GVar.Instance.playerMap.GetCurrentMapMode() != PlayerMap.MapMode.Home)
 		{
 			return;
