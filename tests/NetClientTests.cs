@@ -184,7 +184,9 @@ public class NetClientTests : IDisposable
 		Assert.Equal("", g.user.allianceName);
 		NetClient.SendRequestCreateAlliance("Owls", 1, 10, 3, 4, "night");
 		Until(() => g.user.allianceName == "Owls");
-		Assert.NotEqual(0, g.user.allianceId);
+		NetClient.SendRequestAlliancesList();
+		Until(() => ServerGUIBridge.allianceListMessage.names.Contains("Owls"));
+		Assert.Equal(ServerGUIBridge.allianceListMessage.ids[Array.IndexOf(ServerGUIBridge.allianceListMessage.names, "Owls")], g.user.allianceId);
 		Assert.Equal((1, 3, 4), (g.user.allianceMemberCount, g.user.allianceFrameNumber, g.user.allianceBannerNumber));
 		NetClient.SendGetAllianceData(bobs);
 		Until(() => ServerGUIBridge.allianceData.name == "Bobs");
@@ -243,9 +245,14 @@ public class NetClientTests : IDisposable
 		server.DropConnections();
 		int order = NetClient.currentOrderNumber;
 		NetClient.SendCommand("EndTutorial");
-		// No sync has come for 8 s (NetClient tries to reconnect after 7).
-		NetClient.lastSyncTime = DateTime.UtcNow.AddSeconds(-8);
-		Until(() => NetClient.justReconnected && !NetClient.backupContainerOrderNumbers.Contains(order) && !NetClient.containerOrderNumbers.Contains(order));
+		// No sync has come for 8 s (NetClient tries to reconnect after 7), also when a frame that came
+		// before the drop is handled after it.
+		Until(() =>
+		{
+			if (!NetClient.reconnecting && !NetClient.justReconnected)
+				NetClient.lastSyncTime = DateTime.UtcNow.AddSeconds(-8);
+			return NetClient.justReconnected && !NetClient.backupContainerOrderNumbers.Contains(order) && !NetClient.containerOrderNumbers.Contains(order);
+		});
 		Assert.False(NetClient.reconnecting);
 	}
 
@@ -340,10 +347,13 @@ public class NetClientTests : IDisposable
 		NetClient.SendCommand("C");
 		Sync(ns, 1);
 		Batch(ns, "Command sync Command", 0, 2, 3);
-		Assert.Equal(new[] { 0, 2, 3 }, NetClient.backupContainerOrderNumbers);
+		// NetClient writes the frame under its lock before it records the backups.
+		lock (NetClient.netClientLock)
+			Assert.Equal(new[] { 0, 2, 3 }, NetClient.backupContainerOrderNumbers);
 		Sync(ns, 0, 2, 3);
 		Container c = Batch(ns, "sync", 4);
 		Assert.Equal(new[] { 0, 2, 3 }, Serializer.Deserialize<SyncConnection>(new MemoryStream(c.data[0])).messageReceipts);
-		Assert.Equal(new[] { 4 }, NetClient.backupContainerOrderNumbers);
+		lock (NetClient.netClientLock)
+			Assert.Equal(new[] { 4 }, NetClient.backupContainerOrderNumbers);
 	}
 }

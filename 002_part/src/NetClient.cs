@@ -185,6 +185,10 @@ public static class NetClient
 		{
 			try
 			{
+				// A read of a connection that Reset has closed ends here: SocketConnected checks the
+				// current client, and its Peek would wait behind the current connection's read.
+				if (ar.AsyncState != networkStream)
+					return;
 				if (SocketConnected(client) == false)
 					return;
 				NetworkStream network = (NetworkStream)ar.AsyncState;
