@@ -241,7 +241,7 @@ public class HudTests : IDisposable
 		// No alliance tokens: the medals pay for them.
 		Assert.Equal("Not enough alliance tokens", hud.finishWithMedalsPopup.topicLabel.text);
 		Confirm();
-		Assert.True(g.user.medals < 100);
+		Assert.Equal(100 - Functions.CalculateAllianceMoneyToMedals(barracks.GetBoostPrice()), g.user.medals);
 		Select(barracks);
 		Assert.Equal("23h 59m", Button(Action.Boost).transform.Find("Label - Bottom").GetComponent<UILabel>().text);
 	}
@@ -271,10 +271,11 @@ public class HudTests : IDisposable
 		Assert.Equal((false, 900), (mine.needRearming, g.user.coins));
 		Tesla tesla = (Tesla)Built(BuildingType.Tesla);
 		tesla.loadedAmount = 0;
+		int reloadCost = g.GetBuildingReloadCost(tesla).amount;
 		Select(tesla);
 		Tap(Action.Reload);
 		Assert.Equal(g.teslaLoadedAmountMax, tesla.loadedAmount);
-		Assert.True(g.user.coins < 900);
+		Assert.Equal(900 - reloadCost, g.user.coins);
 		int coins = g.user.coins;
 		BuildingBase decoration = Built(BuildingType.Decoration1);
 		Select(decoration);

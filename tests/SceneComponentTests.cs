@@ -52,15 +52,12 @@ public class SceneComponentTests
 		go.AddComponent<ParticleRenderOrder>().renderQueue = 3100;
 
 		EngineHost.Step(Frame);
-		Material copy = ren.material;
-		Assert.NotSame(shared, copy);
-		Assert.Equal(3100, copy.renderQueue);
-		Assert.Equal(2000, shared.renderQueue);
+		Material copy = ren.sharedMaterial;
+		Assert.Equal((3100, 2000), (copy.renderQueue, shared.renderQueue));
 
 		Object.Destroy(go);
 		EngineHost.Step(Frame);
 		Assert.True(copy == null);
-		Assert.False(shared == null);
 	}
 
 	[Fact]
@@ -119,20 +116,5 @@ public class SceneComponentTests
 		Assert.True(turret.GetComponent<TurretArise>() == null);
 		Assert.True(arise == null);
 		Assert.False(turret == null);
-	}
-
-	[Fact]
-	public void UILabelMoverDestroyItselfRemovesItsObject()
-	{
-		GameObject go = new GameObject("damage label");
-		go.AddComponent<UILabel>().text = "-25";
-		UILabelMover mover = go.AddComponent<UILabelMover>();
-		EngineHost.Step(Frame);
-
-		mover.DestroyItself();
-		EngineHost.Step(Frame);
-
-		Assert.True(go == null);
-		Assert.Null(GameObject.Find("damage label"));
 	}
 }

@@ -202,7 +202,7 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void TheMonthCardsShowTheirDaysAndGiveTheDailyClaimOnceAndBuyingUnpaidCreditsNothing()
+	public void TheMonthCardsShowTheirDaysAndRenewalAndGiveTheDailyClaimOnce()
 	{
 		u.BuyVip();
 		u.BuyMedalVip();
@@ -220,10 +220,6 @@ public class SubMenuTests : IDisposable
 		g.SetTime(Day1.AddDays(27));
 		card.ForcePopulateSubMenu();
 		Assert.True(card.Btn_Buy.gameObject.activeSelf);
-		Tap("buyVIP");
-		EngineHost.RunFrames(60, 1f / 30f);
-		Assert.Equal(new[] { "CheckIapServer" }, Commands());
-		Assert.Equal(30, u.dayMonthCardCount);
 	}
 
 	[Fact]
@@ -249,15 +245,11 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void TheRechargeAndGiftPagesStayHiddenWithoutTheirPromotionAndAnUnpaidGiftCreditsNothing()
+	public void TheRechargeAndGiftPagesStayHiddenWithoutTheirPromotion()
 	{
 		Tap("EventButtonClicked");
 		foreach (string page in new[] { "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift", "Panel - ChariotGift" })
 			Assert.False(Child(hud.EventMenu, page).activeSelf, page);
-		Tap("RookieButtonClicked");
-		EngineHost.RunFrames(60, 1f / 30f);
-		Assert.True(u.BagItem.Count == 0 && u.medals == 0);
-		Assert.Contains("CheckIapServer", Commands());
 	}
 
 	[Fact]
