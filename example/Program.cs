@@ -105,6 +105,8 @@ static class Program
 			EngineHost.Press(line.Substring(6).Replace("\\n", "\n"));
 		else if (Enum.TryParse(line, out KeyCode key))
 			EngineHost.PressKey(key);
+		else if (line.StartsWith("look ") && GameObject.Find(line.Substring(5)) != null)
+			Look(GameObject.Find(line.Substring(5)).transform, line.Substring(5));
 		else
 		{
 			string[] words = line.Split(' ', 2);
@@ -115,6 +117,22 @@ static class Program
 				target = hud.gameObject;
 			Send(target, words[0], words.Length > 1 ? words[1] : null);
 		}
+	}
+
+	// look <object>: the object and its children as they would be drawn: shown or hidden, scale, a
+	// turn, a renderer's render queue, a mesh's first vertices.
+	static void Look(Transform t, string path)
+	{
+		string seen = path + ": " + (t.gameObject.activeSelf ? "shown" : "hidden") + ", scale " + t.localScale;
+		if (t.up != new Vector3(0f, 1f, 0f))
+			seen += ", rotation " + t.rotation;
+		if (t.GetComponent<Renderer>() != null)
+			seen += ", render queue " + t.GetComponent<Renderer>().sharedMaterial.renderQueue;
+		if (t.GetComponent<MeshFilter>() != null)
+			seen += ", vertices " + t.GetComponent<MeshFilter>().mesh.vertices[0] + " " + t.GetComponent<MeshFilter>().mesh.vertices[1];
+		Console.WriteLine(seen);
+		for (int i = 0; i < t.childCount; i++)
+			Look(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}
 
 	// Calls the method on every script of the object that has it, as SendMessage does; an object

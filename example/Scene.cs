@@ -230,6 +230,20 @@ public static class Scene
 		atlases.Atlas_Edges = atlases.normalAtlases[2];
 		atlases.Atlas_Unit = atlases.normalAtlases[3];
 		Path(null, "GameLoader:GameLoader").GetComponent<GameLoader>().hud = hud;
+		// The base's own prefabs: a radar that turns, a smoke and a flare particle object, a turret that
+		// rises as it is placed (its parts hidden until then), a tree whose mesh and shadow sway.
+		Path(null, "Radar:RotateObject");
+		Path(null, "Smoke:ParticleSystem,Renderer,ParticleRenderOrder").GetComponent<Renderer>().sharedMaterial = new Material();
+		Path(null, "Flare:ParticleSystem,Renderer,ParticleRenderOrderSwitcher").GetComponent<Renderer>().sharedMaterial = new Material();
+		Transform[] turret = new Transform[4];
+		for (int i = 0; i < turret.Length; i++)
+		{
+			turret[i] = Path(null, i < 3 ? "Turret/Wrapper/Part_0" + (i + 1) : "Turret/Shadow").transform;
+			turret[i].gameObject.SetActive(false);
+		}
+		Path(null, "Turret:TurretArise").GetComponent<TurretArise>().ActivateTurret(turret[0], turret[1], turret[2], turret[3]);
+		foreach (string tree in new[] { "Tree/Shadow/SpriteChild:MeshFilter", "Tree/Wrapper/Pivot/Sprite/SpriteChild:MeshFilter,TreeAnimation" })
+			Path(null, tree).GetComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 0, 0), new Vector3(1, 0, 0) } };
 		// What waits hidden until the game shows it.
 		foreach (GameObject go in new[] { hud.redNotificationText, hud.whiteNotificationText, hud.looneyToonsParent, hud.BagMenu.dlg_useItem })
 			go.SetActive(false);
