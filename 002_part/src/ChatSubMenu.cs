@@ -12,6 +12,8 @@ public class ChatSubMenu : SubMenuBase
 
 	public UILabel messagesLabel;
 
+	public UIInput chatInput;
+
 	/// <summary>
 	/// How many of the latest messages the window lists.
 	/// </summary>
@@ -32,14 +34,33 @@ public class ChatSubMenu : SubMenuBase
 
 	protected override void PopulateSubMenu()
 	{
+		if (isAllianceMode && GVar.Instance.loadFromNet && GVar.Instance.user.allianceId > 0)
+		{
+			NetClient.RequestAllianceChatMessages(GVar.Instance.user.allianceId);
+		}
+		ShowMessages();
+	}
+
+	private List<AllianceChatMessageItem> shownAllianceList;
+
+	// The lines that come while the window is open join it.
+	private void Update()
+	{
+		lock (NetClient.netClientLock)
+		{
+			if (targetParent.activeSelf && (isAllianceMode ? shownAllianceList != NetClient.allianceChatMessagesList : NetClient.newChatMessages.Count > 0))
+			{
+				ShowMessages();
+			}
+		}
+	}
+
+	private void ShowMessages()
+	{
 		List<ChatMessage> shown;
 		if (isAllianceMode)
 		{
-			allianceChatMessageContents = new List<AllianceChatMessageItem>(NetClient.allianceChatMessagesList);
-			if (GVar.Instance.loadFromNet && GVar.Instance.user.allianceId > 0)
-			{
-				NetClient.RequestAllianceChatMessages(GVar.Instance.user.allianceId);
-			}
+			allianceChatMessageContents = new List<AllianceChatMessageItem>(shownAllianceList = NetClient.allianceChatMessagesList);
 			shown = allianceChatMessageContents.ConvertAll(item => item.message);
 		}
 		else
@@ -55,5 +76,26 @@ public class ChatSubMenu : SubMenuBase
 		{
 			messagesLabel.text += shown[i].name + ": " + shown[i].message + "\n";
 		}
+	}
+
+	/// <summary>
+	/// The send button: the typed line goes to the alliance in alliance mode, else to every player.
+	/// </summary>
+	public void SendChatButtonClicked()
+	{
+		string line = chatInput.value.Trim();
+		if (line.Length == 0 || !GVar.Instance.loadFromNet || (isAllianceMode && GVar.Instance.user.allianceId <= 0))
+		{
+			return;
+		}
+		if (isAllianceMode)
+		{
+			NetClient.SendAllianceChatMessage(line);
+		}
+		else
+		{
+			NetClient.SendChatMessage(line);
+		}
+		chatInput.value = string.Empty;
 	}
 }

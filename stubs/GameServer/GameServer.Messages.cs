@@ -130,6 +130,7 @@ public sealed partial class GameServer
             {
                 var q = Read<ChatMessage>(data);
                 q.allianceName = AllianceOf(me)?.Name ?? "";
+                q.name = string.IsNullOrEmpty(q.name) ? me?.Name : q.name;
                 foreach (Conn o in conns.Where(o => o.Player != null && !o.Closed))
                     Send(o, "ChatMessage", q, "ChatMessage from " + q.name + ": " + q.message);
                 return q.name + ": " + q.message;
@@ -141,7 +142,7 @@ public sealed partial class GameServer
                 if (a == null)
                     return q.message + " (sender in no alliance, dropped)";
                 // NetClient reads these lines as "time,specialMessageType,name,id,message".
-                a.Chat.Add(DateTime.UtcNow.ToString("o") + "," + q.specialMessageType + "," + (q.name ?? me?.Name ?? "").Replace(',', ' ') + "," + q.id + "," + q.message);
+                a.Chat.Add(DateTime.UtcNow.ToString("o") + "," + q.specialMessageType + "," + (string.IsNullOrEmpty(q.name) ? me?.Name ?? "" : q.name).Replace(',', ' ') + "," + q.id + "," + q.message);
                 if (a.Chat.Count > 50)
                     a.Chat.RemoveAt(0);
                 foreach (Player m in a.Members.Where(m => m.Conn != null && !m.Conn.Closed))
@@ -246,6 +247,11 @@ public sealed partial class GameServer
                 {
                     Send(c, "IapServerAvailable", q, "Command CheckIapServer");
                     return "CheckIapServer";
+                }
+                if (q.name == "GetLatestAnnouncements")
+                {
+                    Send(c, "LatestAnnouncements", Announcements(), "AnnouncementsMessage " + announcements.Count + " announcements");
+                    return q.name;
                 }
                 if (q.name == "RequestPlayerTopList" || q.name == "RequestAllianceTopList")
                     return TopList(c, me, q.name == "RequestAllianceTopList");
@@ -395,13 +401,14 @@ public sealed partial class GameServer
     }
 
     /// <summary>
-    /// The one war this server keeps: the first five alliances it holds, all at score 0, ending at
+    /// A war started on the console (GameServer.Console.cs) between its two alliances; any other war
+    /// id: the first five alliances the server holds. All at score 0, ending at
     /// the next midnight UTC. The client reads allianceIds, allianceScores, the flag arrays and
     /// lastAttacks ("allianceId,ticks") in parallel, and playerScores as "userId,allianceId,bonus,score,won".
     /// </summary>
     GetWarInfo War(int warId)
     {
-        var l = alliances.Values.OrderBy(a => a.Id).Take(5).ToList();
+        var l = wars.TryGetValue(warId, out Alliance[] inWar) ? inWar.ToList() : alliances.Values.OrderBy(a => a.Id).Take(5).ToList();
         DateTime end = DateTime.UtcNow.Date.AddDays(1);
         var w = new GetWarInfo(warId) { currentWarEndTime = end, nextWarStartTime = end.AddDays(1) };
         if (l.Count == 0)

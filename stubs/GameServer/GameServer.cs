@@ -46,7 +46,7 @@ public sealed partial class GameServer : IDisposable
         tasks.Add(AcceptLoop());
     }
 
-    /// <summary>Port: first argument, else GAME_SERVER_PORT, else 10001. Runs until Ctrl+C or SIGTERM.</summary>
+    /// <summary>Port: first argument, else GAME_SERVER_PORT, else 10001. Runs until Ctrl+C or SIGTERM, reading console lines (ConsoleLine) on standard input.</summary>
     public static int Main(string[] args)
     {
         string arg = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
@@ -55,6 +55,8 @@ public sealed partial class GameServer : IDisposable
         using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => { c.Cancel = true; done.Set(); });
         using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; done.Set(); });
         using var server = Start(port);
+        // The operator's console; a closed standard input leaves the server running.
+        new Thread(() => { for (string line; (line = Console.ReadLine()) != null;) Log(server.ConsoleLine(line)); }) { IsBackground = true }.Start();
         done.Wait();
         return 0;
     }

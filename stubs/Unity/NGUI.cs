@@ -190,3 +190,14 @@ public static class NGUITools
 		return go;
 	}
 }
+
+// A text field: the player's typing (Insert, as the keyboard types) goes into value.
+public class UIInput : MonoBehaviour
+{
+	public string value = "";
+
+	protected virtual void Insert(string text)
+	{
+		value += text;
+	}
+}
