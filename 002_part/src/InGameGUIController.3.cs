@@ -127,9 +127,10 @@ public partial class InGameGUIController : MonoBehaviour {
                 UpdatePlayerAllianceInfo(GVar.Instance.user.allianceName, GVar.Instance.user.allianceBannerNumber, GVar.Instance.user.allianceFrameNumber);
             }
             if (ServerGUIBridge.playerAndAllianceInfo != null && GVar.Instance.playerMap.GetCurrentMapMode() == PlayerMap.MapMode.Home && ServerGUIBridge.playerAndAllianceInfo.id == GVar.Instance.user.userID) {
-                // Adds a new LabelTimeUpdater each time player info arrives, then initialises it
-                // from the shield end time in ticks.
-                shieldDuration.gameObject.AddComponent<LabelTimeUpdater>();
+                // The shield label's LabelTimeUpdater, added with the first player info, is set to
+                // the shield end time in ticks each time player info arrives.
+                if (shieldDuration.GetComponent<LabelTimeUpdater>() == null)
+                    shieldDuration.gameObject.AddComponent<LabelTimeUpdater>();
                 shieldDuration.gameObject.GetComponent<LabelTimeUpdater>().Init(new DateTime(ServerGUIBridge.playerAndAllianceInfo.shieldEndTimeTicks), true);
                 GVar.Instance.user.shieldEndTime = new DateTime(ServerGUIBridge.playerAndAllianceInfo.shieldEndTimeTicks);
                 if (shieldIcon != null) {

@@ -17,6 +17,8 @@ public sealed partial class GameServer
         public byte[] Save;
         public byte AllianceStatus;
         public int BattleRank = 0, Level = 1;
+        // The alliance chat line of the player's open request for units, until a member donates.
+        public string UnitRequest;
         public Conn Conn;
     }
 
@@ -141,12 +143,7 @@ public sealed partial class GameServer
                 Alliance a = AllianceOf(me) ?? alliances.GetValueOrDefault(q.allianceId);
                 if (a == null)
                     return q.message + " (sender in no alliance, dropped)";
-                // NetClient reads these lines as "time,specialMessageType,name,id,message".
-                a.Chat.Add(DateTime.UtcNow.ToString("o") + "," + q.specialMessageType + "," + (string.IsNullOrEmpty(q.name) ? me?.Name ?? "" : q.name).Replace(',', ' ') + "," + q.id + "," + q.message);
-                if (a.Chat.Count > 50)
-                    a.Chat.RemoveAt(0);
-                foreach (Player m in a.Members.Where(m => m.Conn != null && !m.Conn.Closed))
-                    Send(m.Conn, "GetAllianceChatMessages", new GetAllianceChatMessages(a.Id, a.Chat.ToArray(), 1), "GetAllianceChatMessages " + a.Chat.Count + " lines");
+                AllianceChatLine(a, q.specialMessageType, me, q.message, q.name, q.id);
                 return q.name + " to alliance " + a.Id + ": " + q.message;
             }
             case "GetAllianceChatMessages":
@@ -203,6 +200,7 @@ public sealed partial class GameServer
                 Join(me, a, 101);
                 Send(c, "JoinAlliance", new ListByID(a.Id), "ListByID " + a.Id);
                 Send(c, "MyAllianceData", AllianceData(a), "GetAllianceData " + a.Name);
+                Send(c, "UserInfo", Info(me), "UserInfo alliance status " + me.AllianceStatus);
                 return "alliance " + q.allianceId;
             }
             case "CreateAlliance":
@@ -220,6 +218,7 @@ public sealed partial class GameServer
                 Join(me, a, 1);
                 Send(c, "CreateAlliance", new ListByID(a.Id), "ListByID " + a.Id);
                 Send(c, "MyAllianceData", AllianceData(a), "GetAllianceData " + a.Name);
+                Send(c, "UserInfo", Info(me), "UserInfo alliance status " + me.AllianceStatus);
                 return "name=" + q.allianceName;
             }
             case "EditAlliance":
@@ -232,6 +231,18 @@ public sealed partial class GameServer
                     (q.allianceName ?? a.Name, q.description ?? "", q.lockType, q.miniumBattleRank, q.flagFrame, q.flagBanner);
                 Send(c, "MyAllianceData", AllianceData(a), "GetAllianceData " + a.Name);
                 return "name=" + q.allianceName;
+            }
+            case "AllianceAction":
+            {
+                // Only a promotion (action 2) is known: a commander or captain gives a member of his alliance the rank.
+                var q = Read<AllianceAction>(data);
+                Player p = players.GetValueOrDefault(q.targetUserId);
+                if (q.actionType != 2 || me == null || p == null || p == me || me.AllianceId == 0 || p.AllianceId != me.AllianceId || (me.AllianceStatus != 1 && me.AllianceStatus != 2))
+                    return "action " + q.actionType + " on " + q.targetUserId + " (not allowed, ignored)";
+                p.AllianceStatus = q.promotionStatus;
+                if (p.Conn != null && !p.Conn.Closed)
+                    Send(p.Conn, "UserInfo", Info(p), "UserInfo alliance status " + p.AllianceStatus);
+                return "rank " + q.promotionStatus + " to " + p.Name;
             }
             case "Command":
             {
@@ -247,6 +258,11 @@ public sealed partial class GameServer
                 {
                     Send(c, "IapServerAvailable", q, "Command CheckIapServer");
                     return "CheckIapServer";
+                }
+                if (q.name == "RequestUnits" && AllianceOf(me) != null && me.UnitRequest == null)
+                {
+                    me.UnitRequest = AllianceChatLine(AllianceOf(me), 1, me, "");
+                    return q.name;
                 }
                 if (q.name == "GetLatestAnnouncements")
                 {
@@ -270,13 +286,19 @@ public sealed partial class GameServer
             case "DonateTroops":
             {
                 var q = Read<DonateTroopsAction>(data);
-                Conn to = players.GetValueOrDefault(q.receiverUserId)?.Conn;
-                if (to == null || to.Closed)
+                Player receiver = players.GetValueOrDefault(q.receiverUserId);
+                Conn to = receiver?.Conn;
+                if (to == null || to.Closed || receiver.UnitRequest == null || receiver.AllianceId != me?.AllianceId)
                 {
                     q.receiverUserId = -1;
-                    Send(c, "DonateTroopsResults", q, "DonateTroopsAction failed (receiver not connected)");
-                    return "unit " + q.unitType + " to an absent player";
+                    Send(c, "DonateTroopsResults", q, "DonateTroopsAction failed (receiver not connected or with no open request in the alliance)");
+                    return "unit " + q.unitType + " to an absent player or no request";
                 }
+                // The request line becomes a donated one (specialMessageType 3, the donor's name as its message).
+                Alliance a = AllianceOf(me);
+                a.Chat.Remove(receiver.UnitRequest);
+                receiver.UnitRequest = null;
+                AllianceChatLine(a, 3, receiver, me.Name);
                 q.donatorName = me?.Name ?? "";
                 // The client sends no levels and this server holds no research: the unit comes at level 1.
                 (q.damageLevel, q.healthLevel, q.sizeLevel) = ((byte)1, (byte)1, (byte)1);
@@ -311,6 +333,19 @@ public sealed partial class GameServer
             default:
                 return "(accepted, ignored)";
         }
+    }
+
+    // Adds a line to the alliance chat and sends the chat to the members; returns the line.
+    string AllianceChatLine(Alliance a, int type, Player from, string message, string name = null, long id = 0)
+    {
+        // NetClient reads these lines as "time,specialMessageType,name,id,message".
+        string line = DateTime.UtcNow.ToString("o") + "," + type + "," + (string.IsNullOrEmpty(name) ? from?.Name ?? "" : name).Replace(',', ' ') + "," + (from?.Id ?? id) + "," + message;
+        a.Chat.Add(line);
+        if (a.Chat.Count > 50)
+            a.Chat.RemoveAt(0);
+        foreach (Player m in a.Members.Where(m => m.Conn != null && !m.Conn.Closed))
+            Send(m.Conn, "GetAllianceChatMessages", new GetAllianceChatMessages(a.Id, a.Chat.ToArray(), 1), "GetAllianceChatMessages " + a.Chat.Count + " lines");
+        return line;
     }
 
     string TopList(Conn c, Player me, bool alliance)
@@ -364,6 +399,7 @@ public sealed partial class GameServer
     {
         Alliance a = AllianceOf(p);
         (p.AllianceId, p.AllianceStatus) = (0, 0);
+        p.UnitRequest = null;
         if (a == null)
             return;
         a.Members.Remove(p);
