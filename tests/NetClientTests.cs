@@ -228,6 +228,9 @@ public class NetClientTests : IDisposable
 	public void DonatedTroopsArriveInTheRequestSlotAndTheDonorLearnsItWorked()
 	{
 		LogIn();
+		NetClient.SendRequestCreateAlliance("Owls", 0, 0, 1, 1, "");
+		NetClient.SendCommand("RequestUnits");
+		Until(() => NetClient.allianceChatMessagesList.Count > 0);
 		NetClient.SendDonateTroopsCommand(3, UnitBase.UnitType.Rifleman, g.userId, g.userId);
 		Until(() => ServerGUIBridge.donateSucceeded && NetClient.troopDonateReceived);
 		Assert.Equal(3, ServerGUIBridge.donateUnitSlot);

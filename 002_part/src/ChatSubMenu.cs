@@ -48,6 +48,14 @@ public class ChatSubMenu : SubMenuBase
 	{
 		lock (NetClient.netClientLock)
 		{
+			// The donated units leave their slot once the server has passed them on.
+			if (ServerGUIBridge.donateSucceeded)
+			{
+				ServerGUIBridge.donateSucceeded = false;
+				UnitSlot given = GVar.Instance.playerBase.unitSlots[ServerGUIBridge.donateUnitSlot];
+				GVar.Instance.playerBase.baseUnits.RemoveAll(unit => given.ids.Contains(unit.id));
+				GVar.Instance.playerBase.unitSlots[ServerGUIBridge.donateUnitSlot] = new UnitSlot();
+			}
 			if (targetParent.activeSelf && (isAllianceMode ? shownAllianceList != NetClient.allianceChatMessagesList : NetClient.newChatMessages.Count > 0))
 			{
 				ShowMessages();
@@ -74,7 +82,10 @@ public class ChatSubMenu : SubMenuBase
 		messagesLabel.text = string.Empty;
 		for (int i = System.Math.Max(0, shown.Count - maxShownMessages); i < shown.Count; i++)
 		{
-			messagesLabel.text += shown[i].name + ": " + shown[i].message + "\n";
+			// A member's request for units gets its number, for the donate button.
+			messagesLabel.text += shown[i].specialMessageType == 1 && isAllianceMode
+				? shown[i].name + TextManager.GetText("WHITESPACE_HAS_REQUESTED_UNITS") + "  (" + (i + 1) + ")\n"
+				: shown[i].name + ": " + shown[i].message + "\n";
 		}
 	}
 
@@ -97,5 +108,44 @@ public class ChatSubMenu : SubMenuBase
 			NetClient.SendChatMessage(line);
 		}
 		chatInput.value = string.Empty;
+	}
+
+	/// <summary>
+	/// The alliance chat's request button: the server tells the members, and a donated unit comes
+	/// into the request slot. One request at a time.
+	/// </summary>
+	public void RequestUnitsButtonClicked()
+	{
+		global::Base.RequestUnitSlot request = GVar.Instance.playerBase.requestUnitSlot;
+		if (GVar.Instance.loadFromNet && GVar.Instance.user.allianceId > 0 && request.requestState == global::Base.RequestUnitSlot.RequestState.NotRequested)
+		{
+			request.SetRequestState(global::Base.RequestUnitSlot.RequestState.Requested);
+			NetClient.SendCommand("RequestUnits");
+		}
+	}
+
+	/// <summary>
+	/// The donate button of the request with that number: the units of the first trained slot go
+	/// to the member who asked.
+	/// </summary>
+	public void DonateUnitsButtonClicked(int number)
+	{
+		if (!isAllianceMode || number < 1 || number > allianceChatMessageContents.Count)
+		{
+			return;
+		}
+		ChatMessage request = allianceChatMessageContents[number - 1].message;
+		if (request.specialMessageType != 1 || request.id == GVar.Instance.user.userID)
+		{
+			return;
+		}
+		int slot = GVar.Instance.playerBase.unitSlots.FindIndex(s => !s.IsEmpty() && s.isTrained);
+		if (slot < 0)
+		{
+			parentScript.ShowRedNotificationText(TextManager.GetText("NO_TRAINED_UNITS_TO_DONATE"), typeof(ChatSubMenu).ToString());
+			return;
+		}
+		NetClient.donatedTroopValue = GVar.Instance.playerBase.unitSlots[slot].ids.Count;
+		NetClient.SendDonateTroopsCommand((byte)slot, GVar.Instance.playerBase.unitSlots[slot].unitType, GVar.Instance.user.userID, request.id);
 	}
 }
