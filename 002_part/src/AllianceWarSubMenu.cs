@@ -20,9 +20,17 @@ public class AllianceWarSubMenu : SubMenuBase
 
 	private GetWarInfo shownInfo;
 
+	private int requestedWarId;
+
 	// The server's answer comes after the menu opened.
 	private void Update()
 	{
+		// A war the server has started for the player's alliance is asked for at once.
+		if (GVar.Instance.user.allianceWarId > 0 && GVar.Instance.user.allianceWarId != requestedWarId)
+		{
+			requestedWarId = GVar.Instance.user.allianceWarId;
+			OpenedFromHudButton();
+		}
 		if (targetParent.activeSelf && shownInfo != ServerGUIBridge.warInfo)
 		{
 			PopulateSubMenu();

@@ -9,9 +9,29 @@ public class TopListSubMenu : SubMenuBase
 
 	private TopListItem[] shownList;
 
+	private AllianceListMessage shownAlliances;
+
+	private bool allianceTab;
+
+	public void PlayersTabClicked()
+	{
+		allianceTab = false;
+		PopulateSubMenu();
+	}
+
+	public void AlliancesTabClicked()
+	{
+		allianceTab = true;
+		PopulateSubMenu();
+	}
+
 	protected override void PopulateSubMenu()
 	{
-		if (GVar.Instance.loadFromNet)
+		if (GVar.Instance.loadFromNet && allianceTab)
+		{
+			NetClient.SendCommand("RequestAllianceTopList");
+		}
+		else if (GVar.Instance.loadFromNet)
 		{
 			// An empty localization id asks for the global list.
 			NetClient.RequestPlayerTopList(string.Empty);
@@ -22,7 +42,7 @@ public class TopListSubMenu : SubMenuBase
 	// The server's answer comes after the menu opened.
 	private void Update()
 	{
-		if (targetParent.activeSelf && shownList != ServerGUIBridge.topList)
+		if (targetParent.activeSelf && (shownList != ServerGUIBridge.topList || shownAlliances != ServerGUIBridge.allianceListMessage))
 		{
 			ShowList();
 		}
@@ -31,7 +51,17 @@ public class TopListSubMenu : SubMenuBase
 	private void ShowList()
 	{
 		shownList = ServerGUIBridge.topList;
+		AllianceListMessage alliances = shownAlliances = ServerGUIBridge.allianceListMessage;
 		topListLabel.text = string.Empty;
+		if (allianceTab)
+		{
+			for (int i = 0; alliances != null && alliances.names != null && i < alliances.names.Length; i++)
+			{
+				topListLabel.text += (i + 1) + ". " + alliances.names[i] + "  " + StringHelper.GetSpaceToResourceAmount(alliances.battleRanks[i]) + "\n";
+			}
+			myPositionLabel.text = string.Empty;
+			return;
+		}
 		if (ServerGUIBridge.topList != null)
 		{
 			for (int i = 0; i < ServerGUIBridge.topList.Length; i++)
