@@ -134,17 +134,19 @@ public class NetClientTests : IDisposable
 	}
 
 	[Fact]
-	public void ServerCorrectionsSetTheCoinsKickOutAndAnnounceMaintenance()
+	public void TheServersConsoleLinesCorrectTheCoinsKickOutAnnounceMaintenanceAndTheNews()
 	{
 		LogIn();
-		DateTime at = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc);
-		server.SendToAll("OutOfSyncMessage", new OutOfSyncMessage { message = "User has 0 coins but server 500" });
-		server.SendToAll("OutOfSyncMessage", new OutOfSyncMessage { message = "MAINTENANCE", timestamp = at });
-		server.SendToAll("OutOfSyncMessage", new OutOfSyncMessage { message = "KICKOUT" });
-		Until(() => g.tooLongInactive);
+		server.ConsoleLine("correction " + g.userId + " coins 500");
+		server.ConsoleLine("maintenance 30");
+		server.ConsoleLine("kickout " + g.userId);
+		server.ConsoleLine("announce News|Read me");
+		NetClient.sendUpdataNews();
+		Until(() => g.tooLongInactive && ServerGUIBridge.newsMessage?.mainTopics?.Length == 1);
 		Assert.Equal(500, g.user.coins);
 		Assert.True(ServerGUIBridge.maintenanceTriggered);
-		Assert.Equal(at, ServerGUIBridge.maintenanceTime);
+		Assert.InRange((ServerGUIBridge.maintenanceTime - DateTime.UtcNow).TotalMinutes, 29, 30);
+		Assert.Equal("Read me", ServerGUIBridge.newsMessage.mainContents[0]);
 		Assert.False(NetClient.IsConnected());
 	}
 
@@ -250,6 +252,100 @@ public class NetClientTests : IDisposable
 		NetClient.lastSyncTime = DateTime.UtcNow.AddSeconds(-8);
 		Until(() => NetClient.justReconnected && !NetClient.backupContainerOrderNumbers.Contains(order) && !NetClient.containerOrderNumbers.Contains(order));
 		Assert.False(NetClient.reconnecting);
+	}
+
+	// The example's scene logged in to the stand-in, in the Basic state with the tutorial over.
+	InGameGUIController Screen()
+	{
+		PaySDK.Show_onStart_Event = 1;
+		PaySDK.Show_onStart_VIP = false;
+		g.achievementAgent = new AchievementAgent();
+		InGameGUIController hud = Scene.Build();
+		Until(() => g.isPlaying && hud.GetCurrentState() == InGameGUIController.InGameGUIState.Basic);
+		hud.EndTutorialButtonClicked();
+		return hud;
+	}
+
+	// The player joins the first alliance the alliance menu lists.
+	void JoinFirstListed(InGameGUIController hud)
+	{
+		hud.OwnAllianceInfoClicked();
+		Until(() => hud.allianceSubMenu.allianceListLabel.text.StartsWith("1. "));
+		hud.allianceSubMenu.JoinAllianceButtonClicked(1);
+		Until(() => g.user.allianceId > 0);
+	}
+
+	[Fact]
+	public void TheChatWindowSendsTheTypedLineAndShowsItWhenTheServerPassesItOn()
+	{
+		InGameGUIController hud = Screen();
+		hud.ChatButtonClicked();
+		hud.chatSubMenu.chatInput.value = "hello all";
+		hud.chatSubMenu.SendChatButtonClicked();
+		Until(() => hud.chatSubMenu.messagesLabel.text.Contains("hello all"));
+		Assert.Equal("", hud.chatSubMenu.chatInput.value);
+	}
+
+	[Fact]
+	public void TheAllianceMenuJoinsALeaderlessPlayerLeavesAndCreatesAndTheHudFollows()
+	{
+		server.AddPlayer("Bob", null, "Bobs");
+		InGameGUIController hud = Screen();
+		JoinFirstListed(hud);
+		Until(() => hud.allianceName.text == "Bobs" && g.user.allianceJoinBonusGot);
+		hud.allianceSubMenu.LeaveAllianceButtonClicked();
+		Until(() => g.user.allianceId == 0 && hud.allianceName.text == TextManager.GetText("HINT_ALLIANCE_NOJOIN"));
+		hud.allianceSubMenu.allianceNameInput.value = "Owls";
+		hud.allianceSubMenu.CreateAllianceButtonClicked();
+		Until(() => hud.allianceName.text == "Owls" && hud.allianceSubMenu.allianceListLabel.text.Contains("COMMANDER"));
+	}
+
+	[Fact]
+	public void AMembersRequestForUnitsGetsTheDonorsTrainedSlotAndNeverAnEmptyOne()
+	{
+		server.AddPlayer("Bob", null, "Bobs");
+		InGameGUIController hud = Screen();
+		JoinFirstListed(hud);
+		// Bob, on a connection of his own, asks his alliance for units.
+		using TcpClient bob = new TcpClient("127.0.0.1", server.Port);
+		MemoryStream load = new MemoryStream(), ask = new MemoryStream(), frame = new MemoryStream();
+		Serializer.Serialize(load, new ProtoSaveFile("Bob", "", null, "", DateTime.UtcNow));
+		Serializer.Serialize(ask, new Command("RequestUnits", 0, DateTime.UtcNow));
+		Serializer.Serialize(frame, new Container(new[] { "load", "Command" }, new[] { load.ToArray(), ask.ToArray() }, new[] { 0, 1 }));
+		Write(bob.GetStream(), (int)frame.Length, frame.ToArray());
+		hud.ChatButtonClicked();
+		hud.changeQuickChatMode();
+		Until(() => hud.chatSubMenu.messagesLabel.text.Contains("Bob" + TextManager.GetText("WHITESPACE_HAS_REQUESTED_UNITS") + "  (1)"));
+		hud.chatSubMenu.DonateUnitsButtonClicked(1);
+		Assert.NotNull(hud.notificationParent.transform.Find("Label - RedChatSubMenu"));
+		g.playerBase.unitSlots.Add(new UnitSlot());
+		g.playerBase.addUnitSlot(g.playerBase.unitSlots.Count - 1, UnitBase.UnitType.Rifleman, 1, 0);
+		hud.chatSubMenu.DonateUnitsButtonClicked(1);
+		Until(() => g.playerBase.unitSlots[^1].IsEmpty() && hud.chatSubMenu.messagesLabel.text.Contains(string.Format(TextManager.GetText("DONATE_RECEIVED_CHAT_INFO"), g.user.name.Length > 0 ? g.user.name : "Player")));
+		Assert.Empty(g.playerBase.baseUnits);
+	}
+
+	[Fact]
+	public void TheTopListsAllianceTabListsTheAlliances()
+	{
+		server.AddPlayer("Bob", null, "Bobs");
+		InGameGUIController hud = Screen();
+		hud.TopListButtonClicked();
+		hud.topListSubmenu.AlliancesTabClicked();
+		Until(() => hud.topListSubmenu.topListLabel.text == "1. Bobs  0\n");
+	}
+
+	[Fact]
+	public void AWarTypedOnTheServersConsoleShowsInTheWarMenu()
+	{
+		server.AddPlayer("Bob", null, "Bobs");
+		server.AddPlayer("Cid", null, "Cids");
+		InGameGUIController hud = Screen();
+		JoinFirstListed(hud);
+		Assert.Equal("war 1 started: Bobs against Cids", server.ConsoleLine("war Bobs Cids"));
+		Until(() => g.user.allianceWarId == 1);
+		hud.WarButtonClicked();
+		Until(() => hud.allianceWarSubMenu.scoresLabel.text == "Bobs  0\nCids  0\n");
 	}
 
 	// For the rules: a bare server in the stand-in's place, writing the frames a test makes.

@@ -82,10 +82,19 @@ public class ChatSubMenu : SubMenuBase
 		messagesLabel.text = string.Empty;
 		for (int i = System.Math.Max(0, shown.Count - maxShownMessages); i < shown.Count; i++)
 		{
-			// A member's request for units gets its number, for the donate button.
-			messagesLabel.text += shown[i].specialMessageType == 1 && isAllianceMode
-				? shown[i].name + TextManager.GetText("WHITESPACE_HAS_REQUESTED_UNITS") + "  (" + (i + 1) + ")\n"
-				: shown[i].name + ": " + shown[i].message + "\n";
+			// A member's request for units gets its number, for the donate button; a donated one the donor's name.
+			if (isAllianceMode && shown[i].specialMessageType == 1)
+			{
+				messagesLabel.text += shown[i].name + TextManager.GetText("WHITESPACE_HAS_REQUESTED_UNITS") + "  (" + (i + 1) + ")\n";
+			}
+			else if (isAllianceMode && shown[i].specialMessageType == 3)
+			{
+				messagesLabel.text += shown[i].name + TextManager.GetText("WHITESPACE_HAS_REQUESTED_UNITS") + string.Format(TextManager.GetText("DONATE_RECEIVED_CHAT_INFO"), shown[i].message) + "\n";
+			}
+			else
+			{
+				messagesLabel.text += shown[i].name + ": " + shown[i].message + "\n";
+			}
 		}
 	}
 

@@ -55,11 +55,19 @@ public sealed partial class GameServer : IDisposable
         using var sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => { c.Cancel = true; done.Set(); });
         using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; done.Set(); });
         using var server = Start(port);
-        // The operator's console; a closed standard input leaves the server running.
-        new Thread(() => { for (string line; (line = Console.ReadLine()) != null;) Log(server.ConsoleLine(line)); }) { IsBackground = true }.Start();
+        // The operator's console; a closed standard input leaves the server running. Started in the
+        // background of a terminal (dotnet run ... &), it leaves the terminal alone: reading it would stop the process.
+        if (Console.IsInputRedirected || tcgetpgrp(0) == getpgrp())
+            new Thread(() => { for (string line; (line = Console.ReadLine()) != null;) Log(server.ConsoleLine(line)); }) { IsBackground = true }.Start();
         done.Wait();
         return 0;
     }
+
+    [DllImport("libc")]
+    static extern int tcgetpgrp(int fd);
+
+    [DllImport("libc")]
+    static extern int getpgrp();
 
     public void Stop()
     {
