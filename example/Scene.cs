@@ -106,6 +106,8 @@ public static class Scene
 		"VisitOtherHud/TopLeft/NameLevelParent/Sprite (HD_hud2_barPointy) 2:UISprite",
 		"VisitOtherHud/TopLeft/NameLevelParent/Sprite (HD_hud2_battleRank_icon):UISprite",
 		"VisitOtherHud/TopLeft/AllianceParent/Sprite - Banner:UISprite", "VisitOtherHud/TopLeft/AllianceParent/Sprite - Frame:UISprite",
+		// The missions menu's openers (MissionsCombineButtonClicked reads the page from the name).
+		"BotRight/Button - guide",
 	};
 
 	static readonly string[] Bars = {
@@ -118,7 +120,10 @@ public static class Scene
 		{ typeof(TutorialGUI), new[] { "tutorialStepInfoObject=Info" } },
 		{ typeof(FinishWithMedalsPopup), new[] { "iconSprite=Sprite - Flag" } },
 		{ typeof(ShopSubMenu), new[] { "categoryParents=Main|Treasure" } },
-		{ typeof(MissionsCombineSubMenu), new[] { "pages=DailyTasks|Guide|Achievements" } },
+		{ typeof(MissionsCombineSubMenu), new[] { "pages=DailyTasks|Guide|Achievements",
+			"guideTitleLabel=Guide/Label - Title", "guideInfoLabel=Guide/Label - Info", "guideProgressLabel=Guide/Label - Progress",
+			"guideClaimButton=Guide/Button - Claim", "Guide/Button - Claim/Label:UILabel",
+		} },
 		{ typeof(SpItemSubMenu), new[] { "itemAmountLabels=Item 1|Item 2|Item 3|Item 4" } },
 		{ typeof(SettingsSubMenu), Join(new[] {
 			"tabButton1=Tabs/Button - Tab1", "tabButton2=Tabs/Button - Tab2", "tabButton3=Tabs/Button - Tab3", "tabButton4=Tabs/Button - Tab4",

@@ -316,4 +316,49 @@ public class SubMenuTests : IDisposable
 		Assert.Equal(new[] { "New", "Old" }, Enumerable.Range(0, scroll.childCount).Select(scroll.GetChild)
 			.Where(t => t.gameObject.activeSelf).Select(t => t.Find("News Topic").GetComponent<UILabel>().text));
 	}
+
+	// The missions menu, opened on the page its caller's name picks.
+	MissionsCombineSubMenu Missions(string caller)
+	{
+		Tap("CloseMissionsCombineButtonClicked");
+		Tap("MissionsCombineButtonClicked", GameObject.Find(caller));
+		return hud.missionsCombineMenu;
+	}
+
+	void AddOilWells()
+	{
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(4, 4));
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(8, 4));
+	}
+
+	[Fact]
+	public void TheGuideShowsTheMainTaskAndItsClaimGivesTheRewardsAndTheNextTask()
+	{
+		MissionsCombineSubMenu menu = Missions("Button - guide");
+		Assert.Equal("0/2", Text(menu, "Guide/Label - Progress"));
+		Assert.False(menu.guideClaimButton.activeSelf);
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal((0, 0), (u.mCurStep, u.coins));
+
+		AddOilWells();
+		menu = Missions("Button - guide");
+		Assert.Equal(("2/2", "Claim"), (Text(menu, "Guide/Label - Progress"), Text(menu, "Guide/Button - Claim/Label")));
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal((1, 40, 60, 30), (u.mCurStep, u.coins, u.supplies, u.xp));
+		Assert.Equal(("40", TaskManager.taskList[TaskManager.taskStep.BuildSupplyFactory_2].taskTitle, "0/2"),
+			(hud.coinLabel.text, menu.guideTitleLabel.text, menu.guideProgressLabel.text));
+		Assert.False(menu.guideClaimButton.activeSelf);
+		Assert.Contains("UpdateTask", Commands());
+	}
+
+	[Fact]
+	public void ATasksXpRaisesTheHudsLevelAndThePlayerLevelAchievement()
+	{
+		u.xp = 30;
+		AddOilWells();
+		Missions("Button - guide");
+		Assert.Equal("1", hud.levelNumber.text);
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal(("2", 2), (hud.levelNumber.text, u.achievementCounter[(int)AchievementType.PlayerLevel]));
+	}
 }

@@ -396,6 +396,8 @@ public partial class InGameGUIController : MonoBehaviour
 		{
 			GVar.Instance.playerBase.gameEventSystem.AddListenerForBuildingBuilt(new BuildingBuildHandler(GameEventHappened));
 			GVar.Instance.playerBase.gameEventSystem.AddListenerForBuildingLevelIncrease(new BuildingLevelIncreaseHandler(GameEventHappened));
+			GVar.Instance.playerBase.gameEventSystem.AddListenerForBuildingBuilt(new BuildingBuildHandler(TaskManager.FinishBuildingOrUpgrade));
+			GVar.Instance.playerBase.gameEventSystem.AddListenerForBuildingLevelIncrease(new BuildingLevelIncreaseHandler(TaskManager.FinishBuildingOrUpgrade));
 			GVar.Instance.playerBase.gameEventSystem.AddListenerForBoostEnded(new BoostEndedHandler(GameEventHappened));
 			GVar.Instance.playerBase.gameEventSystem.AddListenerForDestroyableRemoved(new DestroyableRemovedHandler(GameEventDestruction));
 

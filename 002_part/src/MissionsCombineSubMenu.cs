@@ -11,11 +11,24 @@ public class MissionsCombineSubMenu : SubMenuBase
 
 	public UILabel achievementsLabel;
 
+	public UILabel guideTitleLabel;
+
+	public UILabel guideInfoLabel;
+
+	public UILabel guideProgressLabel;
+
+	public GameObject guideClaimButton;
+
 	private int currentPage;
 
 	public void SetDefaultState(string page)
 	{
 		currentPage = int.Parse(page) - 1;
+	}
+
+	protected override void LocalizeNeededSubMenuElements()
+	{
+		guideClaimButton.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("BUTTON_ACHIEVEMENT");
 	}
 
 	protected override void PopulateSubMenu()
@@ -27,6 +40,32 @@ public class MissionsCombineSubMenu : SubMenuBase
 		dailyTasksLabel.text = DailyMissionsProgress(parentScript);
 		AchievementCompleted();
 		GVar.Instance.achievementAgent.AddCompletedLister(AchievementCompleted);
+		ShowGuide();
+	}
+
+	// The current main task, its progress and, once it is complete, its claim.
+	private void ShowGuide()
+	{
+		TaskManager.MainTask task = TaskManager.taskList[(TaskManager.taskStep)GVar.Instance.user.mCurStep];
+		guideTitleLabel.text = task.taskTitle;
+		guideInfoLabel.text = task.taskInfo;
+		guideProgressLabel.text = TaskManager.GetCurNum() + "/" + task.target;
+		guideClaimButton.SetActive(CanClaimTask());
+	}
+
+	// Finish, the entry after the last step, has nothing to claim.
+	private static bool CanClaimTask()
+	{
+		return GVar.Instance.user.mCurStep < (int)TaskManager.taskStep.Finish && TaskManager.CheckTaskIsComplete();
+	}
+
+	public void ClaimTaskButtonClicked()
+	{
+		if (CanClaimTask())
+		{
+			GVar.Instance.user.UpdateTaskStep();
+			ShowGuide();
+		}
 	}
 
 	private void AchievementCompleted()
