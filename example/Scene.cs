@@ -123,6 +123,13 @@ public static class Scene
 		{ typeof(MissionsCombineSubMenu), new[] { "pages=DailyTasks|Guide|Achievements",
 			"guideTitleLabel=Guide/Label - Title", "guideInfoLabel=Guide/Label - Info", "guideProgressLabel=Guide/Label - Progress",
 			"guideClaimButton=Guide/Button - Claim", "Guide/Button - Claim/Label:UILabel",
+			"achievementLabels=Achievements/PlayerLevel/Label|Achievements/GreatAlly/Label|Achievements/BlueprintHoarder/Label",
+			"achievementClaimButtons=Achievements/PlayerLevel/Button - Claim|Achievements/GreatAlly/Button - Claim|Achievements/BlueprintHoarder/Button - Claim",
+			"Achievements/PlayerLevel/Button - Claim/Label:UILabel", "Achievements/GreatAlly/Button - Claim/Label:UILabel",
+			"Achievements/BlueprintHoarder/Button - Claim/Label:UILabel",
+			"dailyMissionLabels=DailyTasks/Mission 1|DailyTasks/Mission 2|DailyTasks/Mission 3",
+			"dailyMissionsClaimButton=DailyTasks/Button - Claim", "DailyTasks/Button - Claim/Label:UILabel",
+			"dailyMissionsTimeLabel=DailyTasks/Label - Time",
 		} },
 		{ typeof(SpItemSubMenu), new[] { "itemAmountLabels=Item 1|Item 2|Item 3|Item 4" } },
 		{ typeof(SettingsSubMenu), Join(new[] {

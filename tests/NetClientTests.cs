@@ -118,6 +118,15 @@ public class NetClientTests : IDisposable
 	}
 
 	[Fact]
+	public void TheDaysMissionsComeFromTheServerWithTheLogin()
+	{
+		LogIn();
+		Until(() => g.user.currentDailyMissionTasks.Count == 3);
+		Assert.Equal(3, g.user.currentDailyMissionTasks.Select(t => t.type).Distinct().Count(t => Enum.IsDefined(t)));
+		Assert.Equal(DailyMissionsState.MissionsGenerated, g.user.currentDailyMissionState);
+	}
+
+	[Fact]
 	public void QueuedActionsGoOutNumberedWithOneSyncAndTheirReceiptsDropTheBackups()
 	{
 		LogIn();

@@ -361,4 +361,41 @@ public class SubMenuTests : IDisposable
 		Tap("ClaimTaskButtonClicked");
 		Assert.Equal(("2", 2), (hud.levelNumber.text, u.achievementCounter[(int)AchievementType.PlayerLevel]));
 	}
+
+	[Fact]
+	public void ACompletedAchievementIsClaimedOnceFromTheMissionsMenuAndTheHudsBadgeFollows()
+	{
+		u.GiveXp(500);
+		MissionsCombineSubMenu menu = Missions("Button - Achievements");
+		Assert.Equal(("1", "PlayerLevel 5/10", "1"), (hud.levelBadgeNumber.text, menu.achievementLabels[0].text, menu.achievementsLabel.text));
+		Assert.Equal(new[] { true, false, false }, menu.achievementClaimButtons.Select(b => b.activeSelf));
+		Tap("ClaimAchievementButtonClicked", AchievementType.PlayerLevel);
+		Tap("ClaimAchievementButtonClicked", AchievementType.PlayerLevel);
+		Assert.Equal(1, u.achievementLevelClaimed[(int)AchievementType.PlayerLevel]);
+		Assert.Equal(("", "0"), (hud.levelBadgeNumber.text, menu.achievementsLabel.text));
+		Assert.False(menu.achievementClaimButtons[0].activeSelf);
+	}
+
+	[Fact]
+	public void TheDaysMissionsShowTheirProgressAndAreClaimedOnceAllAreDoneThenTheCooldownRuns()
+	{
+		// As NetClient takes the server's NewDailyMissions.
+		u.currentDailyMissionTasks = new List<DailyMissionTask> { new DailyMissionTask(DailyMissionType.TrainUnits, 1, 5), new DailyMissionTask(DailyMissionType.CollectCoins, 1, 10) };
+		u.currentDailyMissionState = DailyMissionsState.MissionsGenerated;
+		u.allDailyMissionsCompletedBlueprintReward = BlueprintType.Gold;
+		Tap("DailyTasksButtonClicked");
+		MissionsCombineSubMenu menu = hud.missionsCombineMenu;
+		Assert.Equal(new[] { "TrainUnits 5/5", "CollectCoins 10/1000", "1/2" }, new[] { menu.dailyMissionLabels[0].text, menu.dailyMissionLabels[1].text, menu.dailyTasksLabel.text });
+		Assert.Equal((DailyMissionsState.MissionsStarted, false, false), (u.currentDailyMissionState, menu.dailyMissionLabels[2].gameObject.activeSelf, menu.dailyMissionsClaimButton.activeSelf));
+		Tap("ClaimDailyMissionsButtonClicked");
+		Assert.Empty(u.blueprints);
+
+		u.currentDailyMissionTasks[1].counter = 1000;
+		Tap("CloseMissionsCombineButtonClicked");
+		Tap("DailyTasksButtonClicked");
+		Tap("ClaimDailyMissionsButtonClicked");
+		Assert.Equal((DailyMissionsState.CooldownOn, BlueprintType.Gold, 1), (u.currentDailyMissionState, u.blueprints.Single().blueprintType, u.blueprints.Single().amount));
+		Assert.False(menu.dailyMissionLabels[0].gameObject.activeSelf || menu.dailyMissionsClaimButton.activeSelf);
+		Assert.InRange((u.dailyMissionsCurrentStateEndTime - Day1).TotalHours, g.dailyMissionsCooldownHours, g.dailyMissionsCooldownHours + 0.01);
+	}
 }

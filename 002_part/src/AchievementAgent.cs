@@ -37,17 +37,35 @@ public class AchievementAgent
 
 	public int CountUnclaimedAchievements()
 	{
-		User user = GVar.Instance.user;
 		int count = 0;
-		foreach (KeyValuePair<AchievementType, int[]> entry in GVar.Instance.achievementTargets)
+		foreach (AchievementType type in GVar.Instance.achievementTargets.Keys)
 		{
-			int i = (int)entry.Key;
-			if (CompletedLevels(entry.Value, user.achievementCounter[i], user.achievementLevel[i]) > user.achievementLevelClaimed[i])
+			if (IsClaimable(type))
 			{
 				count++;
 			}
 		}
 		return count;
+	}
+
+	public bool IsClaimable(AchievementType type)
+	{
+		User user = GVar.Instance.user;
+		int i = (int)type;
+		return CompletedLevels(GVar.Instance.achievementTargets[type], user.achievementCounter[i], user.achievementLevel[i]) > user.achievementLevelClaimed[i];
+	}
+
+	// Claims the next completed level; the listeners count the unclaimed ones again.
+	public void ClaimAchievement(AchievementType type)
+	{
+		if (IsClaimable(type))
+		{
+			GVar.Instance.user.achievementLevelClaimed[(int)type]++;
+			if (completedListers != null)
+			{
+				completedListers();
+			}
+		}
 	}
 
 	void SetCounter(AchievementType type, ref int counter, ref byte level, int value)

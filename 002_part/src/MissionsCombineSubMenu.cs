@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +20,19 @@ public class MissionsCombineSubMenu : SubMenuBase
 
 	public GameObject guideClaimButton;
 
+	// One of each per achievement, in the order of the achievement table.
+	public UILabel[] achievementLabels;
+
+	public GameObject[] achievementClaimButtons;
+
+	// One per daily mission of the day.
+	public UILabel[] dailyMissionLabels;
+
+	public GameObject dailyMissionsClaimButton;
+
+	// Counts down to the end of the missions or of their cooldown.
+	public UILabel dailyMissionsTimeLabel;
+
 	private int currentPage;
 
 	public void SetDefaultState(string page)
@@ -29,6 +43,11 @@ public class MissionsCombineSubMenu : SubMenuBase
 	protected override void LocalizeNeededSubMenuElements()
 	{
 		guideClaimButton.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("BUTTON_ACHIEVEMENT");
+		dailyMissionsClaimButton.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("BUTTON_ACHIEVEMENT");
+		foreach (GameObject button in achievementClaimButtons)
+		{
+			button.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("BUTTON_ACHIEVEMENT");
+		}
 	}
 
 	protected override void PopulateSubMenu()
@@ -37,10 +56,54 @@ public class MissionsCombineSubMenu : SubMenuBase
 		{
 			pages[i].SetActive(i == currentPage);
 		}
-		dailyTasksLabel.text = DailyMissionsProgress(parentScript);
+		ShowDailyMissions();
 		AchievementCompleted();
 		GVar.Instance.achievementAgent.AddCompletedLister(AchievementCompleted);
 		ShowGuide();
+	}
+
+	private void ShowDailyMissions()
+	{
+		dailyTasksLabel.text = DailyMissionsProgress(parentScript);
+		User user = GVar.Instance.user;
+		for (int i = 0; i < dailyMissionLabels.Length; i++)
+		{
+			bool shown = i < user.currentDailyMissionTasks.Count && user.currentDailyMissionState != DailyMissionsState.CooldownOn;
+			dailyMissionLabels[i].gameObject.SetActive(shown);
+			if (shown)
+			{
+				DailyMissionTask task = user.currentDailyMissionTasks[i];
+				dailyMissionLabels[i].text = task.type + " " + task.counter + "/" + task.GetTarget();
+			}
+		}
+		dailyMissionsClaimButton.SetActive(AllDailyMissionsDone());
+		dailyMissionsTimeLabel.gameObject.SetActive(user.dailyMissionsCurrentStateEndTime > GVar.Instance.timestamp);
+		if (dailyMissionsTimeLabel.gameObject.activeSelf)
+		{
+			SetEndTime(dailyMissionsTimeLabel, user.dailyMissionsCurrentStateEndTime);
+		}
+	}
+
+	private static bool AllDailyMissionsDone()
+	{
+		User user = GVar.Instance.user;
+		return user.currentDailyMissionTasks.Count > 0 && user.currentDailyMissionState != DailyMissionsState.CooldownOn
+			&& user.currentDailyMissionTasks.TrueForAll(task => task.IsTaskCompleted());
+	}
+
+	// The reward of the day comes once all missions are done; the cooldown starts with it.
+	public void ClaimDailyMissionsButtonClicked()
+	{
+		if (AllDailyMissionsDone())
+		{
+			foreach (DailyMissionTask task in GVar.Instance.user.currentDailyMissionTasks)
+			{
+				task.isClaimed = true;
+			}
+			GVar.Instance.user.TryToClaimAllDailyMissionsReward(GVar.Instance.timestamp);
+			parentScript.CheckAndUpdateDailyMissionsBadge();
+			ShowDailyMissions();
+		}
 	}
 
 	// The current main task, its progress and, once it is complete, its claim.
@@ -71,6 +134,20 @@ public class MissionsCombineSubMenu : SubMenuBase
 	private void AchievementCompleted()
 	{
 		achievementsLabel.text = GVar.Instance.achievementAgent.CountUnclaimedAchievements().ToString();
+		User user = GVar.Instance.user;
+		int n = 0;
+		foreach (KeyValuePair<AchievementType, int[]> entry in GVar.Instance.achievementTargets)
+		{
+			int i = (int)entry.Key;
+			achievementLabels[n].text = entry.Key + " " + user.achievementCounter[i] + "/" + entry.Value[user.achievementLevel[i] - 1];
+			achievementClaimButtons[n].SetActive(GVar.Instance.achievementAgent.IsClaimable(entry.Key));
+			n++;
+		}
+	}
+
+	public void ClaimAchievementButtonClicked(AchievementType type)
+	{
+		GVar.Instance.achievementAgent.ClaimAchievement(type);
 	}
 
 	public void clearDelegate()

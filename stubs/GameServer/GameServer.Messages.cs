@@ -18,6 +18,9 @@ public sealed partial class GameServer
         public byte AllianceStatus;
         public int BattleRank = 0, Level = 1;
         public Conn Conn;
+        public DailyMissionsMessage Daily;
+        public DateTime DailyCooldownEnd;
+        public int? SyncedCoins, SyncedSupplies;
     }
 
     sealed class Alliance
@@ -41,6 +44,12 @@ public sealed partial class GameServer
                 var q = Read<SyncConnection>(data);
                 (c.Coins, c.Supplies, c.Medals, c.Units) = (q.coins, q.supplies, q.medals, q.totalUnitsAmount);
                 c.SyncAsked = true;
+                if (me != null)
+                {
+                    CountDaily(me, 1, q.coins - (me.SyncedCoins ?? q.coins));
+                    CountDaily(me, 2, q.supplies - (me.SyncedSupplies ?? q.supplies));
+                    (me.SyncedCoins, me.SyncedSupplies) = (q.coins, q.supplies);
+                }
                 return "coins=" + q.coins + " supplies=" + q.supplies + " medals=" + q.medals + " units=" + q.totalUnitsAmount;
             }
             case "ReconnectWithId":
@@ -80,6 +89,8 @@ public sealed partial class GameServer
                     file = "no_possible_enemies";
                 Send(c, "load", new ProtoSaveFile(me.Name, file, save, q.versionNumber, DateTime.UtcNow),
                     "ProtoSaveFile user=" + me.Name + " saveFileUser=" + file + " save=" + (save?.Length ?? 0) + " bytes");
+                if (own)
+                    HandOutDailyMissions(c, me);
                 return "user=" + q.user + " saveFileUser=" + q.saveFileUser;
             }
             case "LoadWithUserId":
@@ -101,6 +112,8 @@ public sealed partial class GameServer
                     additionalId = (p = me).AdditionalId;
                 Send(c, "LoadWithUserId", new ProtoSaveFileWithUserId(p.Id, p.Name, p.Save, q.versionNumber, DateTime.UtcNow, additionalId),
                     "ProtoSaveFileWithUserId userId=" + p.Id + " userName=" + p.Name + " additionalId=" + additionalId + " save=" + (p.Save?.Length ?? 0) + " bytes");
+                if (p == me)
+                    HandOutDailyMissions(c, me);
                 return "userId=" + q.userId + " userName=" + q.userName;
             }
             case "SaveAsAction":
@@ -249,6 +262,8 @@ public sealed partial class GameServer
                 }
                 if (q.name == "RequestPlayerTopList" || q.name == "RequestAllianceTopList")
                     return TopList(c, me, q.name == "RequestAllianceTopList");
+                if (q.name.Contains("DailyMissions") && me != null)
+                    return DailyMissionsCommand(me, q.name);
                 return q.name + " " + q.parameter + " (accepted, ignored)";
             }
             case "RequestTopList":
@@ -277,6 +292,13 @@ public sealed partial class GameServer
                 Send(to, "TroopDonationReceived", q, "DonateTroopsAction unit " + q.unitType + " from " + q.donatorName);
                 Send(c, "DonateTroopsResults", q, "DonateTroopsAction slot " + q.unitSlot + " delivered");
                 return "unit " + q.unitType + " to " + q.receiverUserId;
+            }
+            case "TrainUnit":
+            {
+                var q = Read<TrainUnit>(data);
+                if (me != null && q.adding)
+                    CountDaily(me, 3, q.trainAmount);
+                return "unit " + q.unitType + " x" + q.trainAmount + (q.adding ? "" : " removed");
             }
             // Every purchase validation is refused.
             case "InAppPurchase":
@@ -327,6 +349,49 @@ public sealed partial class GameServer
         int rank = me == null ? 0 : players.Values.OrderByDescending(p => p.BattleRank).ThenBy(p => p.Id).ToList().IndexOf(me) + 1;
         Send(c, "OwnRankInToplist", new Command("OwnRankInToplist", rank, DateTime.UtcNow), "Command " + rank);
         return "players";
+    }
+
+    // The client's DailyMissionType, in its order; the server counts all but the battles won (a
+    // battle's end does not say who won). It holds no base, so it makes the missions for HQ level 1.
+    static readonly string[] DailyMissionTypes = { "WinBattles", "CollectCoins", "CollectSupplies", "TrainUnits" };
+    const int DailyMissionsPerDay = 3, BlueprintTypes = 4;
+    // general.csv's "Daily missions cooldown hours".
+    static readonly TimeSpan DailyMissionsCooldown = TimeSpan.FromHours(4);
+
+    // A player's own load is the client's ask for its day's missions: new ones once the last
+    // cooldown is over, else the running ones with their counters.
+    void HandOutDailyMissions(Conn c, Player p)
+    {
+        if (p.Daily == null && DateTime.UtcNow < p.DailyCooldownEnd)
+            return;
+        if (p.Daily == null)
+        {
+            var types = Enumerable.Range(0, DailyMissionTypes.Length).OrderBy(_ => Random.Shared.Next()).Take(DailyMissionsPerDay);
+            p.Daily = new DailyMissionsMessage
+            {
+                startTime = DateTime.UtcNow, hqLevel = 1, taskTypes = types.Select(t => (byte)t).ToArray(),
+                taskCounters = new int[DailyMissionsPerDay], allCompletedRewardBlueprintType = (byte)Random.Shared.Next(BlueprintTypes),
+            };
+        }
+        Send(c, "NewDailyMissions", p.Daily, "DailyMissionsMessage " + string.Join(",", p.Daily.taskTypes.Select((t, i) => DailyMissionTypes[t] + " " + p.Daily.taskCounters[i])));
+    }
+
+    void CountDaily(Player p, int type, int amount)
+    {
+        int i = p.Daily == null || amount <= 0 ? -1 : Array.IndexOf(p.Daily.taskTypes, (byte)type);
+        if (i >= 0)
+            p.Daily.taskCounters[i] += amount;
+    }
+
+    static string DailyMissionsCommand(Player p, string command)
+    {
+        if (command.StartsWith("StartDailyMissionsCooldown"))
+        {
+            p.Daily = null;
+            p.DailyCooldownEnd = DateTime.UtcNow + DailyMissionsCooldown;
+            return command + " (cooldown until " + p.DailyCooldownEnd.ToString("HH:mm") + ")";
+        }
+        return command + (p.Daily == null ? " (no missions held)" : " (missions " + string.Join(",", p.Daily.taskCounters) + ")");
     }
 
     Player NewPlayer(string name, long id)
