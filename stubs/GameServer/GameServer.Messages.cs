@@ -20,7 +20,7 @@ public sealed partial class GameServer
         public Conn Conn;
         public DailyMissionsMessage Daily;
         public DateTime DailyCooldownEnd;
-        public int? SyncedCoins, SyncedSupplies;
+        public int? SyncedCoins, SyncedSupplies, SyncedUnits;
     }
 
     sealed class Alliance
@@ -48,7 +48,8 @@ public sealed partial class GameServer
                 {
                     CountDaily(me, 1, q.coins - (me.SyncedCoins ?? q.coins));
                     CountDaily(me, 2, q.supplies - (me.SyncedSupplies ?? q.supplies));
-                    (me.SyncedCoins, me.SyncedSupplies) = (q.coins, q.supplies);
+                    CountDaily(me, 3, q.totalUnitsAmount - (me.SyncedUnits ?? q.totalUnitsAmount));
+                    (me.SyncedCoins, me.SyncedSupplies, me.SyncedUnits) = (q.coins, q.supplies, q.totalUnitsAmount);
                 }
                 return "coins=" + q.coins + " supplies=" + q.supplies + " medals=" + q.medals + " units=" + q.totalUnitsAmount;
             }
@@ -293,13 +294,6 @@ public sealed partial class GameServer
                 Send(c, "DonateTroopsResults", q, "DonateTroopsAction slot " + q.unitSlot + " delivered");
                 return "unit " + q.unitType + " to " + q.receiverUserId;
             }
-            case "TrainUnit":
-            {
-                var q = Read<TrainUnit>(data);
-                if (me != null && q.adding)
-                    CountDaily(me, 3, q.trainAmount);
-                return "unit " + q.unitType + " x" + q.trainAmount + (q.adding ? "" : " removed");
-            }
             // Every purchase validation is refused.
             case "InAppPurchase":
             {
@@ -351,8 +345,9 @@ public sealed partial class GameServer
         return "players";
     }
 
-    // The client's DailyMissionType, in its order; the server counts all but the battles won (a
-    // battle's end does not say who won). It holds no base, so it makes the missions for HQ level 1.
+    // The client's DailyMissionType, in its order. The server counts what the syncs gain in coins,
+    // supplies and units as collected and trained, and no battles won (a battle's end does not say
+    // who won). It holds no base, so it makes the missions for HQ level 1.
     static readonly string[] DailyMissionTypes = { "WinBattles", "CollectCoins", "CollectSupplies", "TrainUnits" };
     const int DailyMissionsPerDay = 3, BlueprintTypes = 4;
     // general.csv's "Daily missions cooldown hours".
