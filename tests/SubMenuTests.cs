@@ -352,6 +352,16 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void AGuidesBattleStepReadsTheFirstCampaignsUnlockedMissions()
+	{
+		u.mCurStep = (int)TaskManager.taskStep.Fight1_2;
+		Assert.False(Missions("Button - guide").guideClaimButton.activeSelf);
+		u.singlePlayerCampaigns[0].missions.ForEach(m => m.unlocked = true);
+		MissionsCombineSubMenu menu = Missions("Button - guide");
+		Assert.Equal(("10/2", true), (menu.guideProgressLabel.text, menu.guideClaimButton.activeSelf));
+	}
+
+	[Fact]
 	public void ATasksXpRaisesTheHudsLevelAndThePlayerLevelAchievement()
 	{
 		u.xp = 30;

@@ -43,6 +43,8 @@ public class GameLoader : MonoBehaviour
 			g.playerBase = new PlayerBase();
 			g.playerBase.AddNewBuilding(Base.BuildingType.HQ, new Vector2i(18, 18));
 		}
+		// The campaigns' missions, which the main tasks' battle steps read.
+		g.user.GenerateCampaigns();
 		g.isPlaying = g.loadFromNet;
 		if (g.loadFromNet && hud != null)
 		{
