@@ -371,7 +371,7 @@ public sealed partial class GameServer
         Send(c, "NewDailyMissions", p.Daily, "DailyMissionsMessage " + string.Join(",", p.Daily.taskTypes.Select((t, i) => DailyMissionTypes[t] + " " + p.Daily.taskCounters[i])));
     }
 
-    void CountDaily(Player p, int type, int amount)
+    static void CountDaily(Player p, int type, int amount)
     {
         int i = p.Daily == null || amount <= 0 ? -1 : Array.IndexOf(p.Daily.taskTypes, (byte)type);
         if (i >= 0)
