@@ -308,4 +308,96 @@ public class SubMenuTests : IDisposable
 		Assert.Equal(new[] { "New", "Old" }, Enumerable.Range(0, scroll.childCount).Select(scroll.GetChild)
 			.Where(t => t.gameObject.activeSelf).Select(t => t.Find("News Topic").GetComponent<UILabel>().text));
 	}
+
+	// The missions menu, opened on the page its caller's name picks.
+	MissionsCombineSubMenu Missions(string caller)
+	{
+		Tap("CloseMissionsCombineButtonClicked");
+		Tap("MissionsCombineButtonClicked", GameObject.Find(caller));
+		return hud.missionsCombineMenu;
+	}
+
+	void AddOilWells()
+	{
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(4, 4));
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(8, 4));
+	}
+
+	[Fact]
+	public void TheGuideShowsTheMainTaskAndItsClaimGivesTheRewardsAndTheNextTask()
+	{
+		MissionsCombineSubMenu menu = Missions("Button - guide");
+		Assert.Equal("0/2", Text(menu, "Guide/Label - Progress"));
+		Assert.False(menu.guideClaimButton.activeSelf);
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal((0, 0), (u.mCurStep, u.coins));
+
+		AddOilWells();
+		menu = Missions("Button - guide");
+		Assert.Equal(("2/2", "Claim"), (Text(menu, "Guide/Label - Progress"), Text(menu, "Guide/Button - Claim/Label")));
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal((1, 40, 60, 30), (u.mCurStep, u.coins, u.supplies, u.xp));
+		Assert.Equal(("40", TaskManager.taskList[TaskManager.taskStep.BuildSupplyFactory_2].taskTitle, "0/2"),
+			(hud.coinLabel.text, menu.guideTitleLabel.text, menu.guideProgressLabel.text));
+		Assert.False(menu.guideClaimButton.activeSelf);
+		Assert.Contains("UpdateTask", Commands());
+	}
+
+	[Fact]
+	public void AGuidesBattleStepReadsTheFirstCampaignsUnlockedMissions()
+	{
+		u.mCurStep = (int)TaskManager.taskStep.Fight1_2;
+		Assert.False(Missions("Button - guide").guideClaimButton.activeSelf);
+		u.singlePlayerCampaigns[0].missions.ForEach(m => m.unlocked = true);
+		MissionsCombineSubMenu menu = Missions("Button - guide");
+		Assert.Equal(("10/2", true), (menu.guideProgressLabel.text, menu.guideClaimButton.activeSelf));
+	}
+
+	[Fact]
+	public void ATasksXpRaisesTheHudsLevelAndThePlayerLevelAchievement()
+	{
+		u.xp = 30;
+		AddOilWells();
+		Missions("Button - guide");
+		Assert.Equal("1", hud.levelNumber.text);
+		Tap("ClaimTaskButtonClicked");
+		Assert.Equal(("2", 2), (hud.levelNumber.text, u.achievementCounter[(int)AchievementType.PlayerLevel]));
+	}
+
+	[Fact]
+	public void ACompletedAchievementIsClaimedOnceFromTheMissionsMenuAndTheHudsBadgeFollows()
+	{
+		u.GiveXp(500);
+		MissionsCombineSubMenu menu = Missions("Button - Achievements");
+		Assert.Equal(("1", "PlayerLevel 5/10", "1"), (hud.levelBadgeNumber.text, menu.achievementLabels[0].text, menu.achievementsLabel.text));
+		Assert.Equal(new[] { true, false, false }, menu.achievementClaimButtons.Select(b => b.activeSelf));
+		Tap("ClaimAchievementButtonClicked", AchievementType.PlayerLevel);
+		Tap("ClaimAchievementButtonClicked", AchievementType.PlayerLevel);
+		Assert.Equal(1, u.achievementLevelClaimed[(int)AchievementType.PlayerLevel]);
+		Assert.Equal(("", "0"), (hud.levelBadgeNumber.text, menu.achievementsLabel.text));
+		Assert.False(menu.achievementClaimButtons[0].activeSelf);
+	}
+
+	[Fact]
+	public void TheDaysMissionsShowTheirProgressAndAreClaimedOnceAllAreDoneThenTheCooldownRuns()
+	{
+		// As NetClient takes the server's NewDailyMissions.
+		u.currentDailyMissionTasks = new List<DailyMissionTask> { new DailyMissionTask(DailyMissionType.TrainUnits, 1, 5), new DailyMissionTask(DailyMissionType.CollectCoins, 1, 10) };
+		u.currentDailyMissionState = DailyMissionsState.MissionsGenerated;
+		u.allDailyMissionsCompletedBlueprintReward = BlueprintType.Gold;
+		Tap("DailyTasksButtonClicked");
+		MissionsCombineSubMenu menu = hud.missionsCombineMenu;
+		Assert.Equal(new[] { "TrainUnits 5/5", "CollectCoins 10/1000", "1/2" }, new[] { menu.dailyMissionLabels[0].text, menu.dailyMissionLabels[1].text, menu.dailyTasksLabel.text });
+		Assert.Equal((DailyMissionsState.MissionsStarted, false, false), (u.currentDailyMissionState, menu.dailyMissionLabels[2].gameObject.activeSelf, menu.dailyMissionsClaimButton.activeSelf));
+		Tap("ClaimDailyMissionsButtonClicked");
+		Assert.Empty(u.blueprints);
+
+		u.currentDailyMissionTasks[1].counter = 1000;
+		Tap("CloseMissionsCombineButtonClicked");
+		Tap("DailyTasksButtonClicked");
+		Tap("ClaimDailyMissionsButtonClicked");
+		Assert.Equal((DailyMissionsState.CooldownOn, BlueprintType.Gold, 1), (u.currentDailyMissionState, u.blueprints.Single().blueprintType, u.blueprints.Single().amount));
+		Assert.False(menu.dailyMissionLabels[0].gameObject.activeSelf || menu.dailyMissionsClaimButton.activeSelf);
+		Assert.InRange((u.dailyMissionsCurrentStateEndTime - Day1).TotalHours, g.dailyMissionsCooldownHours, g.dailyMissionsCooldownHours + 0.01);
+	}
 }
