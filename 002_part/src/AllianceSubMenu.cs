@@ -52,6 +52,11 @@ public class AllianceSubMenu : SubMenuBase
 	// The server's answers come after the menu opened; joining, creating or leaving also shows on the HUD.
 	private void Update()
 	{
+		// The HUD starts its submenus (Init) once the base is loaded.
+		if (parentScript == null)
+		{
+			return;
+		}
 		User user = GVar.Instance.user;
 		// The server has sent the player's alliance data; User gives the join bonus only once.
 		if (user.getAllianceJoinBonus)
