@@ -529,6 +529,9 @@ public partial class InGameGUIController : MonoBehaviour {
                 break;
             case (InGameGUIState.Nothing):
                 break;
+            case (InGameGUIState.NoActionTips):
+                NoActionTips.NoActionTipsCloseButtonClicked();
+                break;
             case (InGameGUIState.RankTimer):
                 rankTimerSubMenu.CloseRankTimerButtonClicked();
                 break;

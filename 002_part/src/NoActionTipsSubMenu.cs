@@ -28,6 +28,11 @@ public class NoActionTipsSubMenu : SubMenuBase
 		}
 	}
 
+	public void NoActionTipsCloseButtonClicked()
+	{
+		CloseTo(InGameGUIController.InGameGUIState.Basic);
+	}
+
 	public void showVipYard()
 	{
 		Open(true);
