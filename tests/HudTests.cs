@@ -247,6 +247,27 @@ public class HudTests : IDisposable
 	}
 
 	[Fact]
+	public void EachBuildingsMenuShowsItsOwnTimersOnly()
+	{
+		Play();
+		Built(BuildingType.ConstructionYard);
+		BuildingBase barracks = Built(BuildingType.Barracks);
+		barracks.boostEndTime = g.timestamp.AddDays(1);
+		BuildingBase tesla = Built(BuildingType.Tesla);
+		BuildingBase well = g.playerBase.AddNewBuilding(BuildingType.OilWell, g.playerMap.GetCurrentMap().FindNearestSuitablePositionOfLocation(new Vector2i(22, 22), g.GetBuildingSize(BuildingType.OilWell)));
+		Select(well);
+		Assert.EndsWith(StringHelper.medalsTag, Button(Action.FinishBuildNow).transform.Find("Label - Top").GetComponent<UILabel>().text);
+		Select(barracks);
+		Assert.Equal("23h 59m", Button(Action.Boost).transform.Find("Label - Bottom").GetComponent<UILabel>().text);
+		foreach (BuildingBase b in new[] { g.playerBase.GetBuildingWithId(1), tesla })
+		{
+			Select(b);
+			foreach (GameObject button in Array.FindAll(hud.contextButtons, b => b.activeSelf))
+				Assert.Equal("", button.transform.Find("Label - Top").GetComponent<UILabel>().text + button.transform.Find("Label - Bottom").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
 	public void HarvestRearmReloadAndSellActOnTheirBuildings()
 	{
 		Play();
@@ -401,5 +422,9 @@ public class HudTests : IDisposable
 		Run();
 		Assert.Equal(State.NoActionTips, hud.GetCurrentState());
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKeys.ShowNoActionTip, 0));
+		EngineHost.PressKey(KeyCode.Escape);
+		Run();
+		Assert.Equal(State.Basic, hud.GetCurrentState());
+		Assert.False(hud.NoActionTips.targetParent.activeSelf);
 	}
 }

@@ -164,6 +164,8 @@ public partial class InGameGUIController : MonoBehaviour
 			}
 			if (!used)
 			{
+				RemoveContextMenuButtonTimerIfItExists(contextButtons[i], "Top");
+				RemoveContextMenuButtonTimerIfItExists(contextButtons[i], "Bottom");
 				continue;
 			}
 			bool hasFinishTime = finishTimes.ContainsKey(actions[i]);

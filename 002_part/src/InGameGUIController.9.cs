@@ -356,10 +356,7 @@ public partial class InGameGUIController : MonoBehaviour
 
         if (simpleTimer != null)
         {
-            // Unity destroys the component at the end of the frame. A GetComponent call later in
-            // the same frame still finds it, and a reinit would land on the component being
-            // removed.
-            Destroy(simpleTimer);
+            DestroyImmediate(simpleTimer);
         }
     }
 
