@@ -216,6 +216,12 @@ public static class Scene
 			EngineHost.AddResource(ResourceGUI.buildingPrefabFolder + type, Path(null, "Prefabs/" + type));
 			Path(root, "ShopSubMenu/Main/" + type + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "BuildingButtonClicked";
 		}
+		// The map editor's UI root (Resources/UI/MapEditorUIRoot) is not part of the project: a blank
+		// placeholder whose close button sends CloseEditor to the switcher that opened it.
+		GameObject editorRoot = Path(null, "Resources/MapEditorUIRoot");
+		UIEventListener.Get(Path(editorRoot.transform, "CloseEditorButton")).onClick = delegate { GameObject.Find("UiRootSwitcher").SendMessage("CloseEditor"); };
+		EngineHost.AddResource(UiRootSwitcher.editorUiRootPath, editorRoot);
+		editorRoot.transform.parent.gameObject.SetActive(false);
 		// The medal packs and speed-ups on the shop's Treasure page.
 		for (int i = 0; i < PaySDK.vipIndex; i++)
 			Path(root, "ShopSubMenu/Treasure/" + GVar.Products[i] + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "ProductButtonClicked";

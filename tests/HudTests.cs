@@ -334,7 +334,7 @@ public class HudTests : IDisposable
 		Run(5);
 		Assert.True(hud.missionsCombineMenu.pages[2].activeSelf);
 		Assert.False(hud.uiRoot.activeSelf);
-		GameObject.Find("UiRootSwitcher").SendMessage("CloseEditor");
+		GameObject.Find("MapEditorUIRoot(Clone)/CloseEditorButton").SendMessage("OnClick");
 		Run();
 		Assert.True(hud.uiRoot.activeSelf && Shown("TopMid"));
 		hud.BackToBaseButtonClicked();
