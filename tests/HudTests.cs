@@ -387,6 +387,12 @@ public class HudTests : IDisposable
 		EngineHost.Press("Get Coins");
 		Run(2);
 		Assert.Equal("100", Text("TopMid/Coins/Label"));
+		// A well still being built comes first and stops nothing.
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(4, 4));
+		BuildingBase well = Built(BuildingType.OilWell);
+		EngineHost.Press("Fill harvest\nbuildings");
+		Run(2);
+		Assert.True(well.lastTimeHarvested < g.timestamp.AddDays(-4));
 		EngineHost.Press("Back");
 		Run();
 		Assert.Equal(State.Basic, hud.GetCurrentState());

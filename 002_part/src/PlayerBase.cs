@@ -114,6 +114,7 @@ public class PlayerBase
 		building.xPos = position.x;
 		building.yPos = position.y;
 		building.buildingStartedTime = GVar.Instance.timestamp;
+		building.lastTimeHarvested = GVar.Instance.timestamp;
 		building.buildingCompletedTime = GVar.Instance.timestamp + BuildingBase.SpeedUpBuildTime(GVar.Instance.GetBuildingBuildTime(type, 1));
 		baseBuildings.Add(building);
 		if (building.buildingCompletedTime <= GVar.Instance.timestamp)
