@@ -116,8 +116,13 @@ public class SubMenuTests : IDisposable
 	public void UnitsAndCardsFromTheBagNeedAFreeSlotAndTheLastOneLeavesTheBag()
 	{
 		PlayerBase b = g.playerBase;
-		b.AddNewBuilding(BuildingType.Barracks, new Vector2i(4, 4));
 		u.addBagItem(Item.Unit_Rifleman, 1, false);
+		// No barracks, no unit slots.
+		Tap("OpenBag");
+		Tap("BagUseItemClicked");
+		Assert.Equal(LocalizationHelper.GetActionResultText(ActionResult.NoSpaceInUnitSlots), Red("TrainSubMenu"));
+		Assert.Equal(1, u.GetBagItemAmount(Item.Unit_Rifleman));
+		b.AddNewBuilding(BuildingType.Barracks, new Vector2i(4, 4)).CompleteBuilding(b);
 		u.addBagItem(Item.Card_Medic, 1, false);
 		b.unitSlots[0].unitType = b.unitSlots[1].unitType = UnitBase.UnitType.Drone;
 		Tap("OpenBag");

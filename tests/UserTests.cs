@@ -83,6 +83,7 @@ public class UserTests : IDisposable
 		u.userBagItem(Item.BuildSpeed_5m, 2, barracks.id);
 		Assert.Equal(end.AddMinutes(-10), barracks.buildingCompletedTime);
 		Assert.Empty(u.BagItem.FindAll(i => i.type == Item.BuildSpeed_5m));
+		barracks.CompleteBuilding(g.playerBase);
 		u.addBagItem(Item.Unit_Grenadier, 1, false);
 		u.userBagItem(Item.Unit_Grenadier, 1, barracks.id);
 		UnitSlot slot = g.playerBase.unitSlots[0];

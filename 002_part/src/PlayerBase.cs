@@ -291,11 +291,11 @@ public class PlayerBase
 		}
 	}
 
-	// The HQ's level gives the number of unit slots; none before the HQ is built.
+	// The HQ's level gives the number of unit slots; none before the HQ and a barracks are built.
 	public void AddEmptyUnitSlotsIfNeeded()
 	{
 		int hqLevel = LevelOf(GetHQ());
-		int amount = hqLevel > 0 ? GVar.Instance.GetUnitSlotAmount(hqLevel) : 0;
+		int amount = hqLevel > 0 && GetBarracks() != null ? GVar.Instance.GetUnitSlotAmount(hqLevel) : 0;
 		while (unitSlots.Count < amount)
 		{
 			unitSlots.Add(new UnitSlot());
