@@ -296,6 +296,17 @@ public class SubMenuTests : IDisposable
 		Assert.Equal("中文", hud.finishWithMedalsPopup.bodyLabel.text);
 		Tap("FinishWithMedalsButtonClicked");
 		Assert.Equal(LocalizationLanguages.Chinese, TextManager.currentLanguage);
+
+		// After a restart the start reads them back.
+		EngineHost.Reset();
+		g.musicVolume = g.sfxVolume = 1f;
+		TextManager.currentLanguage = LocalizationLanguages.English;
+		InGameGUIController restarted = Scene.Build();
+		EngineHost.RunFrames(60, 1f / 30f);
+		restarted.SettingsButtonClicked();
+		EngineHost.RunFrames(50, 1f / 30f);
+		Assert.Equal(TextManager.GetText("SOUND_MUTED"), Text(restarted.settingsSubMenu, "musicMuteButton/Label"));
+		Assert.Equal((0f, LocalizationLanguages.Chinese), (g.sfxVolume, TextManager.currentLanguage));
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 
 // The program's start, what the loading scene did before the HUD's scene: GVar with its data,
+// the player's saved volumes and language,
 // the connection to the game server and the request for the player's save; the HUD goes once the
 // base is loaded. Each frame it moves the game clock and the base's timed work, and lets NetClient
 // check its connection.
@@ -16,6 +17,9 @@ public class GameLoader : MonoBehaviour
 		GVar g = GVar.Instance;
 		long.TryParse(PlayerPrefs.GetString(PlayerPrefsKeys.userId, "0"), out g.userId);
 		long.TryParse(PlayerPrefs.GetString(PlayerPrefsKeys.additionalId, "0"), out g.additionalId);
+		g.musicVolume = PlayerPrefs.GetFloat(PlayerPrefsKeys.musicVolume, 1f);
+		g.sfxVolume = PlayerPrefs.GetFloat(PlayerPrefsKeys.sfxVolume, 1f);
+		TextManager.LoadLanguage((LocalizationLanguages)PlayerPrefs.GetInt(PlayerPrefsKeys.language, (int)TextManager.currentLanguage));
 		g.loadFromNet = NetClient.Connect(false);
 		if (g.loadFromNet)
 		{

@@ -10,6 +10,7 @@ public static class PlayerPrefsKeys
 	public const string ShowNoActionTip = "ShowNoActionTip";
 	public const string musicVolume = "musicVolume";
 	public const string sfxVolume = "sfxVolume";
+	public const string language = "language";
 	public const string userId = "userId";
 	public const string additionalId = "additionalId";
 }

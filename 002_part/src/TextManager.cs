@@ -43,6 +43,8 @@ public static class TextManager
 		}
 		texts = newTexts;
 		currentLanguage = language;
+		UnityEngine.PlayerPrefs.SetInt(PlayerPrefsKeys.language, (int)language);
+		UnityEngine.PlayerPrefs.Save();
 	}
 
 	public static bool IsAsianLanguage()

@@ -69,6 +69,11 @@ namespace UnityEngine
 			return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		}
 
+		public static float GetFloat(string key, float defaultValue)
+		{
+			return Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		}
+
 		public static string GetString(string key, string defaultValue)
 		{
 			return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
