@@ -237,7 +237,7 @@ public static class Scene
 		atlases.Atlas_Unit = atlases.normalAtlases[3];
 		Path(null, "GameLoader:GameLoader").GetComponent<GameLoader>().hud = hud;
 		// What waits hidden until the game shows it.
-		foreach (GameObject go in new[] { hud.redNotificationText, hud.whiteNotificationText, hud.looneyToonsParent, hud.BagMenu.dlg_useItem })
+		foreach (GameObject go in new[] { hud.redNotificationText, hud.whiteNotificationText, hud.BagMenu.dlg_useItem })
 			go.SetActive(false);
 		hud.uiRoot = GameObject.Find("UI Root");
 		hud.uiCam = GameObject.Find("UICamera").GetComponent<Camera>();

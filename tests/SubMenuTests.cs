@@ -226,7 +226,12 @@ public class SubMenuTests : IDisposable
 		card.ForcePopulateSubMenu();
 		Assert.True(card.Btn_Buy.gameObject.activeSelf);
 		Tap("buyVIP");
+		// The purchase veil shows until the server (here: none) answers.
+		GameObject veil = hud.looneyToonsParent.transform.Find("IAPblack").gameObject;
+		Assert.True(veil.activeSelf && hud.looneyToonsParent.activeSelf);
+		IAPAgent.DontStartPurchaseAfterServerFail();
 		EngineHost.RunFrames(60, 1f / 30f);
+		Assert.False(veil.activeSelf);
 		Assert.Equal(new[] { "CheckIapServer" }, Commands());
 		Assert.Equal(30, u.dayMonthCardCount);
 	}
