@@ -30,6 +30,7 @@ public class SubMenuTests : IDisposable
 		g.playerBase = null;
 		g.playerMap = new PlayerMap();
 		g.SetTime(Day1);
+		u.LastLoginDate = Day1.AddHours(8);
 		g.musicVolume = g.sfxVolume = 1f;
 		u.tutorial.tutorialStatus = TutorialStatus.Finished;
 		PaySDK.Show_onStart_VIP = PaySDK.Show_onStart_BattleFail = false;
@@ -199,6 +200,28 @@ public class SubMenuTests : IDisposable
 		BlackMarketSubMenu.BMItemManager read = BlackMarketSubMenu.loadData<BlackMarketSubMenu.BMItemManager>();
 		Assert.Equal(10, read.refreshPrice);
 		Assert.Equal(market.currentBMItems.items.Select(i => i.type + " " + i.remainCount), read.items.Select(i => i.type + " " + i.remainCount));
+	}
+
+	[Fact]
+	public void TheFirstStartOfANewDayRestocksTheBlackMarketWithItsFreeOffer()
+	{
+		BlackMarketSubMenu.ResetBlackMarketData();
+		Tap("BlackMarketButtonClicked");
+		Tap("BlackMarketItemBuyClick", Child(hud.blackMarket, "Items/Item 6/BuyButton"));
+		Assert.False(hud.blackMarket.currentBMItems.items[5].isfreeFirst);
+		for (int day = 0; day < 2; day++)
+		{
+			PlayerPrefs.Save();
+			EngineHost.Reset();
+			g.SetTime(Day1.AddDays(day));
+			InGameGUIController restarted = Scene.Build();
+			EngineHost.RunFrames(60, 1f / 30f);
+			restarted.ChangeStateTo(InGameGUIController.InGameGUIState.Basic);
+			restarted.BlackMarketButtonClicked();
+			EngineHost.RunFrames(50, 1f / 30f);
+			Assert.Equal(day == 1, restarted.blackMarket.currentBMItems.items[5].isfreeFirst);
+		}
+		Assert.Equal(Day1.AddDays(1).Date, u.LastLoginDate.Date);
 	}
 
 	static BlackMarketSubMenu.BMItem AllBMItem(BlackMarketSubMenu market, BlackMarketSubMenu.BMItem item)

@@ -443,6 +443,13 @@ public partial class InGameGUIController : MonoBehaviour
 
 					CheckIfWeShouldShowLevelUpNotifications();
 
+					// The first start on a new day (of the game clock, as SetLastLoginDate counts it).
+					if(GVar.Instance.timestamp.AddHours(8).Date != GVar.Instance.user.LastLoginDate.Date)
+					{
+						doStartEveryday();
+						GVar.Instance.user.SetLastLoginDate();
+					}
+
 				break;
 
 			case PlayerMap.MapMode.VisitHq:
