@@ -113,6 +113,9 @@ public static class Scene
 		"VisitOtherHud/TopLeft/NameLevelParent/Slider - Exp",
 	};
 
+	const string Achievement = "Panel - EvnetRechage/Scroll View(ReChange) /Grid/Achievement";
+	static readonly string[] BagItem = { "/bg:UISprite", "/Icon:UISprite", "/timenum:UILabel", "/timeText:UILabel", "/amount:UILabel", "/bot", "/Icon-double", "/select" };
+
 	// Submenus' fields and the children they find, under their panels.
 	static readonly Dictionary<Type, string[]> Panels = new Dictionary<Type, string[]> {
 		{ typeof(TutorialGUI), new[] { "tutorialStepInfoObject=Info" } },
@@ -151,11 +154,20 @@ public static class Scene
 		} },
 		{ typeof(FacebookLikeSubMenu), new[] { "DudeAndBubble/TextWrapper/FacebookLikeText:UILabel", "Button - Like/Label:UILabel" } },
 		{ typeof(EventSubMenu), Join(new[] {
-			"clonableEventListItem=Tabs/Grid/Item:UIToggledObjects,UIToggle", "clonableEventAchievement=Achievement",
+			"clonableEventListItem=Tabs/Grid/Item:UIToggledObjects,UIToggle", "clonableEventAchievement=" + Achievement,
 			"TabText:UILabel", "Tabs:UIScrollView", "Tabs/Grid:UIGrid", "Tabs/Grid/Item/TabText:UILabel", "Tabs/Grid/Item/DataRed",
-			"Achievement/btnGet:UISprite", "Panel - RechangeFirst", "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift",
+			Achievement + "/btnGet:UISprite", "Panel - RechangeFirst", "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift",
 			"Panel - ChariotGift", "Panel - SevenLogin/Panel/btnGet:UISprite,UIButtonMessage", "Panel - SevenLogin/Panel/btnGet/Label:UILabel",
-		}, Many("Panel - SevenLogin/Panel/BaseIcon/Item", 7, "/Block:UISprite", "/HaveReceive", "/HaveMiss")) },
+		}, Many("Panel - SevenLogin/Panel/BaseIcon/Item", 7, "/Block:UISprite", "/HaveReceive", "/HaveMiss"), new[] {
+			// The pages of the promotions the phone runs, and the recharge levels' template.
+			"Panel - EvnetRechage/Scroll View(ReChange) :UIScrollView", "Panel - EvnetRechage/Scroll View(ReChange) /Grid:UIGrid",
+			"Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage):UILabel",
+			"Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime):UILabel",
+			Achievement + "/btnGet:UIButtonMessage", Achievement + "/btnGet/Label:UILabel", Achievement + "/Label(RechangeLevel):UILabel",
+			Achievement + "/Label(RechageAlready):UILabel", "Panel - UC/Exchage", "Panel - UC/title/label(totalRechageTime):UILabel",
+			"Panel - UC/title/SpriteItem/Label:UILabel", "Panel - UC/title/SpriteItem/LabItem_1:UILabel", "Panel - UC/title/SpriteItem/LabItem_2:UILabel",
+			"Panel - UC/title/SpriteItem/LabItem_3:UILabel", "Panel - RooikeGift/date:UILabel", "Panel - ChariotGift/date:UILabel",
+		}, Many(Achievement + "/BagItem_", 3, BagItem), Many("Panel - UC/title/SpriteItem/BagItem_", 3, BagItem)) },
 	};
 
 	static string[] Join(params string[][] parts)

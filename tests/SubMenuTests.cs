@@ -282,11 +282,14 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void TheRechargeAndGiftPagesStayHiddenWithoutTheirPromotionAndAnUnpaidGiftCreditsNothing()
+	public void TheEventsMenuShowsTheLoginAndThePhonesFourPromotionsAndAnUnpaidGiftCreditsNothing()
 	{
 		Tap("EventButtonClicked");
+		Transform tabs = Child(hud.EventMenu, "Tabs/Grid").transform;
+		Assert.Equal(5, Enumerable.Range(0, tabs.childCount).Count(i => tabs.GetChild(i).gameObject.activeSelf));
 		foreach (string page in new[] { "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift", "Panel - ChariotGift" })
-			Assert.False(Child(hud.EventMenu, page).activeSelf, page);
+			Assert.True(Child(hud.EventMenu, page).activeSelf, page);
+		Assert.StartsWith(DateTime.Today.ToString("yyyy-MM-dd"), Text(hud.EventMenu, "Panel - RooikeGift/date"));
 		Tap("RookieButtonClicked");
 		EngineHost.RunFrames(60, 1f / 30f);
 		Assert.True(u.BagItem.Count == 0 && u.medals == 0);
