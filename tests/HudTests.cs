@@ -29,7 +29,8 @@ public class HudTests : IDisposable
 		g.achievementAgent = new AchievementAgent();
 		g.timestamp = DateTime.MinValue;
 		// The day's start has run today.
-		g.user.LastLoginDate = DateTime.Now.AddHours(8);
+		g.SetTime(DateTime.Now);
+		g.user.LastLoginDate = g.timestamp.AddHours(8);
 		ServerGUIBridge.announcementsMessage = null;
 		ServerGUIBridge.warStartedInfo = ServerGUIBridge.warEndedInfo = null;
 		// No event or VIP offer pops up over the HUD at its start.
