@@ -115,6 +115,9 @@ public static class Scene
 		"VisitOtherHud/TopLeft/NameLevelParent/Slider - Exp",
 	};
 
+	const string Achievement = "Panel - EvnetRechage/Scroll View(ReChange) /Grid/Achievement";
+	static readonly string[] BagItem = { "/bg:UISprite", "/Icon:UISprite", "/timenum:UILabel", "/timeText:UILabel", "/amount:UILabel", "/bot", "/Icon-double", "/select" };
+
 	// Submenus' fields and the children they find, under their panels.
 	static readonly Dictionary<Type, string[]> Panels = new Dictionary<Type, string[]> {
 		{ typeof(TutorialGUI), new[] { "tutorialStepInfoObject=Info" } },
@@ -163,11 +166,20 @@ public static class Scene
 		} },
 		{ typeof(FacebookLikeSubMenu), new[] { "DudeAndBubble/TextWrapper/FacebookLikeText:UILabel", "Button - Like/Label:UILabel" } },
 		{ typeof(EventSubMenu), Join(new[] {
-			"clonableEventListItem=Tabs/Grid/Item:UIToggledObjects,UIToggle", "clonableEventAchievement=Achievement",
+			"clonableEventListItem=Tabs/Grid/Item:UIToggledObjects,UIToggle", "clonableEventAchievement=" + Achievement,
 			"TabText:UILabel", "Tabs:UIScrollView", "Tabs/Grid:UIGrid", "Tabs/Grid/Item/TabText:UILabel", "Tabs/Grid/Item/DataRed",
-			"Achievement/btnGet:UISprite", "Panel - RechangeFirst", "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift",
+			Achievement + "/btnGet:UISprite", "Panel - RechangeFirst", "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift",
 			"Panel - ChariotGift", "Panel - SevenLogin/Panel/btnGet:UISprite,UIButtonMessage", "Panel - SevenLogin/Panel/btnGet/Label:UILabel",
-		}, Many("Panel - SevenLogin/Panel/BaseIcon/Item", 7, "/Block:UISprite", "/HaveReceive", "/HaveMiss")) },
+		}, Many("Panel - SevenLogin/Panel/BaseIcon/Item", 7, "/Block:UISprite", "/HaveReceive", "/HaveMiss"), new[] {
+			// The pages of the promotions the phone runs, and the recharge levels' template.
+			"Panel - EvnetRechage/Scroll View(ReChange) :UIScrollView", "Panel - EvnetRechage/Scroll View(ReChange) /Grid:UIGrid",
+			"Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage):UILabel",
+			"Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime):UILabel",
+			Achievement + "/btnGet:UIButtonMessage", Achievement + "/btnGet/Label:UILabel", Achievement + "/Label(RechangeLevel):UILabel",
+			Achievement + "/Label(RechageAlready):UILabel", "Panel - UC/Exchage", "Panel - UC/title/label(totalRechageTime):UILabel",
+			"Panel - UC/title/SpriteItem/Label:UILabel", "Panel - UC/title/SpriteItem/LabItem_1:UILabel", "Panel - UC/title/SpriteItem/LabItem_2:UILabel",
+			"Panel - UC/title/SpriteItem/LabItem_3:UILabel", "Panel - RooikeGift/date:UILabel", "Panel - ChariotGift/date:UILabel",
+		}, Many(Achievement + "/BagItem_", 3, BagItem), Many("Panel - UC/title/SpriteItem/BagItem_", 3, BagItem)) },
 	};
 
 	static string[] Join(params string[][] parts)
@@ -228,6 +240,12 @@ public static class Scene
 			EngineHost.AddResource(ResourceGUI.buildingPrefabFolder + type, Path(null, "Prefabs/" + type));
 			Path(root, "ShopSubMenu/Main/" + type + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "BuildingButtonClicked";
 		}
+		// The map editor's UI root (Resources/UI/MapEditorUIRoot) is not part of the project: a blank
+		// placeholder whose close button sends CloseEditor to the switcher that opened it.
+		GameObject editorRoot = Path(null, "Resources/MapEditorUIRoot");
+		UIEventListener.Get(Path(editorRoot.transform, "CloseEditorButton")).onClick = delegate { GameObject.Find("UiRootSwitcher").SendMessage("CloseEditor"); };
+		EngineHost.AddResource(UiRootSwitcher.editorUiRootPath, editorRoot);
+		editorRoot.transform.parent.gameObject.SetActive(false);
 		// The medal packs and speed-ups on the shop's Treasure page.
 		for (int i = 0; i < PaySDK.vipIndex; i++)
 			Path(root, "ShopSubMenu/Treasure/" + GVar.Products[i] + ":UIButtonMessage").GetComponent<UIButtonMessage>().functionName = "ProductButtonClicked";
@@ -257,7 +275,7 @@ public static class Scene
 		foreach (string tree in new[] { "Tree/Shadow/SpriteChild:MeshFilter", "Tree/Wrapper/Pivot/Sprite/SpriteChild:MeshFilter,TreeAnimation" })
 			Path(null, tree).GetComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(0, 0, 0), new Vector3(1, 0, 0) } };
 		// What waits hidden until the game shows it.
-		foreach (GameObject go in new[] { hud.redNotificationText, hud.whiteNotificationText, hud.looneyToonsParent, hud.BagMenu.dlg_useItem })
+		foreach (GameObject go in new[] { hud.redNotificationText, hud.whiteNotificationText, hud.BagMenu.dlg_useItem })
 			go.SetActive(false);
 		hud.uiRoot = GameObject.Find("UI Root");
 		hud.uiCam = GameObject.Find("UICamera").GetComponent<Camera>();

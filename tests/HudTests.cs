@@ -28,6 +28,9 @@ public partial class HudTests : IDisposable
 		g.playerMap = new PlayerMap();
 		g.achievementAgent = new AchievementAgent();
 		g.timestamp = DateTime.MinValue;
+		// The day's start has run today.
+		g.SetTime(DateTime.Now);
+		g.user.LastLoginDate = g.timestamp.AddHours(8);
 		ServerGUIBridge.announcementsMessage = null;
 		ServerGUIBridge.warStartedInfo = ServerGUIBridge.warEndedInfo = null;
 		// No event or VIP offer pops up over the HUD at its start.
@@ -276,6 +279,27 @@ public partial class HudTests : IDisposable
 	}
 
 	[Fact]
+	public void EachBuildingsMenuShowsItsOwnTimersOnly()
+	{
+		Play();
+		Built(BuildingType.ConstructionYard);
+		BuildingBase barracks = Built(BuildingType.Barracks);
+		barracks.boostEndTime = g.timestamp.AddDays(1);
+		BuildingBase tesla = Built(BuildingType.Tesla);
+		BuildingBase well = g.playerBase.AddNewBuilding(BuildingType.OilWell, g.playerMap.GetCurrentMap().FindNearestSuitablePositionOfLocation(new Vector2i(22, 22), g.GetBuildingSize(BuildingType.OilWell)));
+		Select(well);
+		Assert.EndsWith(StringHelper.medalsTag, Button(Action.FinishBuildNow).transform.Find("Label - Top").GetComponent<UILabel>().text);
+		Select(barracks);
+		Assert.Equal("23h 59m", Button(Action.Boost).transform.Find("Label - Bottom").GetComponent<UILabel>().text);
+		foreach (BuildingBase b in new[] { g.playerBase.GetBuildingWithId(1), tesla })
+		{
+			Select(b);
+			foreach (GameObject button in Array.FindAll(hud.contextButtons, b => b.activeSelf))
+				Assert.Equal("", button.transform.Find("Label - Top").GetComponent<UILabel>().text + button.transform.Find("Label - Bottom").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
 	public void HarvestRearmReloadAndSellActOnTheirBuildings()
 	{
 		Play();
@@ -343,7 +367,7 @@ public partial class HudTests : IDisposable
 		Run(5);
 		Assert.True(hud.missionsCombineMenu.pages[2].activeSelf);
 		Assert.False(hud.uiRoot.activeSelf);
-		GameObject.Find("UiRootSwitcher").SendMessage("CloseEditor");
+		GameObject.Find("MapEditorUIRoot(Clone)/CloseEditorButton").SendMessage("OnClick");
 		Run();
 		Assert.True(hud.uiRoot.activeSelf && Shown("TopMid"));
 		hud.BackToBaseButtonClicked();
@@ -396,6 +420,12 @@ public partial class HudTests : IDisposable
 		EngineHost.Press("Get Coins");
 		Run(2);
 		Assert.Equal("100", Text("TopMid/Coins/Label"));
+		// A well still being built comes first and stops nothing.
+		g.playerBase.AddNewBuilding(BuildingType.OilWell, new Vector2i(4, 4));
+		BuildingBase well = Built(BuildingType.OilWell);
+		EngineHost.Press("Fill harvest\nbuildings");
+		Run(2);
+		Assert.True(well.lastTimeHarvested < g.timestamp.AddDays(-4));
 		EngineHost.Press("Back");
 		Run();
 		Assert.Equal(State.Basic, hud.GetCurrentState());
@@ -431,5 +461,9 @@ public partial class HudTests : IDisposable
 		Run();
 		Assert.Equal(State.NoActionTips, hud.GetCurrentState());
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKeys.ShowNoActionTip, 0));
+		EngineHost.PressKey(KeyCode.Escape);
+		Run();
+		Assert.Equal(State.Basic, hud.GetCurrentState());
+		Assert.False(hud.NoActionTips.targetParent.activeSelf);
 	}
 }

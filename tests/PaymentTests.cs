@@ -67,7 +67,9 @@ public class PaymentTests : IDisposable
 		int answers = Answers();
 		tap();
 		Run();
-		Assert.Equal((true, answers), (IAPAgent.IsPurchaseHappening(), Answers()));
+		// The purchase veil shows until billing answers.
+		GameObject veil = hud.looneyToonsParent.transform.Find("IAPblack").gameObject;
+		Assert.Equal((true, answers, true), (IAPAgent.IsPurchaseHappening(), Answers(), veil.activeSelf && hud.looneyToonsParent.activeSelf));
 		FromServer("IapServerAvailable");
 		Run();
 		Assert.Equal(answers + 1, Answers());
@@ -104,7 +106,7 @@ public class PaymentTests : IDisposable
 		foreach (Action tap in taps)
 		{
 			Buy(tap);
-			Assert.False(IAPAgent.IsPurchaseHappening());
+			Assert.False(IAPAgent.IsPurchaseHappening() || hud.looneyToonsParent.transform.Find("IAPblack").gameObject.activeSelf);
 		}
 		Assert.Equal((7, 0), (Count(PlayerPrefsKeys.PayFailCount), Count(PlayerPrefsKeys.PaySucCount)));
 		Assert.Equal((0, false, false, 1f, false), (g.user.medals, g.user.avalableVip(), g.user.avalableVipMedal(), g.user.BuildSpeedUp, g.user.isBuyOneGift));

@@ -30,6 +30,7 @@ public class SubMenuTests : IDisposable
 		g.playerBase = null;
 		g.playerMap = new PlayerMap();
 		g.SetTime(Day1);
+		u.LastLoginDate = Day1.AddHours(8);
 		g.musicVolume = g.sfxVolume = 1f;
 		u.tutorial.tutorialStatus = TutorialStatus.Finished;
 		PaySDK.Show_onStart_VIP = PaySDK.Show_onStart_BattleFail = false;
@@ -116,8 +117,13 @@ public class SubMenuTests : IDisposable
 	public void UnitsAndCardsFromTheBagNeedAFreeSlotAndTheLastOneLeavesTheBag()
 	{
 		PlayerBase b = g.playerBase;
-		b.AddNewBuilding(BuildingType.Barracks, new Vector2i(4, 4));
 		u.addBagItem(Item.Unit_Rifleman, 1, false);
+		// No barracks, no unit slots.
+		Tap("OpenBag");
+		Tap("BagUseItemClicked");
+		Assert.Equal(LocalizationHelper.GetActionResultText(ActionResult.NoSpaceInUnitSlots), Red("TrainSubMenu"));
+		Assert.Equal(1, u.GetBagItemAmount(Item.Unit_Rifleman));
+		b.AddNewBuilding(BuildingType.Barracks, new Vector2i(4, 4)).CompleteBuilding(b);
 		u.addBagItem(Item.Card_Medic, 1, false);
 		b.unitSlots[0].unitType = b.unitSlots[1].unitType = UnitBase.UnitType.Drone;
 		Tap("OpenBag");
@@ -196,6 +202,28 @@ public class SubMenuTests : IDisposable
 		Assert.Equal(market.currentBMItems.items.Select(i => i.type + " " + i.remainCount), read.items.Select(i => i.type + " " + i.remainCount));
 	}
 
+	[Fact]
+	public void TheFirstStartOfANewDayRestocksTheBlackMarketWithItsFreeOffer()
+	{
+		BlackMarketSubMenu.ResetBlackMarketData();
+		Tap("BlackMarketButtonClicked");
+		Tap("BlackMarketItemBuyClick", Child(hud.blackMarket, "Items/Item 6/BuyButton"));
+		Assert.False(hud.blackMarket.currentBMItems.items[5].isfreeFirst);
+		for (int day = 0; day < 2; day++)
+		{
+			PlayerPrefs.Save();
+			EngineHost.Reset();
+			g.SetTime(Day1.AddDays(day));
+			InGameGUIController restarted = Scene.Build();
+			EngineHost.RunFrames(60, 1f / 30f);
+			restarted.ChangeStateTo(InGameGUIController.InGameGUIState.Basic);
+			restarted.BlackMarketButtonClicked();
+			EngineHost.RunFrames(50, 1f / 30f);
+			Assert.Equal(day == 1, restarted.blackMarket.currentBMItems.items[5].isfreeFirst);
+		}
+		Assert.Equal(Day1.AddDays(1).Date, u.LastLoginDate.Date);
+	}
+
 	static BlackMarketSubMenu.BMItem AllBMItem(BlackMarketSubMenu market, BlackMarketSubMenu.BMItem item)
 	{
 		return market.AllBMItems.Values.First(i => i.type == item.type);
@@ -245,11 +273,14 @@ public class SubMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void TheRechargeAndGiftPagesStayHiddenWithoutTheirPromotion()
+	public void TheEventsMenuShowsTheLoginAndThePhonesFourPromotions()
 	{
 		Tap("EventButtonClicked");
+		Transform tabs = Child(hud.EventMenu, "Tabs/Grid").transform;
+		Assert.Equal(5, Enumerable.Range(0, tabs.childCount).Count(i => tabs.GetChild(i).gameObject.activeSelf));
 		foreach (string page in new[] { "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift", "Panel - ChariotGift" })
-			Assert.False(Child(hud.EventMenu, page).activeSelf, page);
+			Assert.True(Child(hud.EventMenu, page).activeSelf, page);
+		Assert.StartsWith(DateTime.Today.ToString("yyyy-MM-dd"), Text(hud.EventMenu, "Panel - RooikeGift/date"));
 	}
 
 	[Fact]
@@ -283,6 +314,17 @@ public class SubMenuTests : IDisposable
 		Assert.Equal("中文", hud.finishWithMedalsPopup.bodyLabel.text);
 		Tap("FinishWithMedalsButtonClicked");
 		Assert.Equal(LocalizationLanguages.Chinese, TextManager.currentLanguage);
+
+		// After a restart the start reads them back.
+		EngineHost.Reset();
+		g.musicVolume = g.sfxVolume = 1f;
+		TextManager.currentLanguage = LocalizationLanguages.English;
+		InGameGUIController restarted = Scene.Build();
+		EngineHost.RunFrames(60, 1f / 30f);
+		restarted.SettingsButtonClicked();
+		EngineHost.RunFrames(50, 1f / 30f);
+		Assert.Equal(TextManager.GetText("SOUND_MUTED"), Text(restarted.settingsSubMenu, "musicMuteButton/Label"));
+		Assert.Equal((0f, LocalizationLanguages.Chinese), (g.sfxVolume, TextManager.currentLanguage));
 	}
 
 	[Fact]

@@ -120,6 +120,7 @@ public class PlayerBase
 		building.xPos = position.x;
 		building.yPos = position.y;
 		building.buildingStartedTime = GVar.Instance.timestamp;
+		building.lastTimeHarvested = GVar.Instance.timestamp;
 		building.buildingCompletedTime = GVar.Instance.timestamp + BuildingBase.SpeedUpBuildTime(GVar.Instance.GetBuildingBuildTime(type, 1));
 		baseBuildings.Add(building);
 		if (building.buildingCompletedTime <= GVar.Instance.timestamp)
@@ -298,11 +299,11 @@ public class PlayerBase
 		}
 	}
 
-	// The HQ's level gives the number of unit slots; none before the HQ is built.
+	// The HQ's level gives the number of unit slots; none before the HQ and a barracks are built.
 	public void AddEmptyUnitSlotsIfNeeded()
 	{
 		int hqLevel = LevelOf(GetHQ());
-		int amount = hqLevel > 0 ? GVar.Instance.GetUnitSlotAmount(hqLevel) : 0;
+		int amount = hqLevel > 0 && GetBarracks() != null ? GVar.Instance.GetUnitSlotAmount(hqLevel) : 0;
 		while (unitSlots.Count < amount)
 		{
 			unitSlots.Add(new UnitSlot());
