@@ -277,7 +277,9 @@ public class NetClientTests : IDisposable
 		PaySDK.Show_onStart_VIP = false;
 		g.achievementAgent = new AchievementAgent();
 		InGameGUIController hud = Scene.Build();
-		Until(() => g.isPlaying && hud.GetCurrentState() == InGameGUIController.InGameGUIState.Basic);
+		// The day's start has run (it lets the events menu pop up again); then nothing pops up over the HUD.
+		Until(() => g.isPlaying && hud.GetCurrentState() == InGameGUIController.InGameGUIState.Basic && g.user.LastLoginDate.Date == g.timestamp.AddHours(8).Date);
+		PaySDK.Show_onStart_Event = 1;
 		hud.EndTutorialButtonClicked();
 		return hud;
 	}
