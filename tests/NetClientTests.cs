@@ -122,7 +122,7 @@ public class NetClientTests : IDisposable
 	{
 		LogIn();
 		Until(() => g.user.currentDailyMissionTasks.Count == 3);
-		Assert.Equal(3, g.user.currentDailyMissionTasks.Select(t => t.type).Distinct().Count(t => Enum.IsDefined(t)));
+		Assert.Equal(3, g.user.currentDailyMissionTasks.Select(t => t.type).Distinct().Count(t => Enum.IsDefined(t) && t != DailyMissionType.WinBattles));
 		Assert.Equal(DailyMissionsState.MissionsGenerated, g.user.currentDailyMissionState);
 	}
 

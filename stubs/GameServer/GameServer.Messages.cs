@@ -411,7 +411,8 @@ public sealed partial class GameServer
 
     // The client's DailyMissionType, in its order. The server counts what the syncs gain in coins,
     // supplies and units as collected and trained, and no battles won (a battle's end does not say
-    // who won). It holds no base, so it makes the missions for HQ level 1.
+    // who won), so it hands out only the three it counts. It holds no base, so it makes the missions
+    // for HQ level 1.
     static readonly string[] DailyMissionTypes = { "WinBattles", "CollectCoins", "CollectSupplies", "TrainUnits" };
     const int DailyMissionsPerDay = 3, BlueprintTypes = 4;
     // general.csv's "Daily missions cooldown hours".
@@ -425,7 +426,7 @@ public sealed partial class GameServer
             return;
         if (p.Daily == null)
         {
-            var types = Enumerable.Range(0, DailyMissionTypes.Length).OrderBy(_ => Random.Shared.Next()).Take(DailyMissionsPerDay);
+            var types = Enumerable.Range(1, DailyMissionTypes.Length - 1).OrderBy(_ => Random.Shared.Next()).Take(DailyMissionsPerDay);
             p.Daily = new DailyMissionsMessage
             {
                 startTime = DateTime.UtcNow, hqLevel = 1, taskTypes = types.Select(t => (byte)t).ToArray(),
