@@ -58,5 +58,8 @@ public class MessageTests
 		Assert.Equal(0, bad.id);
 		Assert.Equal("Bob", bad.name);
 		Assert.Equal("msg", bad.message);
+
+		ChatMessage again = new ChatMessage(chat.ToString());
+		Assert.Equal((2, "Ann", 42L, "hi, there, all"), (again.specialMessageType, again.name, again.id, again.message));
 	}
 }

@@ -379,7 +379,6 @@ public class NetClientTests : IDisposable
 		return ns;
 	}
 
-	// A frame goes in one write: NetClient reads a frame's first 1024 bytes in one read.
 	static void Write(NetworkStream ns, int length, byte[] payload)
 	{
 		ns.Write(BitConverter.GetBytes(length).Concat(payload).ToArray());
@@ -387,19 +386,22 @@ public class NetClientTests : IDisposable
 
 	static void Write(NetworkStream ns, string name, object message)
 	{
+		ns.Write(Frame(name, message));
+	}
+
+	static byte[] Frame(string name, object message)
+	{
 		MemoryStream ms = new MemoryStream(), body = new MemoryStream();
 		Serializer.NonGeneric.Serialize(body, message);
 		Serializer.Serialize(ms, new Container(new[] { name }, new[] { body.ToArray() }, new[] { 0 }));
-		Write(ns, (int)ms.Length, ms.ToArray());
+		return BitConverter.GetBytes((int)ms.Length).Concat(ms.ToArray()).ToArray();
 	}
 
-	// NetClient sends its stream's whole buffer: the frame, then zeros up to 256 or 512 bytes.
+	// A frame is its length and the Container, and the next frame follows at once.
 	static Container Read(NetworkStream ns)
 	{
 		int n = BitConverter.ToInt32(Bytes(ns, 4));
-		Container c = Serializer.Deserialize<Container>(new MemoryStream(Bytes(ns, n)));
-		Bytes(ns, Math.Max(4 + n, 4 + n <= 256 ? 256 : 512) - 4 - n);
-		return c;
+		return Serializer.Deserialize<Container>(new MemoryStream(Bytes(ns, n)));
 	}
 
 	static byte[] Bytes(NetworkStream ns, int n)
@@ -436,6 +438,24 @@ public class NetClientTests : IDisposable
 			Assert.Throws<IOException>(() => Read(ns));
 	}
 
+	// Each frame is handled once and answered once, whether its length comes in pieces or the next
+	// frame comes in the same write.
+	[Fact]
+	public void EachFrameIsReadWholeAndAloneHoweverItArrives()
+	{
+		NetworkStream ns = ConnectToBareServer();
+		byte[] a = Frame("UserList", new UserList { users = "a" }), b = Frame("UserList", new UserList { users = "b" }), c = Frame("UserList", new UserList { users = "c" });
+		ns.Write(a, 0, 2);
+		Thread.Sleep(100);
+		ns.Write(a, 2, a.Length - 2);
+		Read(ns);
+		Assert.Equal(new[] { "a" }, g.debugAvailableEnemies);
+		ns.Write(b.Concat(c).ToArray());
+		Read(ns);
+		Read(ns);
+		Assert.Equal(new[] { "c" }, g.debugAvailableEnemies);
+	}
+
 	static Container Batch(NetworkStream ns, string names, params int[] orders)
 	{
 		Container c = Read(ns);
@@ -465,5 +485,15 @@ public class NetClientTests : IDisposable
 		Assert.Equal(new[] { 0, 2, 3 }, Serializer.Deserialize<SyncConnection>(new MemoryStream(c.data[0])).messageReceipts);
 		lock (NetClient.netClientLock)
 			Assert.Equal(new[] { 4 }, NetClient.backupContainerOrderNumbers);
+
+		// ResetInUC drops what waits with its numbers; what comes after keeps its own.
+		NetClient.SendCommand("D");
+		NetClient.ResetInUC();
+		Assert.True(NetClient.Connect(false));
+		ns = bare.AcceptTcpClient().GetStream();
+		ns.ReadTimeout = 2000;
+		NetClient.SendCommand("E");
+		Sync(ns, 4);
+		Batch(ns, "Command sync", 6, 7);
 	}
 }

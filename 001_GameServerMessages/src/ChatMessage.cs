@@ -125,11 +125,11 @@ public class ChatMessage
         message = csv.Substring(i + 1);
     }
     /// <summary>
-    /// Writes four fields with no leading prefix. The string constructor drops the first field, so
-    /// this output does not parse back as the same message. Alliance fields are left out.
+    /// Writes an empty prefix field and the four fields the string constructor reads back.
+    /// Alliance fields are left out.
     /// </summary>
     public override string ToString()
     {
-        return specialMessageType.ToString() + "," + name + "," + id + "," + message;
+        return "," + specialMessageType.ToString() + "," + name + "," + id + "," + message;
     }
 }

@@ -184,6 +184,9 @@ public class BagSubMenu : SubMenuBase {
 			MaxPage = 1;
 		else
 			MaxPage = count % PageItemCount == 0? count / PageItemCount: count / PageItemCount + 1;
+		// A page that is gone, as when its last item was used, gives way to the new last page.
+		if (curPage > MaxPage)
+			curPage = MaxPage;
 
 		int start = (curPage - 1) * PageItemCount;
 		int amount = 0;

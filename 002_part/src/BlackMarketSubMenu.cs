@@ -448,7 +448,7 @@ public class BlackMarketSubMenu : SubMenuBase
         while (_currentBMItems.Count < count)
         {
             int key = UnityEngine.Random.Range(0, AllBMItems.Count);
-            if (!currentIDs.Contains(key.ToString()))
+            if (!("|" + currentIDs + "|").Contains("|" + key.ToString() + "|"))
             {
                 currentIDs = currentIDs + "|" + key.ToString();
                 BMItem _item = new BMItem(AllBMItems[key]);
@@ -500,14 +500,14 @@ public class BlackMarketSubMenu : SubMenuBase
         {
             if (moreThan)
             {
-                if (AllBMItems[i].price >= price && !ignoreID.Contains(i.ToString()))
+                if (AllBMItems[i].price >= price && !("|" + ignoreID + "|").Contains("|" + i.ToString() + "|"))
                 {
                     _tempBMItems.Add(AllBMItems[i]);
                 }
             }
             else
             {
-                if (AllBMItems[i].price <= price && !ignoreID.Contains(i.ToString()))
+                if (AllBMItems[i].price <= price && !("|" + ignoreID + "|").Contains("|" + i.ToString() + "|"))
                 {
                     _tempBMItems.Add(AllBMItems[i]);
                 }

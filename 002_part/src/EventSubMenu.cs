@@ -567,7 +567,7 @@ public class EventSubMenu : SubMenuBase
         UILabel totalRechageTime = targetParent.transform.Find("Panel - ChariotGift/date").GetComponent<UILabel>();
         if (totalRechageTime != null)
         {
-            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RookieGift) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RookieGift);
+            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.ChariotGift) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.ChariotGift);
         }
     }
 
@@ -612,6 +612,7 @@ public class EventSubMenu : SubMenuBase
             }
             catch
             {
+                allDayItems.Clear();
                 sevenData = this.defaultSevenRewardData;
                 string[] spliteAllDay = sevenData.Split('|');
                 for (int i = 0; i < spliteAllDay.Length; i++)
@@ -909,6 +910,7 @@ public class EventSubMenu : SubMenuBase
         catch
         {
             Debug.LogError("Seven Error");
+            allDayItems.Clear();
             sevenData = this.defaultSevenRewardData;
             string[] spliteAllDay = sevenData.Split('|');
             for (int i = 0; i < spliteAllDay.Length; i++)

@@ -750,19 +750,21 @@ public partial class InGameGUIController : MonoBehaviour {
 			    GVar.Instance.debugAvailableEnemies != null &&
 			    GVar.Instance.debugAvailableEnemies.Count > 0 )
 			{
-				// The grid shows a fixed window of 40 names, entries 330 through 369 of the list.
-				string[] options = new string[40];
+				// The grid shows a window of up to 40 names, entries 330 through 369 of a list that
+				// long, else the list's last 40.
+				int count = GVar.Instance.debugAvailableEnemies.Count;
+				string[] options = new string[Mathf.Min(40, count)];
 				for( int i = 0; i < options.Length; ++i )
 				{
-					options[i] = GVar.Instance.debugAvailableEnemies[i+330];
+					options[i] = GVar.Instance.debugAvailableEnemies[i+Mathf.Min(330, count-options.Length)];
 				}
-				// With 5 columns, the 40 names form 8 rows.
+				// With 5 columns, 40 names form 8 rows.
 				selectedEnemy = GUI.SelectionGrid(new Rect(100, 50, Screen.width-120, Screen.height-190), selectedEnemy, options, 5);
 				
 				if( GUI.Button(new Rect(50, Screen.height-120, 250, 100), "START BATTLE") )
 				{
-					// Only a selected index above 0 starts a battle, so the first cell never does.
-					if( selectedEnemy > 0 )
+					// The first cell is selected until another is chosen.
+					if( selectedEnemy >= 0 )
 					{
 						selectEnemy = false;
 						GVar.Instance.saveSystem.SetCurrentSaveSlotNumber(2);

@@ -664,9 +664,8 @@ public partial class InGameGUIController : MonoBehaviour
 
     public void updateVipIcon()
     {
-        // In SMS payment mode the VIP button is always hidden; vipButton is not null-checked on
-        // this path.
-        if (PaySDK.isSMS())
+        // In SMS payment mode the VIP button is always hidden.
+        if (PaySDK.isSMS() && vipButton != null)
         {
             vipButton.SetActive(false);
         }
@@ -811,13 +810,12 @@ public partial class InGameGUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread but calls stopIAPTimer, which touches Unity objects through
-    /// transform.Find and SetActive; any change here must keep in mind that Unity APIs expect the
-    /// main thread.
+    /// Runs on a thread-pool thread, so it only raises iapTimedOut; Update calls stopIAPTimer on the
+    /// main thread, as Unity APIs expect.
     /// </summary>
     private void OnTimedIAPTimer(object source, ElapsedEventArgs e)
     {
-        stopIAPTimer();
+        iapTimedOut = true;
     }
 
     #endregion
@@ -825,7 +823,8 @@ public partial class InGameGUIController : MonoBehaviour
     #region pay verification
     /// <summary>
     /// Does nothing when the "PayList" preference is empty. Otherwise it reuses the same timer
-    /// across calls, adding the Elapsed handler only once, and resets the interval to one minute
+    /// across calls until stopPayVerificationTimer drops it, adding the Elapsed handler only once
+    /// to each, and resets the interval to one minute
     /// and the count to zero so each start begins a fresh schedule.
     /// </summary>
     public void startPayVerificationTimer()
@@ -852,13 +851,14 @@ public partial class InGameGUIController : MonoBehaviour
 
     /// <summary>
     /// Assumes startPayVerificationTimer has created the timer; called first, PayVerificationTimer
-    /// is null and this throws. After Close the same instance is still reused by
-    /// startPayVerificationTimer.
+    /// is null and this throws. The closed timer is dropped, so startPayVerificationTimer makes a
+    /// new one.
     /// </summary>
     public void stopPayVerificationTimer()
     {
         PayVerificationTimer.Enabled = false;
         PayVerificationTimer.Close();        
+        PayVerificationTimer = null;
     }
 
     /// <summary>

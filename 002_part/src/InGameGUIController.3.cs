@@ -31,6 +31,10 @@ public partial class InGameGUIController : MonoBehaviour {
                 stopIAPTimer();
             }
         }
+        if (iapTimedOut) {
+            iapTimedOut = false;
+            stopIAPTimer();
+        }
 
         // The labels are redrawn only when the value or its storage cap changes, not every frame.
         if (coinAmount != GVar.Instance.user.coins || maxCoinAmount != GVar.Instance.playerBase.maxCoinsStorage) {

@@ -208,7 +208,7 @@ public partial class InGameGUIController : MonoBehaviour
 				iTween.ValueTo((this.cinematicBarTopUISprite as Component).gameObject, iTween.Hash(new object[]
 				{
 					"from",
-					this.blackVeilStartColor,
+					this.cinematicBarsStartColor,
 					"to",
 					Color.clear,
 					"time",
@@ -227,7 +227,7 @@ public partial class InGameGUIController : MonoBehaviour
 				iTween.ValueTo((this.cinematicBarBottomUISprite as Component).gameObject, iTween.Hash(new object[]
 				{
 					"from",
-					this.blackVeilStartColor,
+					this.cinematicBarsStartColor,
 					"to",
 					Color.clear,
 					"time",
@@ -323,7 +323,7 @@ public partial class InGameGUIController : MonoBehaviour
 		// and offsets never add up.
 		this.buildingTextOriginalPos = target;
 		bool flag = false;
-		if (this.buildingTextBuilding != null)
+		if (this.buildingTextBuilding != null || isDestroyable)
 		{
 			if (!isDestroyable)
 			{

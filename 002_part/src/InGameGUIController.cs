@@ -476,6 +476,8 @@ public partial class InGameGUIController : MonoBehaviour
 
 	private System.Timers.Timer IAPTimer;
 
+	private volatile bool iapTimedOut;
+
 	/// <summary>
 	/// Static, so the count is shared across instances and scene reloads.
 	/// </summary>

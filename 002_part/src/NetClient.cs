@@ -93,14 +93,14 @@ public static class NetClient
 		{
 			try
 			{
-				// This writes from doneWriting to the end of the stream's internal buffer, in
-				// chunks of at most BUFFER_SIZE bytes.
-				int writeCount = Math.Min(BUFFER_SIZE, sendStream.GetBuffer().Length - doneWriting);
+				// This writes from doneWriting to the end of the frame in the stream, in chunks of
+				// at most BUFFER_SIZE bytes.
+				int writeCount = Math.Min(BUFFER_SIZE, (int)sendStream.Length - doneWriting);
 				while (writeCount > 0)
 				{
 				    net.Write(sendStream.GetBuffer(), doneWriting, writeCount);
 				    doneWriting += writeCount;
-					writeCount = Math.Min(BUFFER_SIZE, sendStream.GetBuffer().Length - doneWriting);
+					writeCount = Math.Min(BUFFER_SIZE, (int)sendStream.Length - doneWriting);
 				}				
 			}
 			catch (Exception e)
@@ -131,8 +131,10 @@ public static class NetClient
 			try
 			{
 				// BeginWrite sent the first BUFFER_SIZE bytes, so the rest is written from that
-				// offset.
-				WriteDataToServer(network, BUFFER_SIZE);
+				// offset, unless a later send has already written it.
+				if (sendStream != null)
+					WriteDataToServer(network, BUFFER_SIZE);
+				sendStream = null;
 				network.EndWrite(ar);
 			}
 			catch (Exception e)
@@ -155,12 +157,17 @@ public static class NetClient
 			{
 				NetworkStream network = networkStream;
 				
+				// The rest of an earlier frame whose callback has not run yet goes out first, so
+				// frames never interleave.
+				if (sendStream != null)
+					WriteDataToServer(network, BUFFER_SIZE);
 				sendStream = memoryStream;
 				needToRead = read;
-				int i = Math.Min(BUFFER_SIZE, memoryStream.GetBuffer().Length);
+				int i = Math.Min(BUFFER_SIZE, (int)memoryStream.Length);
 				if (blocking)
 				{
 					WriteDataToServer(network, 0);
+					sendStream = null;
 				}
 				else
 				{
@@ -196,11 +203,17 @@ public static class NetClient
 					return;
 				MemoryStream memoryStream = new MemoryStream(data);
 				BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
-				binaryWriter.Write(received);
 				// The first 4 bytes of every incoming frame are an Int32 length prefix, followed
-				// by that many bytes of serialized Container. The first read already sits in
-				// received, so the whole of received is copied into data before the prefix is
-				// checked.
+				// by that many bytes of serialized Container. The first read asks for the prefix
+				// alone and sits in received; the rest of a prefix it did not bring is read here.
+				int first = network.EndRead(ar);
+				int got = first;
+				while (first < 4 && got > 0)
+				{
+				    got = network.Read(received, first, 4 - first);
+				    first += got;
+				}
+				binaryWriter.Write(received, 0, first);
 				int num2 = BitConverter.ToInt32(received, 0);
 				// Rejects a negative length or one whose payload would not fit after the 4-byte
 				// prefix. The largest accepted value is 1048571, because data holds 1048575 bytes.
@@ -208,15 +221,15 @@ public static class NetClient
 					throw new IOException("Invalid message length: " + num2);
 				// num2 counts the bytes still missing, and the extra 4 in the loop test accounts
 				// for the prefix. For example, with a length of 3000 the frame is 3004 bytes.
-				// After the first 1024 bytes, num2 is 1976, so the loop keeps reading while num2 +
-				// 4, here 1980 bytes, is still outstanding.
-				num2 -= BUFFER_SIZE;
+				// After the first 4 bytes, num2 is 2996, so the loop keeps reading while num2 +
+				// 4, here 3000 bytes, is still outstanding. No read goes past the frame's end.
+				num2 -= first;
 				// Reads block on the stream inside the lock until the frame is complete. If the
 				// connection drops part-way, the method returns without processing the frame or
 				// starting another read.
 				while (num2 + 4 > 0)
 				{
-				    int num = network.Read(received, 0, received.Length);
+				    int num = network.Read(received, 0, Math.Min(received.Length, num2 + 4));
 				    num2 -= num;
 				    // Each chunk is appended after the bytes already written, so data ends up
 				    // holding prefix plus payload in order, starting at index 0.
@@ -226,7 +239,6 @@ public static class NetClient
 				}
 				binaryWriter.Close();
 				memoryStream.Close();
-			    network.EndRead(ar);
 				// The whole frame has to be in data before this call, because ProcessIncomingData
 				// reads the length prefix from data again.
 				ProcessIncomingData();
@@ -260,7 +272,7 @@ public static class NetClient
 				// The next read only begins after processing and sending have both finished. An
 				// exception before this line ends the read loop until a reconnect starts a new
 				// one.
-				network.BeginRead(received, 0, received.Length, new AsyncCallback(OnBeginRead), network);
+				network.BeginRead(received, 0, 4, new AsyncCallback(OnBeginRead), network);
 			}
 			catch (Exception e)
 			{
@@ -1763,7 +1775,7 @@ public static class NetClient
 				// On reconnect, the read loop is started by SendReconnectMessage instead, after
 				// the reconnect request has been written.
 				if (!reconnecting)
-		            networkStream.BeginRead(received, 0, received.Length, new AsyncCallback(OnBeginRead), networkStream);
+		            networkStream.BeginRead(received, 0, 4, new AsyncCallback(OnBeginRead), networkStream);
 	
 				if (!reconnecting)
 					lastSyncTime = DateTime.UtcNow;
@@ -2208,7 +2220,7 @@ public static class NetClient
 	
 	            // This starts the read loop for the new connection, which Connect skipped when
 	            // reconnecting.
-	            client.GetStream().BeginRead(received, 0, received.Length,
+	            client.GetStream().BeginRead(received, 0, 4,
 	                new AsyncCallback(OnBeginRead), networkStream);
 	        }
 		}
@@ -2489,6 +2501,7 @@ public static class NetClient
 			
 			containerNames = new List<string>();
 			containerDatas = new ArrayList();
+			containerOrderNumbers = new List<int>();
 
 			data = new byte[1048575];
 			

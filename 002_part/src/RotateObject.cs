@@ -21,6 +21,6 @@ public class RotateObject : MonoBehaviour
 	}
 	
 	void Update ()
-    {   myTransform.Rotate(myTransform.forward * Time.deltaTime * speed);
+    {   myTransform.Rotate(Vector3.forward * Time.deltaTime * speed);
 	}
 }

@@ -814,15 +814,17 @@ public class SettingsSubMenu : SubMenuBase
 	
 	#region News Popup
 	/// <summary>
-	/// Builds news items from ServerGUIBridge.newsMessage. It does nothing beyond hiding the
-	/// template when there is no message or no topics. Each call adds new clones without removing
-	/// earlier ones.
+	/// Builds news items from ServerGUIBridge.newsMessage, in place of those an earlier call made.
+	/// It does nothing beyond that and hiding the template when there is no message or no topics.
 	/// </summary>
 	private void PopulateNewsItems()
 	{
 		GameObject toClone = newsSectionParent.transform.Find("NewsScroll/CloneableNewsItem").gameObject;
 		
 		toClone.SetActive(false);
+		for (int i = toClone.transform.parent.childCount - 1; i >= 0; i--)
+			if (toClone.transform.parent.GetChild(i) != toClone.transform)
+				Destroy(toClone.transform.parent.GetChild(i).gameObject);
 		
 		if(ServerGUIBridge.newsMessage == null || ServerGUIBridge.newsMessage.mainTopics == null)
 		{

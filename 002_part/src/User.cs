@@ -1066,7 +1066,7 @@ public class User
 
 		Statistics.sendSuc (Statistics.MainID_GetRes, Statistics.SubID_ClaimWarRewards, "|" + GameResource.ResourceType.Medals.ToString () + "|" + neededMedalSpace + "|" + GameResource.ResourceType.AllianceMoney.ToString () + "|" + neededAllianceMoneySpace);
 
-		TDGAVirtualCurrency.OnReward (neededAllianceMoneySpace, GameResource.ResourceType.Medals.ToString () + Statistics.SubID_ClaimWarRewards);
+		TDGAVirtualCurrency.OnReward (neededMedalSpace, GameResource.ResourceType.Medals.ToString () + Statistics.SubID_ClaimWarRewards);
 
 		lastWarScore = 0;
 		waitingForWarClaim = false;

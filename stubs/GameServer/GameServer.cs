@@ -284,8 +284,7 @@ public sealed partial class GameServer : IDisposable
         public readonly SemaphoreSlim Wake = new SemaphoreSlim(0);
         public DateTime LastSend = DateTime.MinValue;
         byte[] buf = new byte[4096];
-        int len, padLeft;
-        bool? padded;
+        int len;
 
         public Conn(int id, TcpClient tcp) { Id = id; Tcp = tcp; }
 
@@ -297,28 +296,9 @@ public sealed partial class GameServer : IDisposable
             len += n;
         }
 
-        /// <summary>
-        /// NetClient writes the whole internal buffer of its MemoryStream, so each frame is followed
-        /// by zeros up to that buffer's size (256 bytes, 512, or exactly the frame past 512). Those
-        /// zeros are skipped; a client whose next byte is not zero sends bare frames.
-        /// </summary>
         public bool TryTakeFrame(out byte[] payload)
         {
             payload = null;
-            int pos = 0;
-            while (padLeft > 0 && pos < len)
-            {
-                if (buf[pos] != 0)
-                {
-                    padded ??= false;
-                    padLeft = 0;
-                    break;
-                }
-                padded ??= true;
-                pos++;
-                padLeft--;
-            }
-            Consume(pos);
             if (len < 4)
                 return false;
             int n = BinaryPrimitives.ReadInt32LittleEndian(buf);
@@ -328,7 +308,6 @@ public sealed partial class GameServer : IDisposable
                 return false;
             payload = buf.AsSpan(4, n).ToArray();
             Consume(4 + n);
-            padLeft = padded == false ? 0 : Math.Max(4 + n, 4 + n <= 256 ? 256 : 512) - 4 - n;
             return true;
         }
 
