@@ -431,6 +431,22 @@ public partial class HudTests : IDisposable
 		Assert.Equal(State.Basic, hud.GetCurrentState());
 	}
 
+	// The enemy picker, on the short list the server sends, starts a battle on its first cell,
+	// which stands chosen until another is.
+	[Fact]
+	public void TheEnemyPickerStartsABattleOnTheFirstEnemy()
+	{
+		BuildingBase barracks = Built(BuildingType.Barracks);
+		g.playerBase.addUnitSlot(0, UnitBase.UnitType.Rifleman, 1, barracks.id);
+		g.loadFromNet = true;
+		hud.SelectEnemyButtonClicked();
+		g.debugAvailableEnemies = new System.Collections.Generic.List<string> { "Ann", "Bob" };
+		EngineHost.Press("START BATTLE");
+		Run(2);
+		g.loadFromNet = false;
+		Assert.Equal("Ann", g.forceLoadEnemyName);
+	}
+
 	[Fact]
 	public void BackClosesTheMenuThenAsksBeforeQuitting()
 	{

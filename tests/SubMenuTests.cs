@@ -91,13 +91,13 @@ public class SubMenuTests : IDisposable
 	public void TheBagPagesItsItemsAndUsesAResourcePackUpToTheStorage()
 	{
 		u.addBagItem(Item.Res_Coins_2k, 3, false);
-		u.addBagItem(Item.Res_Supplies_2k, 999 * 8, false);
+		u.addBagItem(Item.Res_Supplies_2k, 999 * 7 + 1, false);
 		Tap("OpenBag");
 		BagSubMenu bag = hud.BagMenu;
 		// Nine groups of at most 999, eight to a page.
 		Assert.Equal(new[] { "1 / 2", "x3", "2000 Coins" }, new[] { bag.PageText.text, Text(bag, "Items/Item_0/amount"), bag.curItemName.text });
 		Tap("BagNextpageClicked");
-		Assert.Equal(new[] { "2 / 2", "x999" }, new[] { bag.PageText.text, Text(bag, "Items/Item_0/amount") });
+		Assert.Equal(new[] { "2 / 2", "x1" }, new[] { bag.PageText.text, Text(bag, "Items/Item_0/amount") });
 		Assert.False(Child(bag, "Items/Item_1/amount").activeSelf);
 		Tap("BagPrepageClicked");
 
@@ -111,6 +111,12 @@ public class SubMenuTests : IDisposable
 		Assert.Equal("x2", Text(bag, "Items/Item_0/amount"));
 		BagItemMessage used = Sent<BagItemMessage>("UseBagItem").Single();
 		Assert.Equal(new[] { (int)Item.Res_Coins_2k, 1, -1 }, new[] { used.type, used.amount, used.buildingId });
+
+		// The last page's last item used, its page goes.
+		Tap("BagNextpageClicked");
+		Tap("BagUseItemClicked");
+		Tap("UseItem");
+		Assert.Equal(new[] { "1 / 1", "x2" }, new[] { bag.PageText.text, Text(bag, "Items/Item_0/amount") });
 	}
 
 	[Fact]
@@ -280,7 +286,8 @@ public class SubMenuTests : IDisposable
 		Assert.Equal(5, Enumerable.Range(0, tabs.childCount).Count(i => tabs.GetChild(i).gameObject.activeSelf));
 		foreach (string page in new[] { "Panel - EvnetRechage", "Panel - UC", "Panel - RooikeGift", "Panel - ChariotGift" })
 			Assert.True(Child(hud.EventMenu, page).activeSelf, page);
-		Assert.StartsWith(DateTime.Today.ToString("yyyy-MM-dd"), Text(hud.EventMenu, "Panel - RooikeGift/date"));
+		Assert.StartsWith(DateTime.Today.AddDays(-2).ToString("yyyy-MM-dd"), Text(hud.EventMenu, "Panel - RooikeGift/date"));
+		Assert.StartsWith(DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"), Text(hud.EventMenu, "Panel - ChariotGift/date"));
 	}
 
 	[Fact]

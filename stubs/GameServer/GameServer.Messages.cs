@@ -278,6 +278,13 @@ public sealed partial class GameServer
                     me.UnitRequest = AllianceChatLine(AllianceOf(me), 1, me, "");
                     return q.name;
                 }
+                // The debug panel's enemy picker: the other players, by name.
+                if (q.name == "GetFreeEnemies")
+                {
+                    string[] names = players.Values.Where(p => p != me && !string.IsNullOrEmpty(p.Name)).Select(p => p.Name).ToArray();
+                    Send(c, "UserList", new UserList { users = string.Join(",", names) }, "UserList " + names.Length + " players");
+                    return q.name;
+                }
                 if (q.name == "GetLatestAnnouncements")
                 {
                     Send(c, "LatestAnnouncements", Announcements(), "AnnouncementsMessage " + announcements.Count + " announcements");

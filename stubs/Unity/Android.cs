@@ -2,7 +2,8 @@
 using System;
 
 // Nobody is signed in to a sign-in service; billing answers unpaid unless a test sets EngineHost.BillingPays.
-// The channel runs the recharge count, UC, rookie gift and chariot gift promotions for 30 days from today.
+// The channel runs the recharge count, UC, rookie gift and chariot gift promotions until 30 days from today;
+// the recharge count began today, each of the others a day before the one listed before it.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -39,7 +40,7 @@ namespace UnityEngine
 				if (id == MSG_ID_Promotion_Enable)
 					answer = Array.IndexOf(promotionsOn, arg) >= 0 ? "true" : "";
 				else if (id == MSG_ID_Promotion_StartTime || id == MSG_ID_Promotion_FinishTime)
-					answer = DateTime.Today.AddDays(id == MSG_ID_Promotion_StartTime ? 0 : 30).ToString("yyyy-MM-dd");
+					answer = DateTime.Today.AddDays(id == MSG_ID_Promotion_StartTime ? -Math.Max(0, Array.IndexOf(promotionsOn, arg)) : 30).ToString("yyyy-MM-dd");
 				else if (id == MSG_ID_Promotion_Recharge_Count)
 					answer = rechargeCount.ToString();
 				// A recharge level's reward can be claimed once the payments reach it (level 0: the first payment).
