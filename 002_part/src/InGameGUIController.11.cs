@@ -824,8 +824,8 @@ public partial class InGameGUIController : MonoBehaviour
     /// <summary>
     /// Does nothing when the "PayList" preference is empty. Otherwise it reuses the same timer
     /// across calls until stopPayVerificationTimer drops it, adding the Elapsed handler only once
-    /// to each, and resets the interval to one minute
-    /// and the count to zero so each start begins a fresh schedule.
+    /// to each, and resets the interval to one minute and the count to zero so each start begins a
+    /// fresh schedule.
     /// </summary>
     public void startPayVerificationTimer()
     {
