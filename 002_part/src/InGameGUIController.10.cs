@@ -754,9 +754,10 @@ public partial class InGameGUIController : MonoBehaviour {
 				// long, else the list's last 40.
 				int count = GVar.Instance.debugAvailableEnemies.Count;
 				string[] options = new string[Mathf.Min(40, count)];
+				int first = Mathf.Min(330, count - options.Length);
 				for( int i = 0; i < options.Length; ++i )
 				{
-					options[i] = GVar.Instance.debugAvailableEnemies[i+Mathf.Min(330, count-options.Length)];
+					options[i] = GVar.Instance.debugAvailableEnemies[i+first];
 				}
 				// With 5 columns, 40 names form 8 rows.
 				selectedEnemy = GUI.SelectionGrid(new Rect(100, 50, Screen.width-120, Screen.height-190), selectedEnemy, options, 5);
