@@ -9,103 +9,103 @@ using System;
 [ProtoContractAttribute()]
 public class BuildingDamageAction
 {
-    private int fi_buildingId;
+    private int _buildingId;
     [ProtoMemberAttribute(1)]
     public int buildingId
     {
         get
         {
-            return this.fi_buildingId;
+            return this._buildingId;
         }
         set
         {
-            this.fi_buildingId = value;
+            this._buildingId = value;
         }
     }
-    private int fi_attackerUnitId;
+    private int _attackerUnitId;
     [ProtoMemberAttribute(2)]
     public int attackerUnitId
     {
         get
         {
-            return this.fi_attackerUnitId;
+            return this._attackerUnitId;
         }
         set
         {
-            this.fi_attackerUnitId = value;
+            this._attackerUnitId = value;
         }
     }
-    private float fi_damageBonus;
+    private float _damageBonus;
     [ProtoMemberAttribute(3)]
     public float damageBonus
     {
         get
         {
-            return this.fi_damageBonus;
+            return this._damageBonus;
         }
         set
         {
-            this.fi_damageBonus = value;
+            this._damageBonus = value;
         }
     }
-    private int fi_cardType;
+    private int _cardType;
     [ProtoMemberAttribute(4)]
     public int cardType
     {
         get
         {
-            return this.fi_cardType;
+            return this._cardType;
         }
         set
         {
-            this.fi_cardType = value;
+            this._cardType = value;
         }
     }
-    private float fi_damageReduction;
+    private float _damageReduction;
     [ProtoMemberAttribute(5)]
     public float damageReduction
     {
         get
         {
-            return this.fi_damageReduction;
+            return this._damageReduction;
         }
         set
         {
-            this.fi_damageReduction = value;
+            this._damageReduction = value;
         }
     }
     /// <summary>
     /// Carries the hit point value the sender computed after this hit, so the receiver can compare
     /// it with its own result.
     /// </summary>
-    private float fi_clientBuildingHpAfterHit;
+    private float _clientBuildingHpAfterHit;
     [ProtoMemberAttribute(6)]
     public float clientBuildingHpAfterHit
     {
         get
         {
-            return this.fi_clientBuildingHpAfterHit;
+            return this._clientBuildingHpAfterHit;
         }
         set
         {
-            this.fi_clientBuildingHpAfterHit = value;
+            this._clientBuildingHpAfterHit = value;
         }
     }
     /// <summary>
     /// protobuf-net encodes DateTime in its own layout rather than as a plain number, so both ends
     /// must decode it with protobuf-net.
     /// </summary>
-    private System.DateTime fi_timestamp;
+    private System.DateTime _timestamp;
     [ProtoMemberAttribute(7)]
     public System.DateTime timestamp
     {
         get
         {
-            return this.fi_timestamp;
+            return this._timestamp;
         }
         set
         {
-            this.fi_timestamp = value;
+            this._timestamp = value;
         }
     }
     /// <summary>

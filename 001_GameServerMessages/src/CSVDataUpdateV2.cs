@@ -8,233 +8,233 @@ using ProtoBuf;
 [ProtoContractAttribute()]
 public class CSVDataUpdateV2
 {
-    private string fi_csvDataMD5;
+    private string _csvDataMD5;
     [ProtoMemberAttribute(1)]
     public string csvDataMD5
     {
         get
         {
-            return this.fi_csvDataMD5;
+            return this._csvDataMD5;
         }
         set
         {
-            this.fi_csvDataMD5 = value;
+            this._csvDataMD5 = value;
         }
     }
-    private string fi_unitsData;
+    private string _unitsData;
     [ProtoMemberAttribute(2)]
     public string unitsData
     {
         get
         {
-            return this.fi_unitsData;
+            return this._unitsData;
         }
         set
         {
-            this.fi_unitsData = value;
+            this._unitsData = value;
         }
     }
-    private string fi_buildingsData;
+    private string _buildingsData;
     [ProtoMemberAttribute(3)]
     public string buildingsData
     {
         get
         {
-            return this.fi_buildingsData;
+            return this._buildingsData;
         }
         set
         {
-            this.fi_buildingsData = value;
+            this._buildingsData = value;
         }
     }
-    private string fi_buildingsAmountData;
+    private string _buildingsAmountData;
     [ProtoMemberAttribute(4)]
     public string buildingsAmountData
     {
         get
         {
-            return this.fi_buildingsAmountData;
+            return this._buildingsAmountData;
         }
         set
         {
-            this.fi_buildingsAmountData = value;
+            this._buildingsAmountData = value;
         }
     }
-    private string fi_generalData;
+    private string _generalData;
     [ProtoMemberAttribute(5)]
     public string generalData
     {
         get
         {
-            return this.fi_generalData;
+            return this._generalData;
         }
         set
         {
-            this.fi_generalData = value;
+            this._generalData = value;
         }
     }
-    private string fi_battleCardsData;
+    private string _battleCardsData;
     [ProtoMemberAttribute(6)]
     public string battleCardsData
     {
         get
         {
-            return this.fi_battleCardsData;
+            return this._battleCardsData;
         }
         set
         {
-            this.fi_battleCardsData = value;
+            this._battleCardsData = value;
         }
     }
-    private string fi_campaignsData;
+    private string _campaignsData;
     [ProtoMemberAttribute(7)]
     public string campaignsData
     {
         get
         {
-            return this.fi_campaignsData;
+            return this._campaignsData;
         }
         set
         {
-            this.fi_campaignsData = value;
+            this._campaignsData = value;
         }
     }
-    private string fi_unitUpdatesData;
+    private string _unitUpdatesData;
     [ProtoMemberAttribute(8)]
     public string unitUpdatesData
     {
         get
         {
-            return this.fi_unitUpdatesData;
+            return this._unitUpdatesData;
         }
         set
         {
-            this.fi_unitUpdatesData = value;
+            this._unitUpdatesData = value;
         }
     }
-    private string fi_unitPricesData;
+    private string _unitPricesData;
     [ProtoMemberAttribute(9)]
     public string unitPricesData
     {
         get
         {
-            return this.fi_unitPricesData;
+            return this._unitPricesData;
         }
         set
         {
-            this.fi_unitPricesData = value;
+            this._unitPricesData = value;
         }
     }
-    private string fi_achievementsData;
+    private string _achievementsData;
     [ProtoMemberAttribute(10)]
     public string achievementsData
     {
         get
         {
-            return this.fi_achievementsData;
+            return this._achievementsData;
         }
         set
         {
-            this.fi_achievementsData = value;
+            this._achievementsData = value;
         }
     }
-    private string fi_destroyablesData;
+    private string _destroyablesData;
     [ProtoMemberAttribute(11)]
     public string destroyablesData
     {
         get
         {
-            return this.fi_destroyablesData;
+            return this._destroyablesData;
         }
         set
         {
-            this.fi_destroyablesData = value;
+            this._destroyablesData = value;
         }
     }
-    private string fi_unitUpgradeHqData;
+    private string _unitUpgradeHqData;
     [ProtoMemberAttribute(12)]
     public string unitUpgradeHqData
     {
         get
         {
-            return this.fi_unitUpgradeHqData;
+            return this._unitUpgradeHqData;
         }
         set
         {
-            this.fi_unitUpgradeHqData = value;
+            this._unitUpgradeHqData = value;
         }
     }
-    private string fi_battleCardsUpgradeHqData;
+    private string _battleCardsUpgradeHqData;
     [ProtoMemberAttribute(13)]
     public string battleCardsUpgradeHqData
     {
         get
         {
-            return this.fi_battleCardsUpgradeHqData;
+            return this._battleCardsUpgradeHqData;
         }
         set
         {
-            this.fi_battleCardsUpgradeHqData = value;
+            this._battleCardsUpgradeHqData = value;
         }
     }
-    private string fi_decorationsData;
+    private string _decorationsData;
     [ProtoMemberAttribute(14)]
     public string decorationsData
     {
         get
         {
-            return this.fi_decorationsData;
+            return this._decorationsData;
         }
         set
         {
-            this.fi_decorationsData = value;
+            this._decorationsData = value;
         }
     }
-    private string fi_leagueValuesData;
+    private string _leagueValuesData;
     [ProtoMemberAttribute(15)]
     public string leagueValuesData
     {
         get
         {
-            return this.fi_leagueValuesData;
+            return this._leagueValuesData;
         }
         set
         {
-            this.fi_leagueValuesData = value;
+            this._leagueValuesData = value;
         }
     }
 
-    private string fi_profanityData;
+    private string _profanityData;
     [ProtoMemberAttribute(16)]
     public string profanityData
     {
-        get { return this.fi_profanityData; }
-        set { this.fi_profanityData = value; }
+        get { return this._profanityData; }
+        set { this._profanityData = value; }
     }
-    private string fi_reinforcementData;
+    private string _reinforcementData;
     [ProtoMemberAttribute(17)]
     public string reinforcementData
     {
-        get { return this.fi_reinforcementData; }
-        set { this.fi_reinforcementData = value; }
+        get { return this._reinforcementData; }
+        set { this._reinforcementData = value; }
     }
     /// <summary>
     /// New tables must take numbers above 19. Reusing a number would make old readers parse one
     /// table as another.
     /// </summary>
-    private string fi_dailyMissionsData;
+    private string _dailyMissionsData;
     [ProtoMemberAttribute(18)]
     public string dailyMissionsData
     {
-        get { return this.fi_dailyMissionsData; }
-        set { this.fi_dailyMissionsData = value; }
+        get { return this._dailyMissionsData; }
+        set { this._dailyMissionsData = value; }
     }
-    private string fi_blueprintsBonusData;
+    private string _blueprintsBonusData;
     [ProtoMemberAttribute(19)]
     public string blueprintsBonusData
     {
-        get { return this.fi_blueprintsBonusData; }
-        set { this.fi_blueprintsBonusData = value; }
+        get { return this._blueprintsBonusData; }
+        set { this._blueprintsBonusData = value; }
     }
 
     /// <summary>

@@ -7,112 +7,112 @@ using ProtoBuf;
 [ProtoContractAttribute()]
 public class CSVFilesSync
 {
-    private string fi_buildingMd5;
+    private string _buildingMd5;
     [ProtoMemberAttribute(1)]
     public string buildingMd5
     {
         get
         {
-            return this.fi_buildingMd5;
+            return this._buildingMd5;
         }
         set
         {
-            this.fi_buildingMd5 = value;
+            this._buildingMd5 = value;
         }
     }
-    private string fi_buildingAmountMd5;
+    private string _buildingAmountMd5;
     [ProtoMemberAttribute(2)]
     public string buildingAmountMd5
     {
         get
         {
-            return this.fi_buildingAmountMd5;
+            return this._buildingAmountMd5;
         }
         set
         {
-            this.fi_buildingAmountMd5 = value;
+            this._buildingAmountMd5 = value;
         }
     }
-    private string fi_unitMd5;
+    private string _unitMd5;
     [ProtoMemberAttribute(3)]
     public string unitMd5
     {
         get
         {
-            return this.fi_unitMd5;
+            return this._unitMd5;
         }
         set
         {
-            this.fi_unitMd5 = value;
+            this._unitMd5 = value;
         }
     }
-    private string fi_generalMd5;
+    private string _generalMd5;
     [ProtoMemberAttribute(4)]
     public string generalMd5
     {
         get
         {
-            return this.fi_generalMd5;
+            return this._generalMd5;
         }
         set
         {
-            this.fi_generalMd5 = value;
+            this._generalMd5 = value;
         }
     }
-    private string fi_battleCardMd5;
+    private string _battleCardMd5;
     [ProtoMemberAttribute(5)]
     public string battleCardMd5
     {
         get
         {
-            return this.fi_battleCardMd5;
+            return this._battleCardMd5;
         }
         set
         {
-            this.fi_battleCardMd5 = value;
+            this._battleCardMd5 = value;
         }
     }
     /// <summary>
     /// The numbering here runs in a different order from CSVDataUpdate: campaigns is field 6 here
     /// but 7 there.
     /// </summary>
-    private string fi_campaignDataMd5;
+    private string _campaignDataMd5;
     [ProtoMemberAttribute(6)]
     public string campaignDataMd5
     {
         get
         {
-            return this.fi_campaignDataMd5;
+            return this._campaignDataMd5;
         }
         set
         {
-            this.fi_campaignDataMd5 = value;
+            this._campaignDataMd5 = value;
         }
     }
-    private string fi_unitUpdatesMd5;
+    private string _unitUpdatesMd5;
     [ProtoMemberAttribute(7)]
     public string unitUpdatesMd5
     {
         get
         {
-            return this.fi_unitUpdatesMd5;
+            return this._unitUpdatesMd5;
         }
         set
         {
-            this.fi_unitUpdatesMd5 = value;
+            this._unitUpdatesMd5 = value;
         }
     }
-    private string fi_unitPricesMd5;
+    private string _unitPricesMd5;
     [ProtoMemberAttribute(8)]
     public string unitPricesMd5
     {
         get
         {
-            return this.fi_unitPricesMd5;
+            return this._unitPricesMd5;
         }
         set
         {
-            this.fi_unitPricesMd5 = value;
+            this._unitPricesMd5 = value;
         }
     }
     /// <summary>

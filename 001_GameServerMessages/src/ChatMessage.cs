@@ -8,82 +8,82 @@ using System;
 [ProtoContractAttribute()]
 public class ChatMessage
 {
-    private string fi_name;
+    private string _name;
     [ProtoMemberAttribute(1)]
     public string name
     {
         get
         {
-            return this.fi_name;
+            return this._name;
         }
         set
         {
-            this.fi_name = value;
+            this._name = value;
         }
     }
-    private long fi_id;
+    private long _id;
     [ProtoMemberAttribute(2)]
     public long id
     {
         get
         {
-            return this.fi_id;
+            return this._id;
         }
         set
         {
-            this.fi_id = value;
+            this._id = value;
         }
     }
-    private string fi_allianceName;
+    private string _allianceName;
     [ProtoMemberAttribute(3)]
     public string allianceName
     {
         get
         {
-            return this.fi_allianceName;
+            return this._allianceName;
         }
         set
         {
-            this.fi_allianceName = value;
+            this._allianceName = value;
         }
     }
-    private long fi_allianceId;
+    private long _allianceId;
     [ProtoMemberAttribute(4)]
     public long allianceId
     {
         get
         {
-            return this.fi_allianceId;
+            return this._allianceId;
         }
         set
         {
-            this.fi_allianceId = value;
+            this._allianceId = value;
         }
     }
-    private string fi_message;
+    private string _message;
     [ProtoMemberAttribute(5)]
     public string message
     {
         get
         {
-            return this.fi_message;
+            return this._message;
         }
         set
         {
-            this.fi_message = value;
+            this._message = value;
         }
     }
-    private int fi_specialMessageType;
+    private int _specialMessageType;
     [ProtoMemberAttribute(6)]
     public int specialMessageType
     {
         get
         {
-            return this.fi_specialMessageType;
+            return this._specialMessageType;
         }
         set
         {
-            this.fi_specialMessageType = value;
+            this._specialMessageType = value;
         }
     }
     public ChatMessage()

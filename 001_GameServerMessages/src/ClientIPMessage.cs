@@ -6,17 +6,17 @@ using ProtoBuf;
 [ProtoContractAttribute()]
 public class ClientIPMessage
 {
-    private string fi_clientIP;
+    private string _clientIP;
     [ProtoMemberAttribute(1)]
     public string clientIP
     {
         get
         {
-            return this.fi_clientIP;
+            return this._clientIP;
         }
         set
         {
-            this.fi_clientIP = value;
+            this._clientIP = value;
         }
     }
     public ClientIPMessage()

@@ -8,43 +8,43 @@ using System;
 [ProtoContractAttribute()]
 public class Command
 {
-    private string fi_name;
+    private string _name;
     [ProtoMemberAttribute(1)]
     public string name
     {
         get
         {
-            return this.fi_name;
+            return this._name;
         }
         set
         {
-            this.fi_name = value;
+            this._name = value;
         }
     }
-    private int fi_parameter;
+    private int _parameter;
     [ProtoMemberAttribute(2)]
     public int parameter
     {
         get
         {
-            return this.fi_parameter;
+            return this._parameter;
         }
         set
         {
-            this.fi_parameter = value;
+            this._parameter = value;
         }
     }
-    private DateTime fi_timestamp;
+    private DateTime _timestamp;
     [ProtoMemberAttribute(3)]
     public DateTime timestamp
     {
         get
         {
-            return this.fi_timestamp;
+            return this._timestamp;
         }
         set
         {
-            this.fi_timestamp = value;
+            this._timestamp = value;
         }
     }
     public Command()

@@ -7,26 +7,26 @@ using ProtoBuf;
 [ProtoContractAttribute()]
 public class Container
 {
-    private string[] fi_name;
+    private string[] _name;
     [ProtoMemberAttribute(1)]
     public string[] name
     {
-        get { return this.fi_name; }
-        set { this.fi_name = value; }
+        get { return this._name; }
+        set { this._name = value; }
     }
-    private byte[][] fi_data;
+    private byte[][] _data;
     [ProtoMemberAttribute(2)]
     public byte[][] data
     {
-        get { return this.fi_data; }
-        set { this.fi_data = value; }
+        get { return this._data; }
+        set { this._data = value; }
     }
-    private int[] fi_orderNumber;
+    private int[] _orderNumber;
     [ProtoMemberAttribute(3)]
     public int[] orderNumber
     {
-        get { return this.fi_orderNumber; }
-        set { this.fi_orderNumber = value; }
+        get { return this._orderNumber; }
+        set { this._orderNumber = value; }
     }
     public Container()
     {

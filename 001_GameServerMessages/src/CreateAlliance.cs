@@ -7,93 +7,93 @@ using ProtoBuf;
 [ProtoContractAttribute()]
 public class CreateAlliance
 {
-    private string fi_allianceName;
+    private string _allianceName;
     [ProtoMemberAttribute(1)]
     public string allianceName
     {
         get
         {
-            return this.fi_allianceName;
+            return this._allianceName;
         }
         set
         {
-            this.fi_allianceName = value;
+            this._allianceName = value;
         }
     }
     /// <summary>
     /// A byte on the wire is still a varint, so values above 255 from another sender cannot be held
     /// here.
     /// </summary>
-    private byte fi_lockType;
+    private byte _lockType;
     [ProtoMemberAttribute(2)]
     public byte lockType
     {
         get
         {
-            return this.fi_lockType;
+            return this._lockType;
         }
         set
         {
-            this.fi_lockType = value;
+            this._lockType = value;
         }
     }
     /// <summary>
     /// The name is spelled miniumBattleRank. protobuf-net matches fields by number, so renaming it
     /// does not change the wire format, but any code that refers to it by name must change too.
     /// </summary>
-    private int fi_miniumBattleRank;
+    private int _miniumBattleRank;
     [ProtoMemberAttribute(3)]
     public int miniumBattleRank
     {
         get
         {
-            return this.fi_miniumBattleRank;
+            return this._miniumBattleRank;
         }
         set
         {
-            this.fi_miniumBattleRank = value;
+            this._miniumBattleRank = value;
         }
     }
     /// <summary>
     /// Shorts are widened to varints when sent, and values outside the short range fail when read.
     /// </summary>
-    private short fi_flagFrame;
+    private short _flagFrame;
     [ProtoMemberAttribute(4)]
     public short flagFrame
     {
         get
         {
-            return this.fi_flagFrame;
+            return this._flagFrame;
         }
         set
         {
-            this.fi_flagFrame = value;
+            this._flagFrame = value;
         }
     }
-    private short fi_flagBanner;
+    private short _flagBanner;
     [ProtoMemberAttribute(5)]
     public short flagBanner
     {
         get
         {
-            return this.fi_flagBanner;
+            return this._flagBanner;
         }
         set
         {
-            this.fi_flagBanner = value;
+            this._flagBanner = value;
         }
     }
-    private string fi_description;
+    private string _description;
     [ProtoMemberAttribute(6)]
     public string description
     {
         get
         {
-            return this.fi_description;
+            return this._description;
         }
         set
         {
-            this.fi_description = value;
+            this._description = value;
         }
     }
     public CreateAlliance()

@@ -8,77 +8,77 @@ using System;
 [ProtoContractAttribute()]
 public class DailyMissionsMessage
 {
-    private DateTime fi_startTime;
+    private DateTime _startTime;
     [ProtoMemberAttribute(1)]
     public DateTime startTime
     {
         get
         {
-            return this.fi_startTime;
+            return this._startTime;
         }
         set
         {
-            this.fi_startTime = value;
+            this._startTime = value;
         }
     }
-    private int fi_hqLevel;
+    private int _hqLevel;
     [ProtoMemberAttribute(2)]
     public int hqLevel
     {
         get
         {
-            return this.fi_hqLevel;
+            return this._hqLevel;
         }
         set
         {
-            this.fi_hqLevel = value;
+            this._hqLevel = value;
         }
     }
     /// <summary>
     /// As a byte array this goes on the wire as one length-delimited blob, so each task type must
     /// fit in 0 to 255.
     /// </summary>
-    private byte[] fi_taskTypes;
+    private byte[] _taskTypes;
     [ProtoMemberAttribute(3)]
     public byte[] taskTypes
     {
         get
         {
-            return this.fi_taskTypes;
+            return this._taskTypes;
         }
         set
         {
-            this.fi_taskTypes = value;
+            this._taskTypes = value;
         }
     }
     /// <summary>
     /// protobuf-net writes int arrays as repeated varints, so negative counters take ten bytes
     /// each.
     /// </summary>
-    private int[] fi_taskCounters;
+    private int[] _taskCounters;
     [ProtoMemberAttribute(4)]
     public int[] taskCounters
     {
         get
         {
-            return this.fi_taskCounters;
+            return this._taskCounters;
         }
         set
         {
-            this.fi_taskCounters = value;
+            this._taskCounters = value;
         }
     }
-    private byte fi_allCompletedRewardBlueprintType;
+    private byte _allCompletedRewardBlueprintType;
     [ProtoMemberAttribute(5)]
     public byte allCompletedRewardBlueprintType
     {
         get
         {
-            return this.fi_allCompletedRewardBlueprintType;
+            return this._allCompletedRewardBlueprintType;
         }
         set
         {
-            this.fi_allCompletedRewardBlueprintType = value;
+            this._allCompletedRewardBlueprintType = value;
         }
     }
     public DailyMissionsMessage()

@@ -8,34 +8,34 @@ using System;
 [ProtoContractAttribute()]
 public class DeployUnitAction
 {
-    private int fi_slot;
+    private int _slot;
     [ProtoMemberAttribute(1)]
     public int slot
     {
         get
         {
-            return this.fi_slot;
+            return this._slot;
         }
         set
         {
-            this.fi_slot = value;
+            this._slot = value;
         }
     }
     /// <summary>
     /// Same DateTime encoding as the other actions, so all of them can be ordered by time on one
     /// scale.
     /// </summary>
-    private System.DateTime fi_timestamp;
+    private System.DateTime _timestamp;
     [ProtoMemberAttribute(2)]
     public System.DateTime timestamp
     {
         get
         {
-            return this.fi_timestamp;
+            return this._timestamp;
         }
         set
         {
-            this.fi_timestamp = value;
+            this._timestamp = value;
         }
     }
     public DeployUnitAction()
