@@ -6,11 +6,11 @@ using System;
 /// the wire, so renumbering or reusing a number breaks decoding against peers built with the old
 /// numbers.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class BuildingDamageAction
 {
     private int _buildingId;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public int buildingId
     {
         get
@@ -23,7 +23,7 @@ public class BuildingDamageAction
         }
     }
     private int _attackerUnitId;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public int attackerUnitId
     {
         get
@@ -36,7 +36,7 @@ public class BuildingDamageAction
         }
     }
     private float _damageBonus;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public float damageBonus
     {
         get
@@ -49,7 +49,7 @@ public class BuildingDamageAction
         }
     }
     private int _cardType;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public int cardType
     {
         get
@@ -62,7 +62,7 @@ public class BuildingDamageAction
         }
     }
     private float _damageReduction;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public float damageReduction
     {
         get
@@ -79,7 +79,7 @@ public class BuildingDamageAction
     /// it with its own result.
     /// </summary>
     private float _clientBuildingHpAfterHit;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public float clientBuildingHpAfterHit
     {
         get
@@ -96,7 +96,7 @@ public class BuildingDamageAction
     /// must decode it with protobuf-net.
     /// </summary>
     private System.DateTime _timestamp;
-    [ProtoMemberAttribute(7)]
+    [ProtoMember(7)]
     public System.DateTime timestamp
     {
         get

@@ -5,7 +5,7 @@ using ProtoBuf;
 /// hash is set by the constructor, so a message built from the hash alone sends no table text,
 /// because null strings are not written.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class CSVDataUpdate
 {
     /// <summary>
@@ -13,7 +13,7 @@ public class CSVDataUpdate
     /// exact format comes from the sender.
     /// </summary>
     private string _csvDataMD5;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string csvDataMD5
     {
         get
@@ -26,7 +26,7 @@ public class CSVDataUpdate
         }
     }
     private string _unitsData;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public string unitsData
     {
         get
@@ -39,7 +39,7 @@ public class CSVDataUpdate
         }
     }
     private string _buildingsData;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public string buildingsData
     {
         get
@@ -52,7 +52,7 @@ public class CSVDataUpdate
         }
     }
     private string _buildingsAmountData;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public string buildingsAmountData
     {
         get
@@ -65,7 +65,7 @@ public class CSVDataUpdate
         }
     }
     private string _generalData;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public string generalData
     {
         get
@@ -78,7 +78,7 @@ public class CSVDataUpdate
         }
     }
     private string _battleCardsData;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public string battleCardsData
     {
         get
@@ -91,7 +91,7 @@ public class CSVDataUpdate
         }
     }
     private string _campaignsData;
-    [ProtoMemberAttribute(7)]
+    [ProtoMember(7)]
     public string campaignsData
     {
         get
@@ -104,7 +104,7 @@ public class CSVDataUpdate
         }
     }
     private string _unitUpdatesData;
-    [ProtoMemberAttribute(8)]
+    [ProtoMember(8)]
     public string unitUpdatesData
     {
         get
@@ -117,7 +117,7 @@ public class CSVDataUpdate
         }
     }
     private string _unitPricesData;
-    [ProtoMemberAttribute(9)]
+    [ProtoMember(9)]
     public string unitPricesData
     {
         get
@@ -130,7 +130,7 @@ public class CSVDataUpdate
         }
     }
     private string _achievementsData;
-    [ProtoMemberAttribute(10)]
+    [ProtoMember(10)]
     public string achievementsData
     {
         get
@@ -143,7 +143,7 @@ public class CSVDataUpdate
         }
     }
     private string _destroyablesData;
-    [ProtoMemberAttribute(11)]
+    [ProtoMember(11)]
     public string destroyablesData
     {
         get
@@ -156,7 +156,7 @@ public class CSVDataUpdate
         }
     }
     private string _unitUpgradeHqData;
-    [ProtoMemberAttribute(12)]
+    [ProtoMember(12)]
     public string unitUpgradeHqData
     {
         get
@@ -169,7 +169,7 @@ public class CSVDataUpdate
         }
     }
     private string _battleCardsUpgradeHqData;
-    [ProtoMemberAttribute(13)]
+    [ProtoMember(13)]
     public string battleCardsUpgradeHqData
     {
         get
@@ -182,7 +182,7 @@ public class CSVDataUpdate
         }
     }
     private string _decorationsData;
-    [ProtoMemberAttribute(14)]
+    [ProtoMember(14)]
     public string decorationsData
     {
         get
@@ -195,7 +195,7 @@ public class CSVDataUpdate
         }
     }
     private string _leagueValuesData;
-    [ProtoMemberAttribute(15)]
+    [ProtoMember(15)]
     public string leagueValuesData
     {
         get
@@ -213,7 +213,7 @@ public class CSVDataUpdate
     /// are safe to add as long as existing numbers are never reused.
     /// </summary>
     private string _profanityData;
-    [ProtoMemberAttribute(16)]
+    [ProtoMember(16)]
     public string profanityData
     {
         get
@@ -226,7 +226,7 @@ public class CSVDataUpdate
         }
     }
     private string _reinforcementData;
-    [ProtoMemberAttribute(17)]
+    [ProtoMember(17)]
     public string reinforcementData
     {
         get

@@ -5,11 +5,11 @@ using ProtoBuf;
 /// in 18 and 19. Because the numbers line up, a V2 payload read as CSVDataUpdate loses only fields
 /// 18 and 19.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class CSVDataUpdateV2
 {
     private string _csvDataMD5;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string csvDataMD5
     {
         get
@@ -22,7 +22,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _unitsData;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public string unitsData
     {
         get
@@ -35,7 +35,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _buildingsData;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public string buildingsData
     {
         get
@@ -48,7 +48,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _buildingsAmountData;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public string buildingsAmountData
     {
         get
@@ -61,7 +61,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _generalData;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public string generalData
     {
         get
@@ -74,7 +74,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _battleCardsData;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public string battleCardsData
     {
         get
@@ -87,7 +87,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _campaignsData;
-    [ProtoMemberAttribute(7)]
+    [ProtoMember(7)]
     public string campaignsData
     {
         get
@@ -100,7 +100,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _unitUpdatesData;
-    [ProtoMemberAttribute(8)]
+    [ProtoMember(8)]
     public string unitUpdatesData
     {
         get
@@ -113,7 +113,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _unitPricesData;
-    [ProtoMemberAttribute(9)]
+    [ProtoMember(9)]
     public string unitPricesData
     {
         get
@@ -126,7 +126,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _achievementsData;
-    [ProtoMemberAttribute(10)]
+    [ProtoMember(10)]
     public string achievementsData
     {
         get
@@ -139,7 +139,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _destroyablesData;
-    [ProtoMemberAttribute(11)]
+    [ProtoMember(11)]
     public string destroyablesData
     {
         get
@@ -152,7 +152,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _unitUpgradeHqData;
-    [ProtoMemberAttribute(12)]
+    [ProtoMember(12)]
     public string unitUpgradeHqData
     {
         get
@@ -165,7 +165,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _battleCardsUpgradeHqData;
-    [ProtoMemberAttribute(13)]
+    [ProtoMember(13)]
     public string battleCardsUpgradeHqData
     {
         get
@@ -178,7 +178,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _decorationsData;
-    [ProtoMemberAttribute(14)]
+    [ProtoMember(14)]
     public string decorationsData
     {
         get
@@ -191,7 +191,7 @@ public class CSVDataUpdateV2
         }
     }
     private string _leagueValuesData;
-    [ProtoMemberAttribute(15)]
+    [ProtoMember(15)]
     public string leagueValuesData
     {
         get
@@ -205,14 +205,14 @@ public class CSVDataUpdateV2
     }
 
     private string _profanityData;
-    [ProtoMemberAttribute(16)]
+    [ProtoMember(16)]
     public string profanityData
     {
         get { return this._profanityData; }
         set { this._profanityData = value; }
     }
     private string _reinforcementData;
-    [ProtoMemberAttribute(17)]
+    [ProtoMember(17)]
     public string reinforcementData
     {
         get { return this._reinforcementData; }
@@ -223,14 +223,14 @@ public class CSVDataUpdateV2
     /// table as another.
     /// </summary>
     private string _dailyMissionsData;
-    [ProtoMemberAttribute(18)]
+    [ProtoMember(18)]
     public string dailyMissionsData
     {
         get { return this._dailyMissionsData; }
         set { this._dailyMissionsData = value; }
     }
     private string _blueprintsBonusData;
-    [ProtoMemberAttribute(19)]
+    [ProtoMember(19)]
     public string blueprintsBonusData
     {
         get { return this._blueprintsBonusData; }

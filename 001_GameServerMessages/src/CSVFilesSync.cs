@@ -4,11 +4,11 @@ using ProtoBuf;
 /// Per-table hash strings, one per field. Each name here maps to a table in CSVDataUpdate, but the
 /// field numbers differ between the two types, so they cannot be swapped on the wire.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class CSVFilesSync
 {
     private string _buildingMd5;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string buildingMd5
     {
         get
@@ -21,7 +21,7 @@ public class CSVFilesSync
         }
     }
     private string _buildingAmountMd5;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public string buildingAmountMd5
     {
         get
@@ -34,7 +34,7 @@ public class CSVFilesSync
         }
     }
     private string _unitMd5;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public string unitMd5
     {
         get
@@ -47,7 +47,7 @@ public class CSVFilesSync
         }
     }
     private string _generalMd5;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public string generalMd5
     {
         get
@@ -60,7 +60,7 @@ public class CSVFilesSync
         }
     }
     private string _battleCardMd5;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public string battleCardMd5
     {
         get
@@ -77,7 +77,7 @@ public class CSVFilesSync
     /// but 7 there.
     /// </summary>
     private string _campaignDataMd5;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public string campaignDataMd5
     {
         get
@@ -90,7 +90,7 @@ public class CSVFilesSync
         }
     }
     private string _unitUpdatesMd5;
-    [ProtoMemberAttribute(7)]
+    [ProtoMember(7)]
     public string unitUpdatesMd5
     {
         get
@@ -103,7 +103,7 @@ public class CSVFilesSync
         }
     }
     private string _unitPricesMd5;
-    [ProtoMemberAttribute(8)]
+    [ProtoMember(8)]
     public string unitPricesMd5
     {
         get

@@ -5,11 +5,11 @@ using System;
 /// Chat line sent over the wire, with a CSV form produced by ToString and read back by the string
 /// constructor.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class ChatMessage
 {
     private string _name;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string name
     {
         get
@@ -22,7 +22,7 @@ public class ChatMessage
         }
     }
     private long _id;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public long id
     {
         get
@@ -35,7 +35,7 @@ public class ChatMessage
         }
     }
     private string _allianceName;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public string allianceName
     {
         get
@@ -48,7 +48,7 @@ public class ChatMessage
         }
     }
     private long _allianceId;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public long allianceId
     {
         get
@@ -61,7 +61,7 @@ public class ChatMessage
         }
     }
     private string _message;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public string message
     {
         get
@@ -74,7 +74,7 @@ public class ChatMessage
         }
     }
     private int _specialMessageType;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public int specialMessageType
     {
         get

@@ -3,11 +3,11 @@ using ProtoBuf;
 /// <summary>
 /// Carries one client address as text, field 1.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class ClientIPMessage
 {
     private string _clientIP;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string clientIP
     {
         get

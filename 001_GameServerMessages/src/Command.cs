@@ -5,11 +5,11 @@ using System;
 /// Named command with one integer parameter and a send time. Field numbers 1 to 3 fix the wire
 /// layout.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class Command
 {
     private string _name;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string name
     {
         get
@@ -22,7 +22,7 @@ public class Command
         }
     }
     private int _parameter;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public int parameter
     {
         get
@@ -35,7 +35,7 @@ public class Command
         }
     }
     private DateTime _timestamp;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public DateTime timestamp
     {
         get

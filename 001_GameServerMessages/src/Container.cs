@@ -4,25 +4,25 @@ using ProtoBuf;
 /// Three parallel arrays: the entry at index i of name, data and orderNumber describes one item, so
 /// their lengths should match.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class Container
 {
     private string[] _name;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string[] name
     {
         get { return this._name; }
         set { this._name = value; }
     }
     private byte[][] _data;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public byte[][] data
     {
         get { return this._data; }
         set { this._data = value; }
     }
     private int[] _orderNumber;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public int[] orderNumber
     {
         get { return this._orderNumber; }

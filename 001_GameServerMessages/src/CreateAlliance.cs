@@ -4,11 +4,11 @@ using ProtoBuf;
 /// Request to create an alliance. The constructor parameters frame and banner set flagFrame and
 /// flagBanner.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class CreateAlliance
 {
     private string _allianceName;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public string allianceName
     {
         get
@@ -25,7 +25,7 @@ public class CreateAlliance
     /// here.
     /// </summary>
     private byte _lockType;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public byte lockType
     {
         get
@@ -42,7 +42,7 @@ public class CreateAlliance
     /// does not change the wire format, but any code that refers to it by name must change too.
     /// </summary>
     private int _miniumBattleRank;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public int miniumBattleRank
     {
         get
@@ -58,7 +58,7 @@ public class CreateAlliance
     /// Shorts are widened to varints when sent, and values outside the short range fail when read.
     /// </summary>
     private short _flagFrame;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public short flagFrame
     {
         get
@@ -71,7 +71,7 @@ public class CreateAlliance
         }
     }
     private short _flagBanner;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public short flagBanner
     {
         get
@@ -84,7 +84,7 @@ public class CreateAlliance
         }
     }
     private string _description;
-    [ProtoMemberAttribute(6)]
+    [ProtoMember(6)]
     public string description
     {
         get

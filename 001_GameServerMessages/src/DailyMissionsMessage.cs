@@ -5,11 +5,11 @@ using System;
 /// State of one day's missions. taskTypes and taskCounters are parallel, so index i of each
 /// describes the same task.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class DailyMissionsMessage
 {
     private DateTime _startTime;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public DateTime startTime
     {
         get
@@ -22,7 +22,7 @@ public class DailyMissionsMessage
         }
     }
     private int _hqLevel;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public int hqLevel
     {
         get
@@ -39,7 +39,7 @@ public class DailyMissionsMessage
     /// fit in 0 to 255.
     /// </summary>
     private byte[] _taskTypes;
-    [ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public byte[] taskTypes
     {
         get
@@ -56,7 +56,7 @@ public class DailyMissionsMessage
     /// each.
     /// </summary>
     private int[] _taskCounters;
-    [ProtoMemberAttribute(4)]
+    [ProtoMember(4)]
     public int[] taskCounters
     {
         get
@@ -69,7 +69,7 @@ public class DailyMissionsMessage
         }
     }
     private byte _allCompletedRewardBlueprintType;
-    [ProtoMemberAttribute(5)]
+    [ProtoMember(5)]
     public byte allCompletedRewardBlueprintType
     {
         get

@@ -5,11 +5,11 @@ using System;
 /// Asks to deploy the unit in the given slot at the given time. The range of valid slots is decided
 /// by the receiver.
 /// </summary>
-[ProtoContractAttribute()]
+[ProtoContract]
 public class DeployUnitAction
 {
     private int _slot;
-    [ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public int slot
     {
         get
@@ -26,7 +26,7 @@ public class DeployUnitAction
     /// scale.
     /// </summary>
     private System.DateTime _timestamp;
-    [ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public System.DateTime timestamp
     {
         get

@@ -1,17 +1,19 @@
-[ProtoBuf.ProtoContractAttribute]
+using ProtoBuf;
+
+[ProtoContract]
 public class DestroyableAction
 {
 
     /// <summary>
     /// Tag numbers identify fields in stored data; never renumber them.
     /// </summary>
-    [ProtoBuf.ProtoMemberAttribute(1)]
+    [ProtoMember(1)]
     public int id { get; set; }
 
-    [ProtoBuf.ProtoMemberAttribute(2)]
+    [ProtoMember(2)]
     public int destroyableAction { get; set; }
 
-    [ProtoBuf.ProtoMemberAttribute(3)]
+    [ProtoMember(3)]
     public System.DateTime timestamp { get; set; }
 
     /// <summary>

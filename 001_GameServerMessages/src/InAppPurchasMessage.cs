@@ -5,7 +5,7 @@ using ProtoBuf;
 /// Receipt record with an item index and a transaction ID. Tags run 1–8 without gaps and must keep
 /// these numbers to stay readable.
 /// </summary>
-[ProtoContract()]
+[ProtoContract]
 public class InAppPurchasMessage
 {
     private byte _itemIndex;

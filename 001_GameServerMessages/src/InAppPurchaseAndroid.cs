@@ -5,7 +5,7 @@ using ProtoBuf;
 /// Each ProtoMember number names a field in the serialized data. Changing a number, or reusing it
 /// for another member, breaks reading messages written with the current layout.
 /// </summary>
-[ProtoContract()]
+[ProtoContract]
 public class InAppPurchaseAndroid
 {
     private string _itemID;

@@ -5,7 +5,7 @@ using ProtoBuf;
 /// Shares tags 1, 2 and 4–8 with the same-named members of InAppPurchaseAndroid, but has no reason
 /// or channelid member.
 /// </summary>
-[ProtoContract()]
+[ProtoContract]
 public class InAppPurchaseMessageGooglePlay
 {
     private string _itemID;

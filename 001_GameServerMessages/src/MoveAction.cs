@@ -5,7 +5,7 @@ using ProtoBuf;
 /// Tags 1–5 define the wire layout. Renumbering them breaks reading data written with the current
 /// numbers.
 /// </summary>
-[ProtoContract()]
+[ProtoContract]
 public class MoveAction
 {
     private string _moveType;
