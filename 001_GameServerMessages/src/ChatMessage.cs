@@ -104,25 +104,25 @@ public class ChatMessage
     /// </summary>
     public ChatMessage(string csv)
     {
-        int k = csv.IndexOf(',');
-        csv = csv.Substring(k + 1);
-        k = csv.IndexOf(',');
+        int comma = csv.IndexOf(',');
+        csv = csv.Substring(comma + 1);
+        comma = csv.IndexOf(',');
         try
         {
-            specialMessageType = int.Parse(csv.Substring(0, k));
+            specialMessageType = int.Parse(csv.Substring(0, comma));
         }
-        catch (Exception e) { }
-        csv = csv.Substring(k + 1);
-        int j = csv.IndexOf(',');
-        name = csv.Substring(0, j);
-        csv = csv.Substring(j + 1);
-        int i = csv.IndexOf(',');
+        catch (Exception) { }
+        csv = csv.Substring(comma + 1);
+        comma = csv.IndexOf(',');
+        name = csv.Substring(0, comma);
+        csv = csv.Substring(comma + 1);
+        comma = csv.IndexOf(',');
         try
         {
-            id = long.Parse(csv.Substring(0, i));
+            id = long.Parse(csv.Substring(0, comma));
         }
-        catch (Exception e) { }
-        message = csv.Substring(i + 1);
+        catch (Exception) { }
+        message = csv.Substring(comma + 1);
     }
     /// <summary>
     /// Writes an empty prefix field and the four fields the string constructor reads back.
