@@ -82,8 +82,8 @@ public class AllianceBoardMessageItem
     }
 
     /// <summary>
-    /// Widening this from long would change the wire type, so the tag and the type should stay as
-    /// they are.
+    /// Narrowing this from long keeps the varint wire type, but a value too large for the new type
+    /// fails to read, so the tag and the type should stay as they are.
     /// </summary>
     [ProtoMember(7)]
     public long actionType

@@ -10,11 +10,11 @@ using System;
 public class AttackBuildingAction
 {
     // These fields are private, only to prevent us accidentally getting a property name wrong in other code and encountering something that compiles but doesn't do the right thing at runtime.
-    private int _attackerSlot;
     /// <summary>
     /// The slot here is an int, while AllocateUnitAction sends its slot as a byte, so the two must
     /// be kept in range of each other.
     /// </summary>
+    private int _attackerSlot;
     private int _buildingId;
     private DateTime _timestamp;
 

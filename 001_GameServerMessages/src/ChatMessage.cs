@@ -100,7 +100,8 @@ public class ChatMessage
     /// <summary>
     /// Reads "prefix,type,name,id,message". The first field is skipped, and message takes
     /// everything after the fourth comma, so it may contain commas. A bad type or id is ignored and
-    /// the field stays 0. Fewer than four commas makes Substring throw.
+    /// the field stays 0. Fewer than three commas makes Substring throw; with three, id stays 0 and
+    /// message is the last field.
     /// </summary>
     public ChatMessage(string csv)
     {

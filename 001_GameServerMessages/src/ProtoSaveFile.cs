@@ -35,8 +35,8 @@ public class ProtoSaveFile {
 	public DateTime timestamp { get; set; }
 		
 	/// <summary>
-	/// Throws NullReferenceException when data is null, including when an empty byte array was sent
-	/// and deserialized as null.
+	/// Throws NullReferenceException when data is null; an empty byte array is sent and read back as
+	/// empty, so it does not throw.
 	/// </summary>
 	public override string ToString ()
 	{

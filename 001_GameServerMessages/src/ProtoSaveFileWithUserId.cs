@@ -40,8 +40,8 @@ public class ProtoSaveFileWithUserId {
 	public long additionalId { get; set; }
 
 	/// <summary>
-	/// Throws NullReferenceException when data is null, such as after an empty payload deserializes
-	/// to null.
+	/// Throws NullReferenceException when data is null; an empty payload is sent and read back as
+	/// empty, so it does not throw.
 	/// </summary>
 	public override string ToString ()
 	{
