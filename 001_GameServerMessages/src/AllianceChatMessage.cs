@@ -1,5 +1,4 @@
 using ProtoBuf;
-using System;
 
 /// <summary>
 /// Encapsulates information about an alliance chat message to send to the client
