@@ -43,10 +43,10 @@ public class GameResource {
 		return amount.ToString()+GetTypeNguiIcon();
 	}
 
-    public static GameResource operator *(GameResource gr1, float multiplier)
+    public static GameResource operator *(GameResource resource, float multiplier)
     {
         // Rounds up, so 10 * 1.25 gives 13 and any positive fraction gives at least 1.
-        return new GameResource((int)Math.Ceiling(gr1.amount * multiplier), gr1.type);
+        return new GameResource((int)Math.Ceiling(resource.amount * multiplier), resource.type);
     }
 	
 	public static GameResource operator + (GameResource gr1, GameResource gr2) {
