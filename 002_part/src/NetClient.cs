@@ -214,26 +214,27 @@ public static class NetClient
 				    first += got;
 				}
 				binaryWriter.Write(received, 0, first);
-				int num2 = BitConverter.ToInt32(received, 0);
+				int remaining = BitConverter.ToInt32(received, 0);
 				// Rejects a negative length or one whose payload would not fit after the 4-byte
 				// prefix. The largest accepted value is 1048571, because data holds 1048575 bytes.
-				if (num2 < 0 || num2 > data.Length - 4)
-					throw new IOException("Invalid message length: " + num2);
-				// num2 counts the bytes still missing, and the extra 4 in the loop test accounts
-				// for the prefix. For example, with a length of 3000 the frame is 3004 bytes.
-				// After the first 4 bytes, num2 is 2996, so the loop keeps reading while num2 +
-				// 4, here 3000 bytes, is still outstanding. No read goes past the frame's end.
-				num2 -= first;
+				if (remaining < 0 || remaining > data.Length - 4)
+					throw new IOException("Invalid message length: " + remaining);
+				// remaining counts the bytes still missing, and the extra 4 in the loop test
+				// accounts for the prefix. For example, with a length of 3000 the frame is 3004
+				// bytes. After the first 4 bytes, remaining is 2996, so the loop keeps reading
+				// while remaining + 4, here 3000 bytes, is still outstanding. No read goes past
+				// the frame's end.
+				remaining -= first;
 				// Reads block on the stream inside the lock until the frame is complete. If the
 				// connection drops part-way, the method returns without processing the frame or
 				// starting another read.
-				while (num2 + 4 > 0)
+				while (remaining + 4 > 0)
 				{
-				    int num = network.Read(received, 0, Math.Min(received.Length, num2 + 4));
-				    num2 -= num;
+				    int bytesRead = network.Read(received, 0, Math.Min(received.Length, remaining + 4));
+				    remaining -= bytesRead;
 				    // Each chunk is appended after the bytes already written, so data ends up
 				    // holding prefix plus payload in order, starting at index 0.
-				    binaryWriter.Write(received, 0, num);
+				    binaryWriter.Write(received, 0, bytesRead);
 					if (SocketConnected(client) == false)
 						return;
 				}
@@ -287,13 +288,13 @@ public static class NetClient
 		{
 	        // The length is read again from data and checked the same way as in OnBeginRead. The
 	        // payload starts right after the 4-byte prefix.
-	        int num2 = BitConverter.ToInt32(data, 0);
-	        if (num2 < 0 || num2 > data.Length - 4)
-	            throw new IOException("Invalid message length: " + num2);
-	        byte[] array = new byte[num2];
-	        Buffer.BlockCopy(data, 4, array, 0, num2);
+	        int messageLength = BitConverter.ToInt32(data, 0);
+	        if (messageLength < 0 || messageLength > data.Length - 4)
+	            throw new IOException("Invalid message length: " + messageLength);
+	        byte[] payload = new byte[messageLength];
+	        Buffer.BlockCopy(data, 4, payload, 0, messageLength);
 	        Container container = new Container();
-	        using (MemoryStream memoryStream = new MemoryStream(array))
+	        using (MemoryStream memoryStream = new MemoryStream(payload))
 	        {
 	            protoBuffer.Deserialize(memoryStream, container, typeof (Container));
 	            // container.name and container.data are parallel arrays, and index i selects the
