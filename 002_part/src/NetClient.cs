@@ -566,7 +566,7 @@ public static class NetClient
 							{
 							    // This check on order numbers stops the same action from being
 							    // queued twice when several syncs arrive before the queue is sent.
-							    if (!containerOrderNumbers.Contains((int)backupContainerOrderNumbers[j]))
+							    if (!containerOrderNumbers.Contains(backupContainerOrderNumbers[j]))
 							    {
 							        containerDatas.Insert(0, backupContainerDatas[j]);
 							        containerNames.Insert(0, backupContainerNames[j]);
@@ -1727,12 +1727,12 @@ public static class NetClient
 			// Mark containers to backup
 			for (int j = 0; j < containerNames.Count; j++)
 			{
-			    if (!backupContainerOrderNumbers.Contains((int)containerOrderNumbers[j]))
+			    if (!backupContainerOrderNumbers.Contains(containerOrderNumbers[j]))
 			    {
 			        backupContainerNames.Add(containerNames[j].Clone() as string);
 			        byte[] myBytes = containerDatas[j] as byte[];
 			        backupContainerDatas.Add(myBytes.Clone() as byte[]);
-			        backupContainerOrderNumbers.Add((int)containerOrderNumbers[j]);
+			        backupContainerOrderNumbers.Add(containerOrderNumbers[j]);
 			    }
 			}
 			
@@ -1899,7 +1899,7 @@ public static class NetClient
     {
 		if (sendActionsToServer)
 		{
-        	TrainUnit proto = new TrainUnit((byte)(int)unitType, trainAmount, buildingId, adding, false, GVar.Instance.timestamp);
+        	TrainUnit proto = new TrainUnit((byte)unitType, trainAmount, buildingId, adding, false, GVar.Instance.timestamp);
         	AddContainer("TrainUnit", SerializeContainer(proto));
 		}
     }
@@ -2832,12 +2832,12 @@ public static class NetClient
 			// Mark containers to backup
 			for (int j = 0; j < containerNames.Count; j++)
 			{
-			    if (!backupContainerOrderNumbers.Contains((int)containerOrderNumbers[j]))
+			    if (!backupContainerOrderNumbers.Contains(containerOrderNumbers[j]))
 			    {
 			        backupContainerNames.Add(containerNames[j].Clone() as string);
 			        byte[] myBytes = containerDatas[j] as byte[];
 			        backupContainerDatas.Add(myBytes.Clone() as byte[]);
-			        backupContainerOrderNumbers.Add((int)containerOrderNumbers[j]);
+			        backupContainerOrderNumbers.Add(containerOrderNumbers[j]);
 			    }
 			}
 	        containerDatas.Clear();
