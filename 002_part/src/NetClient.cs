@@ -163,7 +163,7 @@ public static class NetClient
 					WriteDataToServer(network, BUFFER_SIZE);
 				sendStream = memoryStream;
 				needToRead = read;
-				int i = Math.Min(BUFFER_SIZE, (int)memoryStream.Length);
+				int writeCount = Math.Min(BUFFER_SIZE, (int)memoryStream.Length);
 				if (blocking)
 				{
 					WriteDataToServer(network, 0);
@@ -171,7 +171,7 @@ public static class NetClient
 				}
 				else
 				{
-				    network.BeginWrite(memoryStream.GetBuffer(), 0, i, new AsyncCallback(OnBeginWrite), network);
+				    network.BeginWrite(memoryStream.GetBuffer(), 0, writeCount, new AsyncCallback(OnBeginWrite), network);
 				}
 			}
 			catch (ArgumentNullException e)
@@ -988,12 +988,12 @@ public static class NetClient
 								{
 									for (int j = 0; j < proto.messages.Length; j++)
 									{
-                                        ChatMessage temp = new ChatMessage(proto.messages[j]);
+                                        ChatMessage chatMessage = new ChatMessage(proto.messages[j]);
 										
-										string[] tempStrings = proto.messages[j].Split(',');
-                                        DateTime tempTime = DateTime.Parse(tempStrings[0]).ToUniversalTime();
+										string[] fields = proto.messages[j].Split(',');
+                                        DateTime messageTime = DateTime.Parse(fields[0]).ToUniversalTime();
 										
-										allianceChatMessagesList.Add(new AllianceChatMessageItem(temp, tempTime));
+										allianceChatMessagesList.Add(new AllianceChatMessageItem(chatMessage, messageTime));
 									}
 									newAllianceChatMessagesAmount = proto.newMessagesAmount;
                                     // The last entry in the array is taken as the newest message
@@ -1648,18 +1648,18 @@ public static class NetClient
         {
             MemoryStream memoryStream = new MemoryStream();
             protoBuffer.Serialize(memoryStream, c);
-            byte[] array = null;
+            byte[] serialized = null;
             using (MemoryStream serializeStream = new MemoryStream())
             {
                 protoBuffer.Serialize(serializeStream, c);
                 // Only the serialized bytes, up to Position, are copied. GetBuffer can be longer
                 // than the data written.
-                array = new byte[serializeStream.Position];
+                serialized = new byte[serializeStream.Position];
                 byte[] buffer = serializeStream.GetBuffer();
-                Array.Copy(buffer, array, array.Length);
+                Array.Copy(buffer, serialized, serialized.Length);
             }
 
-            return array;
+            return serialized;
         }
     }
     
@@ -2022,9 +2022,9 @@ public static class NetClient
 		}
     }
 
-    public static void SendReserveUnitCommand(int id, int i)
+    public static void SendReserveUnitCommand(int buildingId, int unitType)
     {
-        SetReserveUnitAction proto = new SetReserveUnitAction(id, i);
+        SetReserveUnitAction proto = new SetReserveUnitAction(buildingId, unitType);
         AddContainer("SetReserveUnitAction", SerializeContainer(proto));
     }
 
@@ -2044,18 +2044,18 @@ public static class NetClient
 		
 		for (int i = 0; i < buildingCount; i++)
 		{
-			BuildingBaseMapCheck temp = GVar.Instance.playerBase.baseBuildings[i].GetMapCheck();
-			buildingIds[i] = temp.id;
-			buildingXs[i] = temp.xPos;
-			buildingYs[i] = temp.yPos;
+			BuildingBaseMapCheck mapCheck = GVar.Instance.playerBase.baseBuildings[i].GetMapCheck();
+			buildingIds[i] = mapCheck.id;
+			buildingXs[i] = mapCheck.xPos;
+			buildingYs[i] = mapCheck.yPos;
 		}
 		
 		for (int i = 0; i < destroyablesCount; i++)
 		{
-			DestroyableBaseMapCheck temp = GVar.Instance.playerBase.baseDestroyables[i].GetMapCheck();
-			destroyableIds[i] = temp.id;
-			destroyableXs[i] = temp.xPos;
-			destroyableYs[i] = temp.yPos;
+			DestroyableBaseMapCheck mapCheck = GVar.Instance.playerBase.baseDestroyables[i].GetMapCheck();
+			destroyableIds[i] = mapCheck.id;
+			destroyableXs[i] = mapCheck.xPos;
+			destroyableYs[i] = mapCheck.yPos;
 		}
 		
         NewLayoutAction proto = new NewLayoutAction(layoutIndex, buildingIds, buildingXs, buildingYs,
