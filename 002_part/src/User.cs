@@ -457,7 +457,7 @@ public class User
 
 		if (level > oldLevel)
 		{
-			int achievementIndex = 14;
+			int achievementIndex = (int)AchievementType.PlayerLevel;
 			GVar.Instance.achievementAgent.SetXpLevelAchievement(ref achievementCounter[achievementIndex], ref achievementLevel[achievementIndex], level);
             PaySDK.UcLevelUp(""+userID, name, level, 1, "游戏一区", gameStartedTime, true);
 		}
