@@ -229,7 +229,7 @@ public class User
 	}
 
 	public void SetLastLoginDate(){
-		LastLoginDate = GVar.Instance.timestamp.AddHours((double)8) ;
+		LastLoginDate = GVar.Instance.timestamp.AddHours(8) ;
 	}
 
 	public void SetFirstSevenLoginDate(int _firstLoginDay){
@@ -241,7 +241,7 @@ public class User
 	
 	public void ReceiveSevenLoginReward(){
 		NetClient.SendCommand("ReceiveSevenLoginReward",0);
-		int fix_day = (int)(GVar.Instance.timestamp.Date - gameStartedTime.AddDays(sLoginState[0]).Date).Days + 1;
+		int fix_day = (GVar.Instance.timestamp.Date - gameStartedTime.AddDays(sLoginState[0]).Date).Days + 1;
 
 		if (fix_day < sLoginState.Length)
 		{
@@ -508,13 +508,13 @@ public class User
 		string key=string.Empty;
 		if (buyPackage.type == GameResource.ResourceType.Coins) {
 			key=GameResource.ResourceType.Coins.ToString()
-					+(int)buyPackage.amount*100/GVar.Instance.playerBase.maxCoinsStorage;
+					+buyPackage.amount*100/GVar.Instance.playerBase.maxCoinsStorage;
 		} else if(buyPackage.type == GameResource.ResourceType.Supplies){
 			key=GameResource.ResourceType.Supplies.ToString()
-					+(int)buyPackage.amount*100/GVar.Instance.playerBase.maxSupplyStorage;
+					+buyPackage.amount*100/GVar.Instance.playerBase.maxSupplyStorage;
 		}else if (buyPackage.type == GameResource.ResourceType.AllianceMoney) {
 			key=GameResource.ResourceType.AllianceMoney.ToString()
-					+(int)buyPackage.amount*100/GVar.Instance.playerBase.maxAllianceMoneyStorage;
+					+buyPackage.amount*100/GVar.Instance.playerBase.maxAllianceMoneyStorage;
 		}
 		
 		Statistics.sendSuc(Statistics.MainID_UseRes,Statistics.SubID_BuyWithMedals,key+"|"+GameResource.ResourceType.Medals.ToString()+ "|"+buyPackage.amount);
@@ -2306,7 +2306,7 @@ public class User
 			{
 				if( speedup == GVar.SpeedUp.BuildSpeed)
 				{
-					DestroyableBase PlayerObstacle = (DestroyableBase)GVar.Instance.playerBase.GetDestroyableWithId( buildingId );
+					DestroyableBase PlayerObstacle = GVar.Instance.playerBase.GetDestroyableWithId( buildingId );
 					if( PlayerObstacle.IsDestructionUnderWork() )
 					{
 						PlayerObstacle.destructStartTime -= time;
