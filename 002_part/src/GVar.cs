@@ -36,7 +36,7 @@ public partial class GVar {
 
         // Index 9 holds the HQ level 10 maximum, since rows are indexed by hqLevel - 1.
         int maxForFutureLevels = buildingMaximumAmount[bt][9]; //maximum at 10th hqLevel
-        int maxForNowLevel = buildingMaximumAmount[bt][(byte)(hqLevel - 1)];
+        int maxForNowLevel = buildingMaximumAmount[bt][hqLevel - 1];
 
         return maxForFutureLevels > maxForNowLevel;
     }
@@ -48,16 +48,15 @@ public partial class GVar {
     public int GetNextBuildingAmountIncreaseLevel(Base.BuildingType bt, byte hqLevel)
     {
         byte maxHqLevel = 10;
-        byte targetHq = hqLevel;
-        if (targetHq < 1 || bt == Base.BuildingType.NONE) {
+        if (hqLevel < 1 || bt == Base.BuildingType.NONE) {
             return -1;
         }
 
-        int maxForNowLevel = buildingMaximumAmount[bt][(byte)(hqLevel - 1)];
+        int maxForNowLevel = buildingMaximumAmount[bt][hqLevel - 1];
 
         // Starts at index hqLevel, which is the next HQ level, so the current level is never
         // reported.
-        for (byte i = targetHq; i < maxHqLevel; i++)
+        for (byte i = hqLevel; i < maxHqLevel; i++)
         {
             if (buildingMaximumAmount[bt][i] > maxForNowLevel) {
                 // Converts the zero-based index back to a one-based HQ level.
@@ -208,7 +207,7 @@ public partial class GVar {
 				string timestamp = warInfo.lastAttacks[j];
 				// Each entry reads "allianceId,ticks"; an entry without a comma makes Substring
 				// throw.
-				int commaPosition = (int)(timestamp.IndexOf(','));
+				int commaPosition = timestamp.IndexOf(',');
 				long id = long.Parse(timestamp.Substring(0, commaPosition));
 				timestamp = timestamp.Substring(commaPosition + 1);
 				if (id == warInfo.allianceIds[i]) {
