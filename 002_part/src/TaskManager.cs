@@ -31,7 +31,7 @@ public class TaskManager
         /// The arguments go in this order: reward coin, then supplyFactory, then exp, then one bag
         /// item type with its count.
         /// </summary>
-        public MainTask(taskType type, string title, string info, BuildingType btype, int tar, int coin, int SupplyFactory, int exp, BagManager.BagItemType bagType, int num)
+        public MainTask(taskType type, string title, string info, BuildingType btype, int tar, int coin, int SupplyFactory, int exp, BagManager.BagItemType bagType, int bagNum)
         {
             this.type = type;
             taskTitle = title;
@@ -42,7 +42,7 @@ public class TaskManager
             this.supplyFactory = SupplyFactory;
             this.exp = exp;
             this.bagType = bagType;
-            this.bagNum = num;
+            this.bagNum = bagNum;
 
 
         }
@@ -212,7 +212,7 @@ public class TaskManager
 
                     // Levels are collected in the same order as they are counted. That lets the
                     // LevelUp check index curLevel up to result.
-                    curLevel.Add((int)buildings[i].level);
+                    curLevel.Add(buildings[i].level);
                 }
             }
             if (curtask.type == taskType.Build)
@@ -275,7 +275,7 @@ public class TaskManager
                 {
                     result += 1;
 
-                    curLevel.Add((int)buildings[i].level);
+                    curLevel.Add(buildings[i].level);
                 }
             }
 
@@ -289,19 +289,19 @@ public class TaskManager
             }
             if (curtask.type == taskType.LevelUp)
             {
-                bool flag = true;//判断是否所有该建筑等级是否符合要求
+                bool allAtTarget = true;//判断是否所有该建筑等级是否符合要求
                 // For LevelUp, every building of the type must be at the target level or above.
                 // With no building of the type, the loop is skipped and this returns true.
                 for (int i = 0; i < result; i++)
                 {
                     if (curLevel[i] < curtask.target)
                     {
-                        flag = false;
+                        allAtTarget = false;
                         break;
                     }
                 }
 
-                return flag;
+                return allAtTarget;
             }
 
         }
