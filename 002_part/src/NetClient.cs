@@ -163,7 +163,7 @@ public static class NetClient
 					WriteDataToServer(network, BUFFER_SIZE);
 				sendStream = memoryStream;
 				needToRead = read;
-				int i = Math.Min(BUFFER_SIZE, (int)memoryStream.Length);
+				int writeCount = Math.Min(BUFFER_SIZE, (int)memoryStream.Length);
 				if (blocking)
 				{
 					WriteDataToServer(network, 0);
@@ -171,7 +171,7 @@ public static class NetClient
 				}
 				else
 				{
-				    network.BeginWrite(memoryStream.GetBuffer(), 0, i, new AsyncCallback(OnBeginWrite), network);
+				    network.BeginWrite(memoryStream.GetBuffer(), 0, writeCount, new AsyncCallback(OnBeginWrite), network);
 				}
 			}
 			catch (ArgumentNullException e)
@@ -214,26 +214,27 @@ public static class NetClient
 				    first += got;
 				}
 				binaryWriter.Write(received, 0, first);
-				int num2 = BitConverter.ToInt32(received, 0);
+				int remaining = BitConverter.ToInt32(received, 0);
 				// Rejects a negative length or one whose payload would not fit after the 4-byte
 				// prefix. The largest accepted value is 1048571, because data holds 1048575 bytes.
-				if (num2 < 0 || num2 > data.Length - 4)
-					throw new IOException("Invalid message length: " + num2);
-				// num2 counts the bytes still missing, and the extra 4 in the loop test accounts
-				// for the prefix. For example, with a length of 3000 the frame is 3004 bytes.
-				// After the first 4 bytes, num2 is 2996, so the loop keeps reading while num2 +
-				// 4, here 3000 bytes, is still outstanding. No read goes past the frame's end.
-				num2 -= first;
+				if (remaining < 0 || remaining > data.Length - 4)
+					throw new IOException("Invalid message length: " + remaining);
+				// remaining counts the bytes still missing, and the extra 4 in the loop test
+				// accounts for the prefix. For example, with a length of 3000 the frame is 3004
+				// bytes. After the first 4 bytes, remaining is 2996, so the loop keeps reading
+				// while remaining + 4, here 3000 bytes, is still outstanding. No read goes past
+				// the frame's end.
+				remaining -= first;
 				// Reads block on the stream inside the lock until the frame is complete. If the
 				// connection drops part-way, the method returns without processing the frame or
 				// starting another read.
-				while (num2 + 4 > 0)
+				while (remaining + 4 > 0)
 				{
-				    int num = network.Read(received, 0, Math.Min(received.Length, num2 + 4));
-				    num2 -= num;
+				    int bytesRead = network.Read(received, 0, Math.Min(received.Length, remaining + 4));
+				    remaining -= bytesRead;
 				    // Each chunk is appended after the bytes already written, so data ends up
 				    // holding prefix plus payload in order, starting at index 0.
-				    binaryWriter.Write(received, 0, num);
+				    binaryWriter.Write(received, 0, bytesRead);
 					if (SocketConnected(client) == false)
 						return;
 				}
@@ -287,13 +288,13 @@ public static class NetClient
 		{
 	        // The length is read again from data and checked the same way as in OnBeginRead. The
 	        // payload starts right after the 4-byte prefix.
-	        int num2 = BitConverter.ToInt32(data, 0);
-	        if (num2 < 0 || num2 > data.Length - 4)
-	            throw new IOException("Invalid message length: " + num2);
-	        byte[] array = new byte[num2];
-	        Buffer.BlockCopy(data, 4, array, 0, num2);
+	        int messageLength = BitConverter.ToInt32(data, 0);
+	        if (messageLength < 0 || messageLength > data.Length - 4)
+	            throw new IOException("Invalid message length: " + messageLength);
+	        byte[] payload = new byte[messageLength];
+	        Buffer.BlockCopy(data, 4, payload, 0, messageLength);
 	        Container container = new Container();
-	        using (MemoryStream memoryStream = new MemoryStream(array))
+	        using (MemoryStream memoryStream = new MemoryStream(payload))
 	        {
 	            protoBuffer.Deserialize(memoryStream, container, typeof (Container));
 	            // container.name and container.data are parallel arrays, and index i selects the
@@ -565,7 +566,7 @@ public static class NetClient
 							{
 							    // This check on order numbers stops the same action from being
 							    // queued twice when several syncs arrive before the queue is sent.
-							    if (!containerOrderNumbers.Contains((int)backupContainerOrderNumbers[j]))
+							    if (!containerOrderNumbers.Contains(backupContainerOrderNumbers[j]))
 							    {
 							        containerDatas.Insert(0, backupContainerDatas[j]);
 							        containerNames.Insert(0, backupContainerNames[j]);
@@ -987,12 +988,12 @@ public static class NetClient
 								{
 									for (int j = 0; j < proto.messages.Length; j++)
 									{
-                                        ChatMessage temp = new ChatMessage(proto.messages[j]);
+                                        ChatMessage chatMessage = new ChatMessage(proto.messages[j]);
 										
-										string[] tempStrings = proto.messages[j].Split(',');
-                                        DateTime tempTime = DateTime.Parse(tempStrings[0]).ToUniversalTime();
+										string[] fields = proto.messages[j].Split(',');
+                                        DateTime messageTime = DateTime.Parse(fields[0]).ToUniversalTime();
 										
-										allianceChatMessagesList.Add(new AllianceChatMessageItem(temp, tempTime));
+										allianceChatMessagesList.Add(new AllianceChatMessageItem(chatMessage, messageTime));
 									}
 									newAllianceChatMessagesAmount = proto.newMessagesAmount;
                                     // The last entry in the array is taken as the newest message
@@ -1647,18 +1648,18 @@ public static class NetClient
         {
             MemoryStream memoryStream = new MemoryStream();
             protoBuffer.Serialize(memoryStream, c);
-            byte[] array = null;
+            byte[] serialized = null;
             using (MemoryStream serializeStream = new MemoryStream())
             {
                 protoBuffer.Serialize(serializeStream, c);
                 // Only the serialized bytes, up to Position, are copied. GetBuffer can be longer
                 // than the data written.
-                array = new byte[serializeStream.Position];
+                serialized = new byte[serializeStream.Position];
                 byte[] buffer = serializeStream.GetBuffer();
-                Array.Copy(buffer, array, array.Length);
+                Array.Copy(buffer, serialized, serialized.Length);
             }
 
-            return array;
+            return serialized;
         }
     }
     
@@ -1726,12 +1727,12 @@ public static class NetClient
 			// Mark containers to backup
 			for (int j = 0; j < containerNames.Count; j++)
 			{
-			    if (!backupContainerOrderNumbers.Contains((int)containerOrderNumbers[j]))
+			    if (!backupContainerOrderNumbers.Contains(containerOrderNumbers[j]))
 			    {
 			        backupContainerNames.Add(containerNames[j].Clone() as string);
 			        byte[] myBytes = containerDatas[j] as byte[];
 			        backupContainerDatas.Add(myBytes.Clone() as byte[]);
-			        backupContainerOrderNumbers.Add((int)containerOrderNumbers[j]);
+			        backupContainerOrderNumbers.Add(containerOrderNumbers[j]);
 			    }
 			}
 			
@@ -1898,7 +1899,7 @@ public static class NetClient
     {
 		if (sendActionsToServer)
 		{
-        	TrainUnit proto = new TrainUnit((byte)(int)unitType, trainAmount, buildingId, adding, false, GVar.Instance.timestamp);
+        	TrainUnit proto = new TrainUnit((byte)unitType, trainAmount, buildingId, adding, false, GVar.Instance.timestamp);
         	AddContainer("TrainUnit", SerializeContainer(proto));
 		}
     }
@@ -2021,9 +2022,9 @@ public static class NetClient
 		}
     }
 
-    public static void SendReserveUnitCommand(int id, int i)
+    public static void SendReserveUnitCommand(int buildingId, int unitType)
     {
-        SetReserveUnitAction proto = new SetReserveUnitAction(id, i);
+        SetReserveUnitAction proto = new SetReserveUnitAction(buildingId, unitType);
         AddContainer("SetReserveUnitAction", SerializeContainer(proto));
     }
 
@@ -2043,18 +2044,18 @@ public static class NetClient
 		
 		for (int i = 0; i < buildingCount; i++)
 		{
-			BuildingBaseMapCheck temp = GVar.Instance.playerBase.baseBuildings[i].GetMapCheck();
-			buildingIds[i] = temp.id;
-			buildingXs[i] = temp.xPos;
-			buildingYs[i] = temp.yPos;
+			BuildingBaseMapCheck mapCheck = GVar.Instance.playerBase.baseBuildings[i].GetMapCheck();
+			buildingIds[i] = mapCheck.id;
+			buildingXs[i] = mapCheck.xPos;
+			buildingYs[i] = mapCheck.yPos;
 		}
 		
 		for (int i = 0; i < destroyablesCount; i++)
 		{
-			DestroyableBaseMapCheck temp = GVar.Instance.playerBase.baseDestroyables[i].GetMapCheck();
-			destroyableIds[i] = temp.id;
-			destroyableXs[i] = temp.xPos;
-			destroyableYs[i] = temp.yPos;
+			DestroyableBaseMapCheck mapCheck = GVar.Instance.playerBase.baseDestroyables[i].GetMapCheck();
+			destroyableIds[i] = mapCheck.id;
+			destroyableXs[i] = mapCheck.xPos;
+			destroyableYs[i] = mapCheck.yPos;
 		}
 		
         NewLayoutAction proto = new NewLayoutAction(layoutIndex, buildingIds, buildingXs, buildingYs,
@@ -2831,12 +2832,12 @@ public static class NetClient
 			// Mark containers to backup
 			for (int j = 0; j < containerNames.Count; j++)
 			{
-			    if (!backupContainerOrderNumbers.Contains((int)containerOrderNumbers[j]))
+			    if (!backupContainerOrderNumbers.Contains(containerOrderNumbers[j]))
 			    {
 			        backupContainerNames.Add(containerNames[j].Clone() as string);
 			        byte[] myBytes = containerDatas[j] as byte[];
 			        backupContainerDatas.Add(myBytes.Clone() as byte[]);
-			        backupContainerOrderNumbers.Add((int)containerOrderNumbers[j]);
+			        backupContainerOrderNumbers.Add(containerOrderNumbers[j]);
 			    }
 			}
 	        containerDatas.Clear();
