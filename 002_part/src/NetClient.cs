@@ -1646,8 +1646,6 @@ public static class NetClient
     {
         lock (netClientLock)
         {
-            MemoryStream memoryStream = new MemoryStream();
-            protoBuffer.Serialize(memoryStream, c);
             byte[] serialized = null;
             using (MemoryStream serializeStream = new MemoryStream())
             {
