@@ -451,20 +451,20 @@ public class PaySDK : MonoBehaviour
         table.Add("price", Mathf.CeilToInt(GetProductPrice(itemName) * 100) / 100);
         string orderInfo = JsonParser.jsonEncode(table);
         string strData = PlayerPrefs.GetString("PayList", string.Empty);
-        System.Collections.Hashtable table1 = null;
+        System.Collections.Hashtable payOrders = null;
         if (string.Empty.Equals(strData))
         {
-            table1 = new System.Collections.Hashtable();
+            payOrders = new System.Collections.Hashtable();
         }
         else
         {
-            table1 = JsonParser.jsonDecode(strData) as System.Collections.Hashtable;
+            payOrders = JsonParser.jsonDecode(strData) as System.Collections.Hashtable;
         }
-        if (!table1.ContainsKey(orderId))
+        if (!payOrders.ContainsKey(orderId))
         {
-            table1.Add(orderId, orderInfo);
+            payOrders.Add(orderId, orderInfo);
         }
-        PlayerPrefs.SetString("PayList", JsonParser.jsonEncode(table1));
+        PlayerPrefs.SetString("PayList", JsonParser.jsonEncode(payOrders));
 
     }
     public static void removePayID(string orderId)
