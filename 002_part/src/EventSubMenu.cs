@@ -844,8 +844,8 @@ public class EventSubMenu : SubMenuBase
         {
             caller.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("EVENT_RECHAGE_ALREADY_GET");
         }
-        int cnt1 = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.FirstRecharge.ToString(), "" + cnt1 + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.FirstRecharge.ToString(), "" + loginCount + "|" + GVar.Instance.user.level);
 	}
 
 
@@ -1008,8 +1008,8 @@ public class EventSubMenu : SubMenuBase
         }
         ControllerHelper.inGameGUIController.ShowPositiveNotificationText("恭喜你获得："+rewardNames, typeof(InGameGUIController).Name, ColorHelper.positivePopupText);
 
-        int cnt = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeSeven.ToString(), "" + caller.transform.parent.name + "|" + cnt + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeSeven.ToString(), "" + caller.transform.parent.name + "|" + loginCount + "|" + GVar.Instance.user.level);
 
     }
 
@@ -1055,8 +1055,8 @@ public class EventSubMenu : SubMenuBase
             parentScript.OpenRechageShop();
             return;
         }
-        int cnt = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeCount.ToString(), "" + itemName + "|" + cnt + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeCount.ToString(), "" + itemName + "|" + loginCount + "|" + GVar.Instance.user.level);
         switch (caller.transform.parent.Find("Label(RechangeLevel)").GetComponent<UILabel>().text)
         {
             case "6元":
