@@ -172,7 +172,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[0] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.FirstRecharge] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeFirst/title/label(totalRechageTime)").GetComponent<UILabel>();
         if (totalRechageTime != null)
@@ -289,7 +289,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[1] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RechargeDouble] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btRechargeDouble;
 
         UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechage)").GetComponent<UILabel>();
@@ -340,7 +340,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[2] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RechargeCount] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         UIEventListener.Get(newEventItem).onClick = btRechargeCount;
         //充值活动
@@ -421,7 +421,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[3] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.ChannelGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btChannelGift;
 
         targetParent.transform.Find("Panel - UC/Exchage").gameObject.SetActive(false);
@@ -499,7 +499,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[4] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.Mystery] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         targetParent.transform.Find("Panel - mystery/Exchage").gameObject.SetActive(false);
 
@@ -532,7 +532,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[5] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RookieGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btRookieGift;
 
 
@@ -560,7 +560,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[6] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.ChariotGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btChariotGift;
 
 
@@ -639,7 +639,7 @@ public class EventSubMenu : SubMenuBase
 
             TogBtnList.Add(newEventItem);
             //UI关联
-            EventObjectList[7] = newEventItem.transform.GetComponent<UIToggledObjects>();
+            EventObjectList[(int)EventType.RechargeSeven] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
             UIEventListener.Get(newEventItem).onClick = btRechargeSeven;
 
@@ -694,7 +694,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[8] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.AllianceWar] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
 
         UILabel labelText = targetParent.transform.Find("Panel - AllianceWar/text").GetComponent<UILabel>();
