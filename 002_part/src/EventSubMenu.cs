@@ -136,10 +136,10 @@ public class EventSubMenu : SubMenuBase
 	public void ClickInit(){
         //活动页显示
         PaySDK.requestRecharge();
-		  UILabel SongSubject = targetParent.transform.Find("TabText").GetComponent<UILabel>();
-          if (SongSubject != null)
+		  UILabel titleLabel = targetParent.transform.Find("TabText").GetComponent<UILabel>();
+          if (titleLabel != null)
           {
-              SongSubject.text = TextManager.GetText("TITLE_EVENT");
+              titleLabel.text = TextManager.GetText("TITLE_EVENT");
           }
         //7天连续登录
           SetSevenLoginEvent();
