@@ -1206,9 +1206,9 @@ public class EventSubMenu : SubMenuBase
     {
         if (GVar.Instance.user.sLoginState[0] == -1)
         {
-            int temp = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.Date).Days;
+            int firstLoginDay = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.Date).Days;
             Debug.Log((GVar.Instance.timestamp.Date) + " - " + (GVar.Instance.user.gameStartedTime.Date) + "=相差天数=" + GVar.Instance.user.sLoginState[0]);
-            GVar.Instance.user.SetFirstSevenLoginDate(temp);
+            GVar.Instance.user.SetFirstSevenLoginDate(firstLoginDay);
         }
 
         int dayNow = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.AddDays(GVar.Instance.user.sLoginState[0]).Date).Days + 1;
