@@ -760,15 +760,15 @@ public class EventSubMenu : SubMenuBase
         _transform.GetComponent<BoxCollider>().size = new Vector3(1320, 90 * items.Length);
         string[] DaysText = TextManager.GetText("CHINESEDAYS_TEXTS").Split(',');
 
-        UILabel text = _transform.FindChild("NumbersText").GetComponent<UILabel>();
-        if (text)
+        UILabel numbersText = _transform.FindChild("NumbersText").GetComponent<UILabel>();
+        if (numbersText)
         {
-            text.text = DaysText[(index - 1)];
+            numbersText.text = DaysText[(index - 1)];
         }
-        UISprite spr = _transform.FindChild("NumbersSprite").GetComponent<UISprite>();
-        if (spr)
+        UISprite numbersSprite = _transform.FindChild("NumbersSprite").GetComponent<UISprite>();
+        if (numbersSprite)
         {
-            spr.spriteName = "Numbers_" + index;
+            numbersSprite.spriteName = "Numbers_" + index;
         }
         GameObject bagItem = null;
         bool planRecharge = PaySDK.getRechageCountAchievementRecord(10000 + index);
