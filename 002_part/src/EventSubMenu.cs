@@ -292,15 +292,15 @@ public class EventSubMenu : SubMenuBase
         EventObjectList[(int)EventType.RechargeDouble] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btRechargeDouble;
 
-        UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechage)").GetComponent<UILabel>();
+        UILabel totalRechageLabel = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechage)").GetComponent<UILabel>();
+        if (totalRechageLabel != null)
+        {
+            totalRechageLabel.text = TextManager.GetText("NOTIC_RECHAGE_DOUBLE");
+        }
+        UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechageTime)").GetComponent<UILabel>();
         if (totalRechageTime != null)
         {
-            totalRechageTime.text = TextManager.GetText("NOTIC_RECHAGE_DOUBLE");
-        }
-        UILabel totalRechageTime1 = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechageTime)").GetComponent<UILabel>();
-        if (totalRechageTime1 != null)
-        {
-            totalRechageTime1.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeDouble) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeDouble);
+            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeDouble) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeDouble);
         }
 
         UILabel DoubleRechange = targetParent.transform.Find("Panel - RechangeDouble/Label(DoubleRechange)").GetComponent<UILabel>();
@@ -344,16 +344,16 @@ public class EventSubMenu : SubMenuBase
 
         UIEventListener.Get(newEventItem).onClick = btRechargeCount;
         //充值活动
-        UILabel totalRechageTime1 = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
-        if (totalRechageTime1 != null)
+        UILabel totalRechageLabel = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
+        if (totalRechageLabel != null)
         {
-            totalRechageTime1.text = TextManager.GetText("NOTIC_RECHAGE_COUNT");
+            totalRechageLabel.text = TextManager.GetText("NOTIC_RECHAGE_COUNT");
         }
 
-        UILabel totalRechageTime2 = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
-        if (totalRechageTime2 != null)
+        UILabel totalRechageTime = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
+        if (totalRechageTime != null)
         {
-            totalRechageTime2.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeCount) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeCount);
+            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeCount) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeCount);
         }
 
         //生成档位
@@ -644,16 +644,16 @@ public class EventSubMenu : SubMenuBase
             UIEventListener.Get(newEventItem).onClick = btRechargeSeven;
 
             //充值活动
-            UILabel totalRechageTime1 = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
-            if (totalRechageTime1 != null)
+            UILabel totalRechageLabel = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
+            if (totalRechageLabel != null)
             {
-                totalRechageTime1.text = TextManager.GetText("SEVEV_NOTIC_RECHAGE");
+                totalRechageLabel.text = TextManager.GetText("SEVEV_NOTIC_RECHAGE");
             }
 
-            UILabel totalRechageTime2 = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
-            if (totalRechageTime2 != null)
+            UILabel totalRechageTime = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
+            if (totalRechageTime != null)
             {
-                totalRechageTime2.text = "活动时间 :" + PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeSeven) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeSeven);
+                totalRechageTime.text = "活动时间 :" + PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeSeven) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeSeven);
             }
 
             //生成档位
