@@ -100,26 +100,26 @@ public class SettingsSubMenu : SubMenuBase
             
         if (AboutSectionParent != null) {
             // About texts come from keys ABOUT_LABEL0..9. Skipped or empty keys are compacted, so
-            // ts holds total entries in display order.
-            String[] ts = new String[10];
+            // aboutTexts holds total entries in display order.
+            String[] aboutTexts = new String[10];
             int total = 0;
-            for (int j = 0; j < ts.Length; j++)
+            for (int j = 0; j < aboutTexts.Length; j++)
             {
-                String v = TextManager.GetText("ABOUT_LABEL" + j);
+                String aboutText = TextManager.GetText("ABOUT_LABEL" + j);
                 if (disablePrivacyTos && (j == 3 || j == 7)) {
                     continue;
                 }
                 if (isMM && j == 4) {
                     continue;
                 }
-                if (v.Length > 0)
+                if (aboutText.Length > 0)
                 {
-                    ts[total] = v;
+                    aboutTexts[total] = aboutText;
 
                     // Key index 6, not display position, gets the SDK version appended.
                     if (j== 6)
                     {
-                        ts[total] += PaySDK.sendMsgToSvr(PaySDK.MSG_ID_GetVer, String.Empty);
+                        aboutTexts[total] += PaySDK.sendMsgToSvr(PaySDK.MSG_ID_GetVer, String.Empty);
                     }
                     total++;
                 }
@@ -145,7 +145,7 @@ public class SettingsSubMenu : SubMenuBase
                 {
                     go = NGUITools.AddChild(AboutSectionParent.gameObject, first.gameObject);
                     go.name = "Label " + i.ToString("D2");
-                    go.GetComponent<UILabel>().text = ts[i];
+                    go.GetComponent<UILabel>().text = aboutTexts[i];
                     go.transform.localPosition += new Vector3(_offsetX,
                         bgHeight / 2 - _spacing * (i + 2),
                         _offsetZ);
