@@ -554,8 +554,8 @@ public class SettingsSubMenu : SubMenuBase
 			{
 				
 				parentScript.finishWithMedalsPopup.ChangeLanguage(
-					((LocalizationLanguages) langNum), 
-					TextManager.GetLanguageName((LocalizationLanguages) langNum),
+					ll, 
+					TextManager.GetLanguageName(ll),
 					"HD_language_" + LocalizationHelper.GetFlagCode(ll));
 
 			}
