@@ -549,22 +549,22 @@ public class SettingsSubMenu : SubMenuBase
 		{
 			string[] chunks = caller.name.Split(' ');
 			int langNum = int.Parse(chunks[1]);
-			LocalizationLanguages ll = (LocalizationLanguages) langNum;
-			if(ll != TextManager.currentLanguage)
+			LocalizationLanguages language = (LocalizationLanguages) langNum;
+			if(language != TextManager.currentLanguage)
 			{
 				
 				parentScript.finishWithMedalsPopup.ChangeLanguage(
-					ll, 
-					TextManager.GetLanguageName(ll),
-					"HD_language_" + LocalizationHelper.GetFlagCode(ll));
+					language, 
+					TextManager.GetLanguageName(language),
+					"HD_language_" + LocalizationHelper.GetFlagCode(language));
 
 			}
 		}
 	}
 	
-	public void ChangeLanguage(LocalizationLanguages ll)
+	public void ChangeLanguage(LocalizationLanguages language)
 	{
-		TextManager.LoadLanguage(ll);
+		TextManager.LoadLanguage(language);
 	}
 	
 	public void CreditsButtonClicked()
