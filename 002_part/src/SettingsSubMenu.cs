@@ -181,20 +181,20 @@ public class SettingsSubMenu : SubMenuBase
 
 		if (KefuInfo != null)
 		{	
-            String s = TextManager.GetText("KEFU_INFO");
+            String kefuText = TextManager.GetText("KEFU_INFO");
             // The newline is added only if at least one contact line follows. QQ is shown unless
             // privacy/ToS is disabled, and the phone line is shown unless the channel is 9421.
             if (!disablePrivacyTos || !isMM) {
-                s += "\n";
+                kefuText += "\n";
                 if (!disablePrivacyTos) { //qq
-                    s += TextManager.GetText("KEFU_INFO_QQ");
+                    kefuText += TextManager.GetText("KEFU_INFO_QQ");
                 }
                 if (!isMM) { //phone, mm不拨打电话button
-                    s += TextManager.GetText("KEFU_INFO_TEL");
+                    kefuText += TextManager.GetText("KEFU_INFO_TEL");
                 }
                 
             }
-            KefuInfo.text = s;
+            KefuInfo.text = kefuText;
 		}
 	}
 	
