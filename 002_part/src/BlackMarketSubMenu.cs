@@ -164,15 +164,14 @@ public class BlackMarketSubMenu : SubMenuBase
 
     protected override void PopulateSubMenu()
     {
-        UILabel _blackMarketRefreshTimeLabel = this.blackMarketRefreshTimeLabel;
-        if (_blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>() != null)
+        if (blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>() != null)
         {
-            _blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>().SetNewEndTime(DateTime.Parse(DateTime.Now.ToShortDateString() + " 15:59:59"), false);
+            blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>().SetNewEndTime(DateTime.Parse(DateTime.Now.ToShortDateString() + " 15:59:59"), false);
         }
         else
         {
-            _blackMarketRefreshTimeLabel.gameObject.AddComponent<LabelTimeUpdater>();
-            _blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>().Init(DateTime.Parse(DateTime.Now.ToShortDateString() + " 15:59:59"), false);
+            blackMarketRefreshTimeLabel.gameObject.AddComponent<LabelTimeUpdater>();
+            blackMarketRefreshTimeLabel.GetComponent<LabelTimeUpdater>().Init(DateTime.Parse(DateTime.Now.ToShortDateString() + " 15:59:59"), false);
         }
 
         LoadData();
