@@ -515,7 +515,7 @@ public class BlackMarketSubMenu : SubMenuBase
         return _tempBMItems;
     }
 
-    public List<BMItem> GetBlackMarketItemByPrice1(int price, bool moreThan)
+    public List<BMItem> GetBlackMarketItemByPrice(int price, bool moreThan)
     {
         List<BMItem> _tempBMItems = new List<BMItem>();
         for (int i = 0; i < AllBMItems.Count; i++)
