@@ -33,10 +33,10 @@ public class ParticleRenderOrderSwitcher : MonoBehaviour
 		DoRenderOrderChange(true);
 	}
 	
-	void DoRenderOrderChange (bool flag)
+	void DoRenderOrderChange (bool useFirstQueue)
 	{
 		if (ren != null) {
-			if (flag)
+			if (useFirstQueue)
 			{
 				ren.material = mMat1;
 			}
@@ -47,9 +47,9 @@ public class ParticleRenderOrderSwitcher : MonoBehaviour
 		}
 	}
 	
-	public void SwitchRenderOrder (bool flag)
+	public void SwitchRenderOrder (bool useFirstQueue)
 	{
-		DoRenderOrderChange(flag);
+		DoRenderOrderChange(useFirstQueue);
 	}
  
 	void OnDestroy ()
