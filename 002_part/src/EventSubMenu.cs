@@ -136,10 +136,10 @@ public class EventSubMenu : SubMenuBase
 	public void ClickInit(){
         //活动页显示
         PaySDK.requestRecharge();
-		  UILabel SongSubject = targetParent.transform.Find("TabText").GetComponent<UILabel>();
-          if (SongSubject != null)
+		  UILabel titleLabel = targetParent.transform.Find("TabText").GetComponent<UILabel>();
+          if (titleLabel != null)
           {
-              SongSubject.text = TextManager.GetText("TITLE_EVENT");
+              titleLabel.text = TextManager.GetText("TITLE_EVENT");
           }
         //7天连续登录
           SetSevenLoginEvent();
@@ -172,7 +172,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[0] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.FirstRecharge] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeFirst/title/label(totalRechageTime)").GetComponent<UILabel>();
         if (totalRechageTime != null)
@@ -289,18 +289,18 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[1] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RechargeDouble] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btRechargeDouble;
 
-        UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechage)").GetComponent<UILabel>();
+        UILabel totalRechageLabel = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechage)").GetComponent<UILabel>();
+        if (totalRechageLabel != null)
+        {
+            totalRechageLabel.text = TextManager.GetText("NOTIC_RECHAGE_DOUBLE");
+        }
+        UILabel totalRechageTime = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechageTime)").GetComponent<UILabel>();
         if (totalRechageTime != null)
         {
-            totalRechageTime.text = TextManager.GetText("NOTIC_RECHAGE_DOUBLE");
-        }
-        UILabel totalRechageTime1 = targetParent.transform.Find("Panel - RechangeDouble/title/label(totalRechageTime)").GetComponent<UILabel>();
-        if (totalRechageTime1 != null)
-        {
-            totalRechageTime1.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeDouble) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeDouble);
+            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeDouble) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeDouble);
         }
 
         UILabel DoubleRechange = targetParent.transform.Find("Panel - RechangeDouble/Label(DoubleRechange)").GetComponent<UILabel>();
@@ -340,20 +340,20 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[2] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RechargeCount] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         UIEventListener.Get(newEventItem).onClick = btRechargeCount;
         //充值活动
-        UILabel totalRechageTime1 = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
-        if (totalRechageTime1 != null)
+        UILabel totalRechageLabel = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
+        if (totalRechageLabel != null)
         {
-            totalRechageTime1.text = TextManager.GetText("NOTIC_RECHAGE_COUNT");
+            totalRechageLabel.text = TextManager.GetText("NOTIC_RECHAGE_COUNT");
         }
 
-        UILabel totalRechageTime2 = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
-        if (totalRechageTime2 != null)
+        UILabel totalRechageTime = targetParent.transform.Find("Panel - EvnetRechage/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
+        if (totalRechageTime != null)
         {
-            totalRechageTime2.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeCount) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeCount);
+            totalRechageTime.text = PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeCount) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeCount);
         }
 
         //生成档位
@@ -421,7 +421,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[3] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.ChannelGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btChannelGift;
 
         targetParent.transform.Find("Panel - UC/Exchage").gameObject.SetActive(false);
@@ -499,7 +499,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[4] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.Mystery] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
         targetParent.transform.Find("Panel - mystery/Exchage").gameObject.SetActive(false);
 
@@ -532,7 +532,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[5] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.RookieGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btRookieGift;
 
 
@@ -560,7 +560,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[6] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.ChariotGift] = newEventItem.transform.GetComponent<UIToggledObjects>();
         UIEventListener.Get(newEventItem).onClick = btChariotGift;
 
 
@@ -639,21 +639,21 @@ public class EventSubMenu : SubMenuBase
 
             TogBtnList.Add(newEventItem);
             //UI关联
-            EventObjectList[7] = newEventItem.transform.GetComponent<UIToggledObjects>();
+            EventObjectList[(int)EventType.RechargeSeven] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
             UIEventListener.Get(newEventItem).onClick = btRechargeSeven;
 
             //充值活动
-            UILabel totalRechageTime1 = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
-            if (totalRechageTime1 != null)
+            UILabel totalRechageLabel = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechage)").GetComponent<UILabel>();
+            if (totalRechageLabel != null)
             {
-                totalRechageTime1.text = TextManager.GetText("SEVEV_NOTIC_RECHAGE");
+                totalRechageLabel.text = TextManager.GetText("SEVEV_NOTIC_RECHAGE");
             }
 
-            UILabel totalRechageTime2 = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
-            if (totalRechageTime2 != null)
+            UILabel totalRechageTime = targetParent.transform.Find("Panel - EvnetSeven/Scroll View(ReChange) /title/label(totalRechageTime)").GetComponent<UILabel>();
+            if (totalRechageTime != null)
             {
-                totalRechageTime2.text = "活动时间 :" + PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeSeven) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeSeven);
+                totalRechageTime.text = "活动时间 :" + PaySDK.getPromotionStartTime(PaySDK.Promotion.RechargeSeven) + "至" + PaySDK.getPromotionFinishTime(PaySDK.Promotion.RechargeSeven);
             }
 
             //生成档位
@@ -694,7 +694,7 @@ public class EventSubMenu : SubMenuBase
 
         TogBtnList.Add(newEventItem);
         //UI关联
-        EventObjectList[8] = newEventItem.transform.GetComponent<UIToggledObjects>();
+        EventObjectList[(int)EventType.AllianceWar] = newEventItem.transform.GetComponent<UIToggledObjects>();
 
 
         UILabel labelText = targetParent.transform.Find("Panel - AllianceWar/text").GetComponent<UILabel>();
@@ -760,15 +760,15 @@ public class EventSubMenu : SubMenuBase
         _transform.GetComponent<BoxCollider>().size = new Vector3(1320, 90 * items.Length);
         string[] DaysText = TextManager.GetText("CHINESEDAYS_TEXTS").Split(',');
 
-        UILabel text = _transform.FindChild("NumbersText").GetComponent<UILabel>();
-        if (text)
+        UILabel numbersText = _transform.FindChild("NumbersText").GetComponent<UILabel>();
+        if (numbersText)
         {
-            text.text = DaysText[(index - 1)];
+            numbersText.text = DaysText[(index - 1)];
         }
-        UISprite spr = _transform.FindChild("NumbersSprite").GetComponent<UISprite>();
-        if (spr)
+        UISprite numbersSprite = _transform.FindChild("NumbersSprite").GetComponent<UISprite>();
+        if (numbersSprite)
         {
-            spr.spriteName = "Numbers_" + index;
+            numbersSprite.spriteName = "Numbers_" + index;
         }
         GameObject bagItem = null;
         bool planRecharge = PaySDK.getRechageCountAchievementRecord(10000 + index);
@@ -844,8 +844,8 @@ public class EventSubMenu : SubMenuBase
         {
             caller.transform.Find("Label").GetComponent<UILabel>().text = TextManager.GetText("EVENT_RECHAGE_ALREADY_GET");
         }
-        int cnt1 = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.FirstRecharge.ToString(), "" + cnt1 + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.FirstRecharge.ToString(), "" + loginCount + "|" + GVar.Instance.user.level);
 	}
 
 
@@ -1008,8 +1008,8 @@ public class EventSubMenu : SubMenuBase
         }
         ControllerHelper.inGameGUIController.ShowPositiveNotificationText("恭喜你获得："+rewardNames, typeof(InGameGUIController).Name, ColorHelper.positivePopupText);
 
-        int cnt = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeSeven.ToString(), "" + caller.transform.parent.name + "|" + cnt + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeSeven.ToString(), "" + caller.transform.parent.name + "|" + loginCount + "|" + GVar.Instance.user.level);
 
     }
 
@@ -1055,8 +1055,8 @@ public class EventSubMenu : SubMenuBase
             parentScript.OpenRechageShop();
             return;
         }
-        int cnt = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
-        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeCount.ToString(), "" + itemName + "|" + cnt + "|" + GVar.Instance.user.level);
+        int loginCount = PlayerPrefs.GetInt(PlayerPrefsKeys.LoginCount, 0);
+        Statistics.sendSuc(Statistics.MainID_Event, EventType.RechargeCount.ToString(), "" + itemName + "|" + loginCount + "|" + GVar.Instance.user.level);
         switch (caller.transform.parent.Find("Label(RechangeLevel)").GetComponent<UILabel>().text)
         {
             case "6元":
@@ -1206,9 +1206,9 @@ public class EventSubMenu : SubMenuBase
     {
         if (GVar.Instance.user.sLoginState[0] == -1)
         {
-            int temp = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.Date).Days;
+            int firstLoginDay = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.Date).Days;
             Debug.Log((GVar.Instance.timestamp.Date) + " - " + (GVar.Instance.user.gameStartedTime.Date) + "=相差天数=" + GVar.Instance.user.sLoginState[0]);
-            GVar.Instance.user.SetFirstSevenLoginDate(temp);
+            GVar.Instance.user.SetFirstSevenLoginDate(firstLoginDay);
         }
 
         int dayNow = (GVar.Instance.timestamp.Date - GVar.Instance.user.gameStartedTime.AddDays(GVar.Instance.user.sLoginState[0]).Date).Days + 1;

@@ -100,26 +100,26 @@ public class SettingsSubMenu : SubMenuBase
             
         if (AboutSectionParent != null) {
             // About texts come from keys ABOUT_LABEL0..9. Skipped or empty keys are compacted, so
-            // ts holds total entries in display order.
-            String[] ts = new String[10];
+            // aboutTexts holds total entries in display order.
+            String[] aboutTexts = new String[10];
             int total = 0;
-            for (int j = 0; j < ts.Length; j++)
+            for (int j = 0; j < aboutTexts.Length; j++)
             {
-                String v = TextManager.GetText("ABOUT_LABEL" + j);
+                String aboutText = TextManager.GetText("ABOUT_LABEL" + j);
                 if (disablePrivacyTos && (j == 3 || j == 7)) {
                     continue;
                 }
                 if (isMM && j == 4) {
                     continue;
                 }
-                if (v.Length > 0)
+                if (aboutText.Length > 0)
                 {
-                    ts[total] = v;
+                    aboutTexts[total] = aboutText;
 
                     // Key index 6, not display position, gets the SDK version appended.
                     if (j== 6)
                     {
-                        ts[total] += PaySDK.sendMsgToSvr(PaySDK.MSG_ID_GetVer, String.Empty);
+                        aboutTexts[total] += PaySDK.sendMsgToSvr(PaySDK.MSG_ID_GetVer, String.Empty);
                     }
                     total++;
                 }
@@ -145,7 +145,7 @@ public class SettingsSubMenu : SubMenuBase
                 {
                     go = NGUITools.AddChild(AboutSectionParent.gameObject, first.gameObject);
                     go.name = "Label " + i.ToString("D2");
-                    go.GetComponent<UILabel>().text = ts[i];
+                    go.GetComponent<UILabel>().text = aboutTexts[i];
                     go.transform.localPosition += new Vector3(_offsetX,
                         bgHeight / 2 - _spacing * (i + 2),
                         _offsetZ);
@@ -181,20 +181,20 @@ public class SettingsSubMenu : SubMenuBase
 
 		if (KefuInfo != null)
 		{	
-            String s = TextManager.GetText("KEFU_INFO");
+            String kefuText = TextManager.GetText("KEFU_INFO");
             // The newline is added only if at least one contact line follows. QQ is shown unless
             // privacy/ToS is disabled, and the phone line is shown unless the channel is 9421.
             if (!disablePrivacyTos || !isMM) {
-                s += "\n";
+                kefuText += "\n";
                 if (!disablePrivacyTos) { //qq
-                    s += TextManager.GetText("KEFU_INFO_QQ");
+                    kefuText += TextManager.GetText("KEFU_INFO_QQ");
                 }
                 if (!isMM) { //phone, mm不拨打电话button
-                    s += TextManager.GetText("KEFU_INFO_TEL");
+                    kefuText += TextManager.GetText("KEFU_INFO_TEL");
                 }
                 
             }
-            KefuInfo.text = s;
+            KefuInfo.text = kefuText;
 		}
 	}
 	
@@ -549,22 +549,22 @@ public class SettingsSubMenu : SubMenuBase
 		{
 			string[] chunks = caller.name.Split(' ');
 			int langNum = int.Parse(chunks[1]);
-			LocalizationLanguages ll = (LocalizationLanguages) langNum;
-			if(ll != TextManager.currentLanguage)
+			LocalizationLanguages language = (LocalizationLanguages) langNum;
+			if(language != TextManager.currentLanguage)
 			{
 				
 				parentScript.finishWithMedalsPopup.ChangeLanguage(
-					((LocalizationLanguages) langNum), 
-					TextManager.GetLanguageName((LocalizationLanguages) langNum),
-					"HD_language_" + LocalizationHelper.GetFlagCode(ll));
+					language, 
+					TextManager.GetLanguageName(language),
+					"HD_language_" + LocalizationHelper.GetFlagCode(language));
 
 			}
 		}
 	}
 	
-	public void ChangeLanguage(LocalizationLanguages ll)
+	public void ChangeLanguage(LocalizationLanguages language)
 	{
-		TextManager.LoadLanguage(ll);
+		TextManager.LoadLanguage(language);
 	}
 	
 	public void CreditsButtonClicked()
