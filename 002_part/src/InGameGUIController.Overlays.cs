@@ -458,22 +458,22 @@ public partial class InGameGUIController : MonoBehaviour
 
 	private GameObject SetupTimerBase(Transform target, int idOfObject, string timerTypeName = "")
 	{
-		GameObject gameObject = NGUITools.AddChild(this.timerCloneable.transform.parent.gameObject, this.timerCloneable);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.rotation = this.worldCamRotation;
-		gameObject.transform.position = target.position;
-		GUIHelper.ChangeToAsianFontIfNeeded(gameObject.transform.Find("Timer").GetComponent<UILabel>(), this.asianFontLoader.LoadCorrectAsianFont());
-		gameObject.name = "Timer" + timerTypeName + idOfObject;
-		gameObject.AddComponent<TimerHandler>();
-		return gameObject;
+		GameObject timer = NGUITools.AddChild(this.timerCloneable.transform.parent.gameObject, this.timerCloneable);
+		timer.transform.localScale = Vector3.one;
+		timer.transform.rotation = this.worldCamRotation;
+		timer.transform.position = target.position;
+		GUIHelper.ChangeToAsianFontIfNeeded(timer.transform.Find("Timer").GetComponent<UILabel>(), this.asianFontLoader.LoadCorrectAsianFont());
+		timer.name = "Timer" + timerTypeName + idOfObject;
+		timer.AddComponent<TimerHandler>();
+		return timer;
 	}
 
 	public void SetupTimerToBuilding(Transform target, BuildingBase bb, TimerHandler.TimerMode timerMode, bool isFromLevelStart)
 	{
-		GameObject gameObject = this.SetupTimerBase(target, bb.id, timerMode.ToString());
-		gameObject.GetComponent<TimerHandler>().InitTimerHandler(target, bb, timerMode, isFromLevelStart);
+		GameObject timer = this.SetupTimerBase(target, bb.id, timerMode.ToString());
+		timer.GetComponent<TimerHandler>().InitTimerHandler(target, bb, timerMode, isFromLevelStart);
 		// The timer is registered before the context menu refreshes, so the menu sees it.
-		this.buildAndUpgradeTimerGameObjects[bb.id] = gameObject;
+		this.buildAndUpgradeTimerGameObjects[bb.id] = timer;
 		this.UpdateContextMenuItems();
 	}
 
@@ -484,10 +484,10 @@ public partial class InGameGUIController : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = this.SetupTimerBase(target, db.id, "Destruction");
+		GameObject timer = this.SetupTimerBase(target, db.id, "Destruction");
 		// The destruction timer is offset 0.75 units along the camera's up axis.
-		gameObject.GetComponent<TimerHandler>().InitDestruct(target, db, 0.75f * this.worldCam.transform.up, isFromLevelStart);
-		this.buildAndUpgradeTimerGameObjects[db.id] = gameObject;
+		timer.GetComponent<TimerHandler>().InitDestruct(target, db, 0.75f * this.worldCam.transform.up, isFromLevelStart);
+		this.buildAndUpgradeTimerGameObjects[db.id] = timer;
 		this.UpdateContextMenuItems();
 	}
 
@@ -523,14 +523,14 @@ public partial class InGameGUIController : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = NGUITools.AddChild(this.harvestButtonCloneable.transform.parent.gameObject, this.harvestButtonCloneable);
-			gameObject.transform.localScale = this.harvestButtonCloneable.transform.localScale;
-			gameObject.transform.rotation = this.worldCamRotation;
-			gameObject.transform.position = target;
-			gameObject.name = "HarvestButton" + bb.id;
-			gameObject.AddComponent<HarvestHandler>();
-			gameObject.GetComponent<HarvestHandler>().Init(bb);
-			this.harvestButtonGameObjects[bb.id] = gameObject;
+			GameObject harvestButton = NGUITools.AddChild(this.harvestButtonCloneable.transform.parent.gameObject, this.harvestButtonCloneable);
+			harvestButton.transform.localScale = this.harvestButtonCloneable.transform.localScale;
+			harvestButton.transform.rotation = this.worldCamRotation;
+			harvestButton.transform.position = target;
+			harvestButton.name = "HarvestButton" + bb.id;
+			harvestButton.AddComponent<HarvestHandler>();
+			harvestButton.GetComponent<HarvestHandler>().Init(bb);
+			this.harvestButtonGameObjects[bb.id] = harvestButton;
 		}
 	}
 
@@ -561,15 +561,15 @@ public partial class InGameGUIController : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = NGUITools.AddChild(this.buildingBubbleCloneable.transform.parent.gameObject, this.buildingBubbleCloneable);
-			gameObject.transform.localScale = this.buildingBubbleCloneable.transform.localScale;
-			gameObject.transform.rotation = this.worldCamRotation;
+			GameObject bubble = NGUITools.AddChild(this.buildingBubbleCloneable.transform.parent.gameObject, this.buildingBubbleCloneable);
+			bubble.transform.localScale = this.buildingBubbleCloneable.transform.localScale;
+			bubble.transform.rotation = this.worldCamRotation;
 			// A new bubble appears 2.5 units above the target.
-			gameObject.transform.position = target + new Vector3(0f, 2.5f, 0f);
-			gameObject.name = "BuildingBubble" + bb.id;
-			gameObject.AddComponent<BuildingBubbleHandler>();
-			gameObject.GetComponent<BuildingBubbleHandler>().Init(bb);
-			this.buildBubblesGameObjects[bb.id] = gameObject;
+			bubble.transform.position = target + new Vector3(0f, 2.5f, 0f);
+			bubble.name = "BuildingBubble" + bb.id;
+			bubble.AddComponent<BuildingBubbleHandler>();
+			bubble.GetComponent<BuildingBubbleHandler>().Init(bb);
+			this.buildBubblesGameObjects[bb.id] = bubble;
 		}
 	}
 
@@ -597,21 +597,21 @@ public partial class InGameGUIController : MonoBehaviour
 
 	private void DoDebugHitDamage(string amountText, Vector3 target, Color textColor, float endAlpha, float duration)
 	{
-		GameObject gameObject = NGUITools.AddChild(this.harvestAmountLabelCloneable.transform.parent.gameObject, this.harvestAmountLabelCloneable.gameObject);
-		gameObject.GetComponent<UILabel>().text = amountText;
-		gameObject.GetComponent<UILabel>().color = textColor;
-		gameObject.transform.rotation = this.worldCamRotation;
-		gameObject.transform.position = target;
+		GameObject damageLabel = NGUITools.AddChild(this.harvestAmountLabelCloneable.transform.parent.gameObject, this.harvestAmountLabelCloneable.gameObject);
+		damageLabel.GetComponent<UILabel>().text = amountText;
+		damageLabel.GetComponent<UILabel>().color = textColor;
+		damageLabel.transform.rotation = this.worldCamRotation;
+		damageLabel.transform.position = target;
 		// Debug hit labels are drawn at 0.75 of the harvest label scale and rise 20 units instead
 		// of 5.
-		gameObject.transform.localScale = this.harvestAmountLabelCloneable.transform.localScale * 0.75f;
+		damageLabel.transform.localScale = this.harvestAmountLabelCloneable.transform.localScale * 0.75f;
 		Color to = new Color(textColor.r, textColor.g, textColor.b, endAlpha);
-		TweenColor tweenColor = TweenColor.Begin(gameObject, duration, to);
+		TweenColor tweenColor = TweenColor.Begin(damageLabel, duration, to);
 		tweenColor.method = UITweener.Method.EaseIn;
 		// The move lasts 0.1 s longer than the fade, so the label is fully faded before
 		// DestroyItself runs on the clone. Example: target y = 10 ends at y = 30.
-		TweenPosition tweenPosition = TweenPosition.Begin(gameObject, duration + 0.1f, target + new Vector3(0f, 20f, 0f));
-		tweenPosition.eventReceiver = gameObject;
+		TweenPosition tweenPosition = TweenPosition.Begin(damageLabel, duration + 0.1f, target + new Vector3(0f, 20f, 0f));
+		tweenPosition.eventReceiver = damageLabel;
 		tweenPosition.callWhenFinished = "DestroyItself";
 	}
 
@@ -629,29 +629,29 @@ public partial class InGameGUIController : MonoBehaviour
 
 	public void SetupHarvestAmount(string amountText, Vector3 target, Color textColor, float endAlpha, float duration)
 	{
-		GameObject gameObject = NGUITools.AddChild(this.harvestAmountLabelCloneable.transform.parent.gameObject, this.harvestAmountLabelCloneable.gameObject);
-		gameObject.GetComponent<UILabel>().text = amountText;
-		gameObject.GetComponent<UILabel>().color = textColor;
-		gameObject.transform.rotation = this.worldCamRotation;
-		gameObject.transform.position = target;
-		gameObject.transform.localScale = this.harvestAmountLabelCloneable.transform.localScale;
+		GameObject amountLabel = NGUITools.AddChild(this.harvestAmountLabelCloneable.transform.parent.gameObject, this.harvestAmountLabelCloneable.gameObject);
+		amountLabel.GetComponent<UILabel>().text = amountText;
+		amountLabel.GetComponent<UILabel>().color = textColor;
+		amountLabel.transform.rotation = this.worldCamRotation;
+		amountLabel.transform.position = target;
+		amountLabel.transform.localScale = this.harvestAmountLabelCloneable.transform.localScale;
 		Color to = new Color(textColor.r, textColor.g, textColor.b, endAlpha);
-		TweenColor tweenColor = TweenColor.Begin(gameObject, duration, to);
+		TweenColor tweenColor = TweenColor.Begin(amountLabel, duration, to);
 		tweenColor.method = UITweener.Method.EaseIn;
 		// The label rises 5 units and is destroyed by its own DestroyItself when the move ends, so
 		// the template must carry a receiver for it.
-		TweenPosition tweenPosition = TweenPosition.Begin(gameObject, duration + 0.1f, target + new Vector3(0f, 5f, 0f));
-		tweenPosition.eventReceiver = gameObject;
+		TweenPosition tweenPosition = TweenPosition.Begin(amountLabel, duration + 0.1f, target + new Vector3(0f, 5f, 0f));
+		tweenPosition.eventReceiver = amountLabel;
 		tweenPosition.callWhenFinished = "DestroyItself";
 	}
 
 	private void HideAllHarvestButtonsForMapEditorMode()
 	{
-		foreach (GameObject gameObject in this.harvestButtonGameObjects.Values)
+		foreach (GameObject harvestButton in this.harvestButtonGameObjects.Values)
 		{
-			if (!(gameObject == null))
+			if (!(harvestButton == null))
 			{
-				gameObject.GetComponent<HarvestHandler>().HideForMapEditor();
+				harvestButton.GetComponent<HarvestHandler>().HideForMapEditor();
 			}
 		}
 	}
@@ -674,47 +674,47 @@ public partial class InGameGUIController : MonoBehaviour
 
 	private void HideAllTimersForMapEditorMode()
 	{
-		foreach (GameObject gameObject in this.developAndTrainTimerGameObjects.Values)
+		foreach (GameObject timer in this.developAndTrainTimerGameObjects.Values)
 		{
-			if (gameObject != null)
+			if (timer != null)
 			{
-				gameObject.GetComponent<TimerHandler>().HideForMapEditor();
+				timer.GetComponent<TimerHandler>().HideForMapEditor();
 			}
 		}
-		foreach (GameObject gameObject2 in this.buildAndUpgradeTimerGameObjects.Values)
+		foreach (GameObject timer in this.buildAndUpgradeTimerGameObjects.Values)
 		{
-			if (gameObject2 != null)
+			if (timer != null)
 			{
-				gameObject2.GetComponent<TimerHandler>().HideForMapEditor();
+				timer.GetComponent<TimerHandler>().HideForMapEditor();
 			}
 		}
 	}
 
 	private void ShowAllTimersForMapEditorMode()
 	{
-		foreach (GameObject gameObject in this.developAndTrainTimerGameObjects.Values)
+		foreach (GameObject timer in this.developAndTrainTimerGameObjects.Values)
 		{
-			if (gameObject != null)
+			if (timer != null)
 			{
-				gameObject.GetComponent<TimerHandler>().ShowForMapEditor();
+				timer.GetComponent<TimerHandler>().ShowForMapEditor();
 			}
 		}
-		foreach (GameObject gameObject2 in this.buildAndUpgradeTimerGameObjects.Values)
+		foreach (GameObject timer in this.buildAndUpgradeTimerGameObjects.Values)
 		{
-			if (gameObject2 != null)
+			if (timer != null)
 			{
-				gameObject2.GetComponent<TimerHandler>().ShowForMapEditor();
+				timer.GetComponent<TimerHandler>().ShowForMapEditor();
 			}
 		}
 	}
 
 	private void HideAllBubblesForMapEditorMode()
 	{
-		foreach (GameObject gameObject in this.buildBubblesGameObjects.Values)
+		foreach (GameObject bubble in this.buildBubblesGameObjects.Values)
 		{
-			if (gameObject != null)
+			if (bubble != null)
 			{
-				gameObject.GetComponent<BuildingBubbleHandler>().HideForMapEditor();
+				bubble.GetComponent<BuildingBubbleHandler>().HideForMapEditor();
 			}
 		}
 		// Hiding bubbles for the editor also hides the show-video element.
@@ -755,10 +755,10 @@ public partial class InGameGUIController : MonoBehaviour
 				// The template stays inactive; it is switched on just long enough for the clone to
 				// come out active, then switched off again.
 				this.barFriendliesCloneable.SetActive(true);
-				GameObject gameObject = NGUITools.AddChild(this.barFriendliesCloneable.transform.parent.gameObject, this.barFriendliesCloneable);
-				gameObject.transform.localScale = this.barFriendliesCloneable.transform.localScale;
-				gameObject.name = "Building_Bar" + bb.id;
-				this.healthBarFriendlyBarHandlers[bb.id] = gameObject.GetComponent<BarHandler>();
+				GameObject bar = NGUITools.AddChild(this.barFriendliesCloneable.transform.parent.gameObject, this.barFriendliesCloneable);
+				bar.transform.localScale = this.barFriendliesCloneable.transform.localScale;
+				bar.name = "Building_Bar" + bb.id;
+				this.healthBarFriendlyBarHandlers[bb.id] = bar.GetComponent<BarHandler>();
 				// The armour display is on only for armour-upgrade buildings with an armour level
 				// above zero.
 				this.healthBarFriendlyBarHandlers[bb.id].Init(target, this.worldCam, bb.IsArmourUpgradeBuilding() && bb.armourLevel > 0);
@@ -773,10 +773,10 @@ public partial class InGameGUIController : MonoBehaviour
 		else
 		{
 			this.barEnemiesCloneable.SetActive(true);
-			GameObject gameObject2 = NGUITools.AddChild(this.barEnemiesCloneable.transform.parent.gameObject, this.barEnemiesCloneable);
-			gameObject2.transform.localScale = this.barEnemiesCloneable.transform.localScale;
-			gameObject2.name = "Building_Bar" + bb.id;
-			this.healthBarEnemyBuildingsBarHandlers[bb.id] = gameObject2.GetComponent<BarHandler>();
+			GameObject bar = NGUITools.AddChild(this.barEnemiesCloneable.transform.parent.gameObject, this.barEnemiesCloneable);
+			bar.transform.localScale = this.barEnemiesCloneable.transform.localScale;
+			bar.name = "Building_Bar" + bb.id;
+			this.healthBarEnemyBuildingsBarHandlers[bb.id] = bar.GetComponent<BarHandler>();
 			this.healthBarEnemyBuildingsBarHandlers[bb.id].Init(target, this.worldCam, bb.IsArmourUpgradeBuilding() && bb.armourLevel > 0);
 			this.healthBarEnemyBuildingsBarHandlers[bb.id].ChangeToBattleBar();
 			this.healthBarEnemyBuildingsBarHandlers[bb.id].SetBarNewValues(healthFullness, reinforcementFullness);
@@ -819,10 +819,10 @@ public partial class InGameGUIController : MonoBehaviour
 		else
 		{
 			this.barFriendliesCloneable.SetActive(true);
-			GameObject gameObject = NGUITools.AddChild(this.barFriendliesCloneable.transform.parent.gameObject, this.barFriendliesCloneable);
-			gameObject.transform.localScale = this.barFriendliesCloneable.transform.localScale;
-			gameObject.name = "Building_Bar" + bb.id;
-			this.healthBarFriendlyBarHandlers[bb.id] = gameObject.GetComponent<BarHandler>();
+			GameObject bar = NGUITools.AddChild(this.barFriendliesCloneable.transform.parent.gameObject, this.barFriendliesCloneable);
+			bar.transform.localScale = this.barFriendliesCloneable.transform.localScale;
+			bar.name = "Building_Bar" + bb.id;
+			this.healthBarFriendlyBarHandlers[bb.id] = bar.GetComponent<BarHandler>();
 			this.healthBarFriendlyBarHandlers[bb.id].Init(target, this.worldCam, false);
 			this.healthBarFriendlyBarHandlers[bb.id].SetBarNewValue(fullness, false);
 			this.barFriendliesCloneable.SetActive(false);
