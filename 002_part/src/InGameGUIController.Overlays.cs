@@ -322,21 +322,21 @@ public partial class InGameGUIController : MonoBehaviour
 		// The position is stored before any offset, so a later recheck starts from the raw point
 		// and offsets never add up.
 		this.buildingTextOriginalPos = target;
-		bool flag = false;
+		bool hasTimer = false;
 		if (this.buildingTextBuilding != null || isDestroyable)
 		{
 			if (!isDestroyable)
 			{
-				flag = (this.IsThereTrainOrDevelopTimerForBuilding(this.buildingTextBuilding.id) || this.IsThereUpgradeOrBuildTimerForBuilding(this.buildingTextBuilding.id));
+				hasTimer = (this.IsThereTrainOrDevelopTimerForBuilding(this.buildingTextBuilding.id) || this.IsThereUpgradeOrBuildTimerForBuilding(this.buildingTextBuilding.id));
 			}
 			else
 			{
 				// Destruction timers are kept in the build and upgrade map under the destroyable's
 				// id, so only that map is checked.
-				flag = this.IsThereUpgradeOrBuildTimerForBuilding(this.buildingTextObjectId);
+				hasTimer = this.IsThereUpgradeOrBuildTimerForBuilding(this.buildingTextObjectId);
 			}
 		}
-		if (flag)
+		if (hasTimer)
 		{
 			// This lifts the label one unit to clear a timer; it is then drawn two units toward
 			// the camera. Example: target (5,0,3) with a timer and camera forward (0,0,1) gives
