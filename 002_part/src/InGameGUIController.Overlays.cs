@@ -66,7 +66,7 @@ public partial class InGameGUIController : MonoBehaviour
 		{
 			// iTween finds the update and complete callbacks by name on this object, so renaming
 			// either method breaks the fade without any compile error.
-			iTween.ValueTo((this.blackVeilSprite as Component).gameObject, iTween.Hash(new object[]
+			iTween.ValueTo(this.blackVeilSprite.gameObject, iTween.Hash(new object[]
 			{
 				"from",
 				this.blackVeilStartColor,
@@ -100,9 +100,9 @@ public partial class InGameGUIController : MonoBehaviour
 		// A hide fade still running on the veil would later fire
 		// MoveBlackVeilOutOfScreenAndDisableIt and switch off the veil being shown here, so its
 		// iTween components are removed first.
-		if ((this.blackVeilSprite as Component).gameObject.GetComponent<iTween>())
+		if (this.blackVeilSprite.gameObject.GetComponent<iTween>())
 		{
-			iTween[] components = (this.blackVeilSprite as Component).gameObject.GetComponents<iTween>();
+			iTween[] components = this.blackVeilSprite.gameObject.GetComponents<iTween>();
 			for (int i = 0; i < components.Length; i++)
 			{
 				UnityEngine.Object.Destroy(components[i]);
@@ -115,7 +115,7 @@ public partial class InGameGUIController : MonoBehaviour
 		this.blackVeilStartColor = ((!customColor) ? this.blackVeilStartColorOrg : setColor);
 		if (withAnimation)
 		{
-			iTween.ValueTo((this.blackVeilSprite as Component).gameObject, iTween.Hash(new object[]
+			iTween.ValueTo(this.blackVeilSprite.gameObject, iTween.Hash(new object[]
 			{
 				"from",
 				Color.clear,
@@ -155,7 +155,7 @@ public partial class InGameGUIController : MonoBehaviour
 			}
 			if (withAnimation)
 			{
-				iTween.ValueTo((this.cinematicBarTopUISprite as Component).gameObject, iTween.Hash(new object[]
+				iTween.ValueTo(this.cinematicBarTopUISprite.gameObject, iTween.Hash(new object[]
 				{
 					"from",
 					Color.clear,
@@ -168,7 +168,7 @@ public partial class InGameGUIController : MonoBehaviour
 					"onupdate",
 					"UpdateCinematicBarsColor"
 				}));
-				iTween.ValueTo((this.cinematicBarBottomUISprite as Component).gameObject, iTween.Hash(new object[]
+				iTween.ValueTo(this.cinematicBarBottomUISprite.gameObject, iTween.Hash(new object[]
 				{
 					"from",
 					Color.clear,
@@ -205,7 +205,7 @@ public partial class InGameGUIController : MonoBehaviour
 			}
 			if (withAnimation)
 			{
-				iTween.ValueTo((this.cinematicBarTopUISprite as Component).gameObject, iTween.Hash(new object[]
+				iTween.ValueTo(this.cinematicBarTopUISprite.gameObject, iTween.Hash(new object[]
 				{
 					"from",
 					this.cinematicBarsStartColor,
@@ -224,7 +224,7 @@ public partial class InGameGUIController : MonoBehaviour
 				}));
 				// Both bars run the same tween and both call DisableCinematicBars at the end; the
 				// second SetActive(false) has no further effect.
-				iTween.ValueTo((this.cinematicBarBottomUISprite as Component).gameObject, iTween.Hash(new object[]
+				iTween.ValueTo(this.cinematicBarBottomUISprite.gameObject, iTween.Hash(new object[]
 				{
 					"from",
 					this.cinematicBarsStartColor,
