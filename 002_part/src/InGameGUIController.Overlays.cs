@@ -649,7 +649,7 @@ public partial class InGameGUIController : MonoBehaviour
 	{
 		foreach (GameObject harvestButton in this.harvestButtonGameObjects.Values)
 		{
-			if (!(harvestButton == null))
+			if (harvestButton != null)
 			{
 				harvestButton.GetComponent<HarvestHandler>().HideForMapEditor();
 			}
@@ -660,7 +660,7 @@ public partial class InGameGUIController : MonoBehaviour
 	{
 		foreach (KeyValuePair<int, GameObject> keyValuePair in this.harvestButtonGameObjects)
 		{
-			if (!(keyValuePair.Value == null))
+			if (keyValuePair.Value != null)
 			{
 				keyValuePair.Value.GetComponent<HarvestHandler>().ShowForMapEditor();
 				BuildingBase buildingWithId = GVar.Instance.GetCurrentBase().GetBuildingWithId(keyValuePair.Key);
@@ -725,7 +725,7 @@ public partial class InGameGUIController : MonoBehaviour
 	{
 		foreach (KeyValuePair<int, GameObject> keyValuePair in this.buildBubblesGameObjects)
 		{
-			if (!(keyValuePair.Value == null))
+			if (keyValuePair.Value != null)
 			{
 				BuildingBase buildingWithId = ControllerHelper.touchClicker.GetBuildingWithId(keyValuePair.Key);
 				// Buildings may have been moved in the editor, so each bubble is aimed again at
