@@ -111,32 +111,32 @@ public partial class InGameGUIController : MonoBehaviour
 						this.ShowFinishWithMedalsPopup(true);
 						// The popup is shown even if no destroyable is found, and then it keeps
 						// its earlier content.
-						DestroyableBase cheapestToFinish2 = GVar.Instance.playerBase.GetCheapestToFinishDestroyable();
-						if (cheapestToFinish2 != null)
+						DestroyableBase cheapestToFinishDestroyable = GVar.Instance.playerBase.GetCheapestToFinishDestroyable();
+						if (cheapestToFinishDestroyable != null)
 						{
-							int cheapestToFinishMedalsPrice2 = GVar.Instance.ConvertTimeToMedals(cheapestToFinish2.GetDestructTimeRemaining());
+							int cheapestToFinishMedalsPrice = GVar.Instance.ConvertTimeToMedals(cheapestToFinishDestroyable.GetDestructTimeRemaining());
 
 							this.finishWithMedalsPopup.SetNewTopicText(TextManager.GetText("ALL_ENGINEERS_ARE_BUSY"));
 							this.finishWithMedalsPopup.SetNewBodyText(TextManager.GetText("ALL_ENGINEERS_ARE_BUSY_OBSTACLE_DESCRIPTION"));
-							this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice2) + StringHelper.medalsTag);
-							this.finishWithMedalsPopup.SetCompletePreviousDestroyable(cheapestToFinish2);
+							this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice) + StringHelper.medalsTag);
+							this.finishWithMedalsPopup.SetCompletePreviousDestroyable(cheapestToFinishDestroyable);
 
 							// add the coins still missing for the destruction to the price
-							int lacking2 = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
+							int lacking = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
 
-							if (lacking2 < 0)
+							if (lacking < 0)
 							{
-								lacking2 = 0;
+								lacking = 0;
 							}
-							if (lacking2 > 0)
+							if (lacking > 0)
 							{
-								cheapestToFinishMedalsPrice2 += Functions.CalculateResourcesToMedals(lacking2);
-								this.finishWithMedalsPopup.SetNewBodyText(string.Format(TextManager.GetText("NOT_ENOUGH_COINS_DESCRIPTION_3"), StringHelper.GetSpaceToResourceAmount(lacking2)));
-								this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice2) + StringHelper.medalsTag);
+								cheapestToFinishMedalsPrice += Functions.CalculateResourcesToMedals(lacking);
+								this.finishWithMedalsPopup.SetNewBodyText(string.Format(TextManager.GetText("NOT_ENOUGH_COINS_DESCRIPTION_3"), StringHelper.GetSpaceToResourceAmount(lacking)));
+								this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice) + StringHelper.medalsTag);
 							}
 							this.finishWithMedalsPopup.SetDestroyableAction(
 								ControllerHelper.touchClicker.GetLastClickedDestroyable(),
-								new GameResource(lacking2, GameResource.ResourceType.Coins), true);
+								new GameResource(lacking, GameResource.ResourceType.Coins), true);
 						}
 					}
 				}
@@ -145,12 +145,12 @@ public partial class InGameGUIController : MonoBehaviour
 					this.ShowFinishWithMedalsPopup(true);
 					// Not clamped, since NotEnoughCoins implies the price exceeds the coins. For
 					// example, price 800 and 500 coins gives 300 lacking.
-					int lacking3 = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
-					int medalsCost = Functions.CalculateResourcesToMedals(lacking3);
-					this.finishWithMedalsPopup.SetNotEnoughCoins(lacking3, medalsCost);
+					int lacking = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
+					int medalsCost = Functions.CalculateResourcesToMedals(lacking);
+					this.finishWithMedalsPopup.SetNotEnoughCoins(lacking, medalsCost);
 					this.finishWithMedalsPopup.SetDestroyableAction(
 						ControllerHelper.touchClicker.GetLastClickedDestroyable(),
-						new GameResource(lacking3, GameResource.ResourceType.Coins), false);
+						new GameResource(lacking, GameResource.ResourceType.Coins), false);
 				}
 				else
 				{
