@@ -470,10 +470,10 @@ public partial class InGameGUIController : MonoBehaviour
 		
 		// The timer is torn down first, so nothing keeps counting down for a building that no
 		// longer exists.
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.DestroyTimerHandler();
 		}
 
 		// The building must leave the scene, the base model and the current map together, or they
@@ -554,10 +554,10 @@ public partial class InGameGUIController : MonoBehaviour
 			return;
 		}
 
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelDestroyable.id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelDestroyable.id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.DestroyTimerHandler();
 		}
 
 		this.lastCancelDestroyable.CancelDestruct();
@@ -580,11 +580,11 @@ public partial class InGameGUIController : MonoBehaviour
 			return;
 		}
 
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelUpgradeBuilding.id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelUpgradeBuilding.id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.ResetUpgradeBuilding(); // we need this reset, because CancelCurrentUpgrade will clear the timer text
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.ResetUpgradeBuilding(); // we need this reset, because CancelCurrentUpgrade will clear the timer text
+			timerHandler.DestroyTimerHandler();
 		}
 
 		lastCancelUpgradeBuilding.CancelUpgrade();
@@ -700,9 +700,9 @@ public partial class InGameGUIController : MonoBehaviour
 	{
 		ActionsToDoBeforeOpeningMapEditor();
 		// instantiate new ui-root, disable the original
-		GameObject shopObject = new GameObject("UiRootSwitcher");
-		shopObject.AddComponent<UiRootSwitcher>();
-		shopObject.GetComponent<UiRootSwitcher>().Init(this.transform.parent.gameObject);
+		GameObject uiRootSwitcher = new GameObject("UiRootSwitcher");
+		uiRootSwitcher.AddComponent<UiRootSwitcher>();
+		uiRootSwitcher.GetComponent<UiRootSwitcher>().Init(this.transform.parent.gameObject);
 	}
 
 	public void ChatButtonClicked()
