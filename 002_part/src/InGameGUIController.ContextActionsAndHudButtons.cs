@@ -486,7 +486,7 @@ public partial class InGameGUIController : MonoBehaviour
 		GameResource resource = GVar.Instance.GetBuildingBuildCost(lastCancelBuildBuilding.buildingType);
 		// Half the build cost is refunded, truncated. For example, 1001 becomes 500, then it is
 		// capped by storage room, so 500 with room for 300 refunds 300.
-		resource.amount = (int)((float)resource.amount * 0.5f);
+		resource.amount = (int)(resource.amount * 0.5f);
 		resource.amount = Math.Min(resource.amount, GVar.Instance.user.HowMuchCanStillCollect(resource.type));// limit it by storage
 		GVar.Instance.user.GiveResource(resource);
 		Statistics.sendSuc(Statistics.MainID_GetRes, Statistics.SubID_CancelBuild, (lastCancelBuildBuilding.buildingType).ToString() + "|" + resource.type.ToString() + "|" + resource.amount);
@@ -525,7 +525,7 @@ public partial class InGameGUIController : MonoBehaviour
 		// give back resources
 		GameResource resource = GVar.Instance.GetBuildingBuildCost(lastSellTargetBuilding.buildingType);
 		// For example, a cost of 2500 refunds 250, and 9 refunds 0 after truncation.
-		resource.amount = (int)((float)resource.amount * 0.1f);
+		resource.amount = (int)(resource.amount * 0.1f);
 		resource.amount = Math.Min(resource.amount, GVar.Instance.user.HowMuchCanStillCollect(resource.type));// limit it by storage
 		GVar.Instance.user.GiveResource(resource);
 		Statistics.sendSuc(Statistics.MainID_GetRes, Statistics.SubID_SellDecoration, (lastSellTargetBuilding.buildingType).ToString() + "|" + resource.type.ToString() + "|" + resource.amount);

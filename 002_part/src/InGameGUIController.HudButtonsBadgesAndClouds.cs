@@ -190,7 +190,7 @@ public partial class InGameGUIController : MonoBehaviour
 		// Centres the first amountOfButtons buttons around x = -2 using the width of button 0.
 		// Example: width 100, margin 6, 3 buttons gives (1.5 - 0.5) * -106 - 2 = -108, so the
 		// buttons sit at -108, -2 and 104. The int cast truncates toward zero.
-		int xPositionOfFirstButton = (int)(((float)amountOfButtons / 2.0f - 0.5f) * - (buttonWidth + marginBetweenButtonEdges)) - 2;
+		int xPositionOfFirstButton = (int)((amountOfButtons / 2.0f - 0.5f) * - (buttonWidth + marginBetweenButtonEdges)) - 2;
 		
 		// Every entry in contextButtons gets a position, including the ones beyond
 		// amountOfButtons, and they all use the same step.
