@@ -244,17 +244,17 @@ public partial class InGameGUIController : MonoBehaviour
             }
             else if (GVar.Instance.user.currentDailyMissionState == DailyMissionsState.MissionsStarted || GVar.Instance.user.currentDailyMissionState == DailyMissionsState.MissionsTimeEndedButClaimable)
             {
-                int numberOfUnclaimedUncompletedMissions = 0;
+                int numberOfUnclaimedCompletedMissions = 0;
                 // Counts tasks that are completed and not yet claimed.
                 for (int i = 0; i < GVar.Instance.user.currentDailyMissionTasks.Count; i++)
                 {
                     if (GVar.Instance.user.currentDailyMissionTasks[i].IsTaskCompleted() && !GVar.Instance.user.currentDailyMissionTasks[i].isClaimed)
                     {
-                        numberOfUnclaimedUncompletedMissions++;
+                        numberOfUnclaimedCompletedMissions++;
                     }
                 }
 
-                SetBadgeNumberTo(dailyMissionsBadge, dailyMissionsBadgeNumber, numberOfUnclaimedUncompletedMissions);
+                SetBadgeNumberTo(dailyMissionsBadge, dailyMissionsBadgeNumber, numberOfUnclaimedCompletedMissions);
             }
             else
             {
