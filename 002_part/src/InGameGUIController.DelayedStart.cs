@@ -488,10 +488,10 @@ public partial class InGameGUIController : MonoBehaviour
 
 			visitLevel.text = GVar.Instance.enemyUser.level.ToString();
 
-			float tempValue = (float)(GVar.Instance.enemyUser.xp - GVar.Instance.GetExperienceLevelAmount(GVar.Instance.GetExperienceLevel(GVar.Instance.enemyUser.xp))) / 
+			float percentage = (float)(GVar.Instance.enemyUser.xp - GVar.Instance.GetExperienceLevelAmount(GVar.Instance.GetExperienceLevel(GVar.Instance.enemyUser.xp))) / 
 				(float)(GVar.Instance.GetExperienceLevelAmount(GVar.Instance.GetExperienceLevel(GVar.Instance.enemyUser.xp) + 1) - GVar.Instance.GetExperienceLevelAmount(GVar.Instance.GetExperienceLevel(GVar.Instance.enemyUser.xp)));
 
-			GUIHelper.SetValueForThreePartBar(GetUISpritesOfThreePartBarOfXpBar(visitXpSliderParent), tempValue);
+			GUIHelper.SetValueForThreePartBar(GetUISpritesOfThreePartBarOfXpBar(visitXpSliderParent), percentage);
 
 			if(GVar.Instance.enemyUser.allianceName.Length < 2 || GVar.Instance.enemyUser.allianceId == 0)
 			{

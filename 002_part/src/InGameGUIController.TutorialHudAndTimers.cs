@@ -569,8 +569,8 @@ public partial class InGameGUIController : MonoBehaviour
 
         if (isIphone)
         {
-            Transform TempbackgroundSprite = experienceSliderParent.Find("Background");
-            expSliderObject.localPosition = wmTitleBarClone.transform.localPosition - new Vector3(0, titleBarSprite.transform.localScale.y * titleBarSprite.height + TempbackgroundSprite.localScale.y * TempbackgroundSprite.GetComponent<UISprite>().height / 4 - 1, 0);
+            Transform backgroundSprite = experienceSliderParent.Find("Background");
+            expSliderObject.localPosition = wmTitleBarClone.transform.localPosition - new Vector3(0, titleBarSprite.transform.localScale.y * titleBarSprite.height + backgroundSprite.localScale.y * backgroundSprite.GetComponent<UISprite>().height / 4 - 1, 0);
         }
 	}
 	

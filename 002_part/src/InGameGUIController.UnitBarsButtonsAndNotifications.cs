@@ -168,12 +168,12 @@ public partial class InGameGUIController : MonoBehaviour
 			Destroy(notificationParent.transform.FindChild(redNotificationText.name + callerMenu).gameObject);
 		}
 		redNotificationText.SetActive(true);
-		GameObject temp = NGUITools.AddChild(notificationParent, redNotificationText);
-		temp.transform.localScale = redNotificationText.transform.localScale;
-		temp.name = redNotificationText.name + callerMenu;
-		GUIHelper.ChangeToAsianFontIfNeeded(temp.GetComponent<UILabel>(),asianFontLoader.LoadCorrectAsianFont());
-		temp.GetComponent<UILabel>().text = newText;
-		temp.GetComponent<NotificationHandler>().Init();
+		GameObject notification = NGUITools.AddChild(notificationParent, redNotificationText);
+		notification.transform.localScale = redNotificationText.transform.localScale;
+		notification.name = redNotificationText.name + callerMenu;
+		GUIHelper.ChangeToAsianFontIfNeeded(notification.GetComponent<UILabel>(),asianFontLoader.LoadCorrectAsianFont());
+		notification.GetComponent<UILabel>().text = newText;
+		notification.GetComponent<NotificationHandler>().Init();
 		redNotificationText.SetActive(false);
 	}
 
@@ -194,12 +194,12 @@ public partial class InGameGUIController : MonoBehaviour
 			Destroy(notificationParent.transform.FindChild(whiteNotificationText.name + callerMenu).gameObject);
 		}
 		whiteNotificationText.SetActive(true);
-		GameObject temp = NGUITools.AddChild(notificationParent, whiteNotificationText);
-		temp.transform.localScale = whiteNotificationText.transform.localScale;
-		temp.name = whiteNotificationText.name + callerMenu;
+		GameObject notification = NGUITools.AddChild(notificationParent, whiteNotificationText);
+		notification.transform.localScale = whiteNotificationText.transform.localScale;
+		notification.name = whiteNotificationText.name + callerMenu;
 		// colorTag is prefixed to the text and sets the label's colour.
-		temp.GetComponent<UILabel>().text = colorTag + newText;
-		temp.GetComponent<NotificationHandler>().Init();
+		notification.GetComponent<UILabel>().text = colorTag + newText;
+		notification.GetComponent<NotificationHandler>().Init();
 		whiteNotificationText.SetActive(false);
 	}
 	
