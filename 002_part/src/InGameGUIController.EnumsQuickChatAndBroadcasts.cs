@@ -294,13 +294,13 @@ public partial class InGameGUIController : MonoBehaviour
     /// </summary>
     private void showSysBroadcast_top(string msg) {
         BroadMsgList_Top.Add(msg);
-        bool flag = true;
+        bool startNow = true;
         if (BroadObjlist_Top.Count > 0) {
-            UILabel bd_w = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
-            float ll = bd_w.localSize.x + bd_w.transform.localPosition.x;
-            if (ll > 0) { flag = false; }
+            UILabel label = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
+            float rightEdge = label.localSize.x + label.transform.localPosition.x;
+            if (rightEdge > 0) { startNow = false; }
         }
-        if (flag) {
+        if (startNow) {
             showNewBroadcast_Top();
         }
     }
@@ -310,13 +310,13 @@ public partial class InGameGUIController : MonoBehaviour
             // Each message gets its own clone of the template label. The template itself is never
             // moved.
             GameObject clone = NGUITools.AddChild(BroadMsgTop_clone.parent.gameObject, BroadMsgTop_clone.gameObject);
-            var bd_w = clone.GetComponent<UILabel>();
-            bd_w.transform.localPosition = BroadMsgTop_clone.transform.localPosition;
-            bd_w.transform.localScale = BroadMsgTop_clone.transform.localScale;
-            bd_w.gameObject.SetActive(true);
-            bd_w.text = BroadMsgList_Top[0];
+            var label = clone.GetComponent<UILabel>();
+            label.transform.localPosition = BroadMsgTop_clone.transform.localPosition;
+            label.transform.localScale = BroadMsgTop_clone.transform.localScale;
+            label.gameObject.SetActive(true);
+            label.text = BroadMsgList_Top[0];
             BroadMsgList_Top.RemoveAt(0);
-            BroadObjlist_Top.Add(bd_w);
+            BroadObjlist_Top.Add(label);
 
             // The scroll starts 0.1 s after the label is created, not in the same frame.
             Invoke("BroadMoveStart_Top", 0.1f);
@@ -325,16 +325,16 @@ public partial class InGameGUIController : MonoBehaviour
 
     private void BroadMoveStart_Top() {
         if (BroadObjlist_Top.Count > 0) {
-            UILabel bd_w = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
-            TweenPosition bp = bd_w.gameObject.AddComponent<TweenPosition>();
-            bp.from = bd_w.transform.localPosition;
+            UILabel label = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
+            TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
+            tween.from = label.transform.localPosition;
             // The first leg slides the label left until its right edge reaches x = 0.
-            bp.to = new Vector3(-bd_w.localSize.x, bd_w.transform.localPosition.y, bd_w.transform.localPosition.z);
-            bp.style = UITweener.Style.Once;
-            bp.AddOnFinished(new EventDelegate(this, "BroadMoveToEnd_Top"));
+            tween.to = new Vector3(-label.localSize.x, label.transform.localPosition.y, label.transform.localPosition.z);
+            tween.style = UITweener.Style.Once;
+            tween.AddOnFinished(new EventDelegate(this, "BroadMoveToEnd_Top"));
             // The speed is 40 units per second. For example, a label 400 wide at x = 200 travels
             // 600 units, which takes 15 s.
-            bp.duration = (bd_w.localSize.x + bd_w.transform.localPosition.x) / 40;
+            tween.duration = (label.localSize.x + label.transform.localPosition.x) / 40;
 
             BroadcastBox_Top.SetActive(true);
         }
@@ -342,15 +342,15 @@ public partial class InGameGUIController : MonoBehaviour
 
     private void BroadMoveToEnd_Top() {
         if (BroadObjlist_Top.Count > 0) {
-            UILabel bd_w = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
+            UILabel label = BroadObjlist_Top[BroadObjlist_Top.Count - 1];
             // Each leg adds a fresh TweenPosition component. The second leg moves the label a
             // further 280 units left in a fixed 7 s.
-            TweenPosition bp = bd_w.gameObject.AddComponent<TweenPosition>();
-            bp.from = bd_w.transform.localPosition;
-            bp.to = new Vector3(-280 - bd_w.localSize.x, bd_w.transform.localPosition.y, bd_w.transform.localPosition.z);
-            bp.style = UITweener.Style.Once;
-            bp.AddOnFinished(new EventDelegate(this, "BroadMoveEnd_Top"));
-            bp.duration = 7;
+            TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
+            tween.from = label.transform.localPosition;
+            tween.to = new Vector3(-280 - label.localSize.x, label.transform.localPosition.y, label.transform.localPosition.z);
+            tween.style = UITweener.Style.Once;
+            tween.AddOnFinished(new EventDelegate(this, "BroadMoveEnd_Top"));
+            tween.duration = 7;
         }
         // The next queued message is started here, so it follows as soon as the previous one
         // clears x = 0 and overlaps its exit leg.
@@ -376,13 +376,13 @@ public partial class InGameGUIController : MonoBehaviour
     /// </summary>
     private void showSysBroadcast_Bot(string msg) {
         BroadMsgList_Bot.Add(msg);
-        bool flag = true;
+        bool startNow = true;
         if (BroadObjlist_Bot.Count > 0) {
-            UILabel bd_w = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
-            float ll = bd_w.localSize.x + bd_w.transform.localPosition.x;
-            if (ll > 0) { flag = false; }
+            UILabel label = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
+            float rightEdge = label.localSize.x + label.transform.localPosition.x;
+            if (rightEdge > 0) { startNow = false; }
         }
-        if (flag) {
+        if (startNow) {
             showNewBroadcast_Bot();
         }
     }
@@ -390,13 +390,13 @@ public partial class InGameGUIController : MonoBehaviour
     private void showNewBroadcast_Bot() {
         if (BroadMsgList_Bot.Count > 0) {
             GameObject clone = NGUITools.AddChild(BroadMsgBot_clone.parent.gameObject, BroadMsgBot_clone.gameObject);
-            var bd_w = clone.GetComponent<UILabel>();
-            bd_w.transform.localPosition = BroadMsgBot_clone.transform.localPosition;
-            bd_w.transform.localScale = BroadMsgBot_clone.transform.localScale;
-            bd_w.gameObject.SetActive(true);
-            bd_w.text = BroadMsgList_Bot[0];
+            var label = clone.GetComponent<UILabel>();
+            label.transform.localPosition = BroadMsgBot_clone.transform.localPosition;
+            label.transform.localScale = BroadMsgBot_clone.transform.localScale;
+            label.gameObject.SetActive(true);
+            label.text = BroadMsgList_Bot[0];
             BroadMsgList_Bot.RemoveAt(0);
-            BroadObjlist_Bot.Add(bd_w);
+            BroadObjlist_Bot.Add(label);
 
             Invoke("BroadMoveStart_Bot", 0.1f);
         }
@@ -404,14 +404,14 @@ public partial class InGameGUIController : MonoBehaviour
 
     private void BroadMoveStart_Bot() {
         if (BroadObjlist_Bot.Count > 0) {
-            UILabel bd_w = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
-            TweenPosition bp = bd_w.gameObject.AddComponent<TweenPosition>();
-            bp.from = bd_w.transform.localPosition;
-            bp.to = new Vector3(-bd_w.localSize.x, bd_w.transform.localPosition.y, bd_w.transform.localPosition.z);
-            bp.style = UITweener.Style.Once;
-            bp.AddOnFinished(new EventDelegate(this, "BroadMoveToEnd_Bot"));
+            UILabel label = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
+            TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
+            tween.from = label.transform.localPosition;
+            tween.to = new Vector3(-label.localSize.x, label.transform.localPosition.y, label.transform.localPosition.z);
+            tween.style = UITweener.Style.Once;
+            tween.AddOnFinished(new EventDelegate(this, "BroadMoveToEnd_Bot"));
             // 40 units per second, the same rate as the top ticker.
-            bp.duration = (bd_w.localSize.x + bd_w.transform.localPosition.x) / 40;
+            tween.duration = (label.localSize.x + label.transform.localPosition.x) / 40;
 
             BroadcastBox_Bot.SetActive(true);
         }
@@ -419,13 +419,13 @@ public partial class InGameGUIController : MonoBehaviour
 
     private void BroadMoveToEnd_Bot() {
         if (BroadObjlist_Bot.Count > 0) {
-            UILabel bd_w = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
-            TweenPosition bp = bd_w.gameObject.AddComponent<TweenPosition>();
-            bp.from = bd_w.transform.localPosition;
-            bp.to = new Vector3(-280 - bd_w.localSize.x, bd_w.transform.localPosition.y, bd_w.transform.localPosition.z);
-            bp.style = UITweener.Style.Once;
-            bp.AddOnFinished(new EventDelegate(this, "BroadMoveEnd_Bot"));
-            bp.duration = 7;
+            UILabel label = BroadObjlist_Bot[BroadObjlist_Bot.Count - 1];
+            TweenPosition tween = label.gameObject.AddComponent<TweenPosition>();
+            tween.from = label.transform.localPosition;
+            tween.to = new Vector3(-280 - label.localSize.x, label.transform.localPosition.y, label.transform.localPosition.z);
+            tween.style = UITweener.Style.Once;
+            tween.AddOnFinished(new EventDelegate(this, "BroadMoveEnd_Bot"));
+            tween.duration = 7;
         }
         // Starts the next bottom message while this one runs its fixed 7 s exit.
         showNewBroadcast_Bot();
