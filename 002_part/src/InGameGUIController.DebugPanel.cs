@@ -163,7 +163,7 @@ public partial class InGameGUIController : MonoBehaviour {
 					// Buildings go to their max level and armour level 20 before the base is
 					// recalculated. The steps below read these levels.
 					GVar.Instance.playerBase.baseBuildings[i].level = GVar.Instance.GetBuildingMaxLevel( GVar.Instance.playerBase.baseBuildings[i].buildingType );
-					GVar.Instance.playerBase.baseBuildings[i].armourLevel = 20;
+					GVar.Instance.playerBase.baseBuildings[i].armourLevel = BuildingController.maxArmourLevel;
 				}
 				// Storage and slot counts depend on building levels, so these calls must come
 				// after the level changes above.
