@@ -190,7 +190,7 @@ public partial class InGameGUIController : MonoBehaviour
 		// Centres the first amountOfButtons buttons around x = -2 using the width of button 0.
 		// Example: width 100, margin 6, 3 buttons gives (1.5 - 0.5) * -106 - 2 = -108, so the
 		// buttons sit at -108, -2 and 104. The int cast truncates toward zero.
-		int xPositionOfFirstButton = (int)(((float)amountOfButtons / 2.0f - 0.5f) * - (buttonWidth + marginBetweenButtonEdges)) - 2;
+		int xPositionOfFirstButton = (int)((amountOfButtons / 2.0f - 0.5f) * - (buttonWidth + marginBetweenButtonEdges)) - 2;
 		
 		// Every entry in contextButtons gets a position, including the ones beyond
 		// amountOfButtons, and they all use the same step.
@@ -244,17 +244,17 @@ public partial class InGameGUIController : MonoBehaviour
             }
             else if (GVar.Instance.user.currentDailyMissionState == DailyMissionsState.MissionsStarted || GVar.Instance.user.currentDailyMissionState == DailyMissionsState.MissionsTimeEndedButClaimable)
             {
-                int numberOfUnclaimedUncompletedMissions = 0;
+                int numberOfUnclaimedCompletedMissions = 0;
                 // Counts tasks that are completed and not yet claimed.
                 for (int i = 0; i < GVar.Instance.user.currentDailyMissionTasks.Count; i++)
                 {
                     if (GVar.Instance.user.currentDailyMissionTasks[i].IsTaskCompleted() && !GVar.Instance.user.currentDailyMissionTasks[i].isClaimed)
                     {
-                        numberOfUnclaimedUncompletedMissions++;
+                        numberOfUnclaimedCompletedMissions++;
                     }
                 }
 
-                SetBadgeNumberTo(dailyMissionsBadge, dailyMissionsBadgeNumber, numberOfUnclaimedUncompletedMissions);
+                SetBadgeNumberTo(dailyMissionsBadge, dailyMissionsBadgeNumber, numberOfUnclaimedCompletedMissions);
             }
             else
             {

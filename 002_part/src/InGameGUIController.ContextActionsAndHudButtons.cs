@@ -111,32 +111,32 @@ public partial class InGameGUIController : MonoBehaviour
 						this.ShowFinishWithMedalsPopup(true);
 						// The popup is shown even if no destroyable is found, and then it keeps
 						// its earlier content.
-						DestroyableBase cheapestToFinish2 = GVar.Instance.playerBase.GetCheapestToFinishDestroyable();
-						if (cheapestToFinish2 != null)
+						DestroyableBase cheapestToFinishDestroyable = GVar.Instance.playerBase.GetCheapestToFinishDestroyable();
+						if (cheapestToFinishDestroyable != null)
 						{
-							int cheapestToFinishMedalsPrice2 = GVar.Instance.ConvertTimeToMedals(cheapestToFinish2.GetDestructTimeRemaining());
+							int cheapestToFinishMedalsPrice = GVar.Instance.ConvertTimeToMedals(cheapestToFinishDestroyable.GetDestructTimeRemaining());
 
 							this.finishWithMedalsPopup.SetNewTopicText(TextManager.GetText("ALL_ENGINEERS_ARE_BUSY"));
 							this.finishWithMedalsPopup.SetNewBodyText(TextManager.GetText("ALL_ENGINEERS_ARE_BUSY_OBSTACLE_DESCRIPTION"));
-							this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice2) + StringHelper.medalsTag);
-							this.finishWithMedalsPopup.SetCompletePreviousDestroyable(cheapestToFinish2);
+							this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice) + StringHelper.medalsTag);
+							this.finishWithMedalsPopup.SetCompletePreviousDestroyable(cheapestToFinishDestroyable);
 
 							// add the coins still missing for the destruction to the price
-							int lacking2 = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
+							int lacking = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
 
-							if (lacking2 < 0)
+							if (lacking < 0)
 							{
-								lacking2 = 0;
+								lacking = 0;
 							}
-							if (lacking2 > 0)
+							if (lacking > 0)
 							{
-								cheapestToFinishMedalsPrice2 += Functions.CalculateResourcesToMedals(lacking2);
-								this.finishWithMedalsPopup.SetNewBodyText(string.Format(TextManager.GetText("NOT_ENOUGH_COINS_DESCRIPTION_3"), StringHelper.GetSpaceToResourceAmount(lacking2)));
-								this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice2) + StringHelper.medalsTag);
+								cheapestToFinishMedalsPrice += Functions.CalculateResourcesToMedals(lacking);
+								this.finishWithMedalsPopup.SetNewBodyText(string.Format(TextManager.GetText("NOT_ENOUGH_COINS_DESCRIPTION_3"), StringHelper.GetSpaceToResourceAmount(lacking)));
+								this.finishWithMedalsPopup.SetNewButtonText(StringHelper.GetSpaceToResourceAmount(cheapestToFinishMedalsPrice) + StringHelper.medalsTag);
 							}
 							this.finishWithMedalsPopup.SetDestroyableAction(
 								ControllerHelper.touchClicker.GetLastClickedDestroyable(),
-								new GameResource(lacking2, GameResource.ResourceType.Coins), true);
+								new GameResource(lacking, GameResource.ResourceType.Coins), true);
 						}
 					}
 				}
@@ -145,12 +145,12 @@ public partial class InGameGUIController : MonoBehaviour
 					this.ShowFinishWithMedalsPopup(true);
 					// Not clamped, since NotEnoughCoins implies the price exceeds the coins. For
 					// example, price 800 and 500 coins gives 300 lacking.
-					int lacking3 = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
-					int medalsCost = Functions.CalculateResourcesToMedals(lacking3);
-					this.finishWithMedalsPopup.SetNotEnoughCoins(lacking3, medalsCost);
+					int lacking = ControllerHelper.touchClicker.GetLastClickedDestroyable().GetDestructPrice() - GVar.Instance.user.coins;
+					int medalsCost = Functions.CalculateResourcesToMedals(lacking);
+					this.finishWithMedalsPopup.SetNotEnoughCoins(lacking, medalsCost);
 					this.finishWithMedalsPopup.SetDestroyableAction(
 						ControllerHelper.touchClicker.GetLastClickedDestroyable(),
-						new GameResource(lacking3, GameResource.ResourceType.Coins), false);
+						new GameResource(lacking, GameResource.ResourceType.Coins), false);
 				}
 				else
 				{
@@ -470,10 +470,10 @@ public partial class InGameGUIController : MonoBehaviour
 		
 		// The timer is torn down first, so nothing keeps counting down for a building that no
 		// longer exists.
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.DestroyTimerHandler();
 		}
 
 		// The building must leave the scene, the base model and the current map together, or they
@@ -486,7 +486,7 @@ public partial class InGameGUIController : MonoBehaviour
 		GameResource resource = GVar.Instance.GetBuildingBuildCost(lastCancelBuildBuilding.buildingType);
 		// Half the build cost is refunded, truncated. For example, 1001 becomes 500, then it is
 		// capped by storage room, so 500 with room for 300 refunds 300.
-		resource.amount = (int)((float)resource.amount * 0.5f);
+		resource.amount = (int)(resource.amount * 0.5f);
 		resource.amount = Math.Min(resource.amount, GVar.Instance.user.HowMuchCanStillCollect(resource.type));// limit it by storage
 		GVar.Instance.user.GiveResource(resource);
 		Statistics.sendSuc(Statistics.MainID_GetRes, Statistics.SubID_CancelBuild, (lastCancelBuildBuilding.buildingType).ToString() + "|" + resource.type.ToString() + "|" + resource.amount);
@@ -525,7 +525,7 @@ public partial class InGameGUIController : MonoBehaviour
 		// give back resources
 		GameResource resource = GVar.Instance.GetBuildingBuildCost(lastSellTargetBuilding.buildingType);
 		// For example, a cost of 2500 refunds 250, and 9 refunds 0 after truncation.
-		resource.amount = (int)((float)resource.amount * 0.1f);
+		resource.amount = (int)(resource.amount * 0.1f);
 		resource.amount = Math.Min(resource.amount, GVar.Instance.user.HowMuchCanStillCollect(resource.type));// limit it by storage
 		GVar.Instance.user.GiveResource(resource);
 		Statistics.sendSuc(Statistics.MainID_GetRes, Statistics.SubID_SellDecoration, (lastSellTargetBuilding.buildingType).ToString() + "|" + resource.type.ToString() + "|" + resource.amount);
@@ -554,10 +554,10 @@ public partial class InGameGUIController : MonoBehaviour
 			return;
 		}
 
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelDestroyable.id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelDestroyable.id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.DestroyTimerHandler();
 		}
 
 		this.lastCancelDestroyable.CancelDestruct();
@@ -580,11 +580,11 @@ public partial class InGameGUIController : MonoBehaviour
 			return;
 		}
 
-		TimerHandler tmpTimerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelUpgradeBuilding.id);
-		if (tmpTimerHandler != null)
+		TimerHandler timerHandler = this.GetBuildUpgradesAndDestroyablesTimerHandler(lastCancelUpgradeBuilding.id);
+		if (timerHandler != null)
 		{
-			tmpTimerHandler.ResetUpgradeBuilding(); // we need this reset, because CancelCurrentUpgrade will clear the timer text
-			tmpTimerHandler.DestroyTimerHandler();
+			timerHandler.ResetUpgradeBuilding(); // we need this reset, because CancelCurrentUpgrade will clear the timer text
+			timerHandler.DestroyTimerHandler();
 		}
 
 		lastCancelUpgradeBuilding.CancelUpgrade();
@@ -700,9 +700,9 @@ public partial class InGameGUIController : MonoBehaviour
 	{
 		ActionsToDoBeforeOpeningMapEditor();
 		// instantiate new ui-root, disable the original
-		GameObject shopObject = new GameObject("UiRootSwitcher");
-		shopObject.AddComponent<UiRootSwitcher>();
-		shopObject.GetComponent<UiRootSwitcher>().Init(this.transform.parent.gameObject);
+		GameObject uiRootSwitcher = new GameObject("UiRootSwitcher");
+		uiRootSwitcher.AddComponent<UiRootSwitcher>();
+		uiRootSwitcher.GetComponent<UiRootSwitcher>().Init(this.transform.parent.gameObject);
 	}
 
 	public void ChatButtonClicked()
