@@ -5,7 +5,7 @@ using FenreTia.GameServerMessages;
 using UnityEngine;
 using Xunit;
 
-// GVar's rules over the tables of 002_part/Data, and what a bought product credits.
+// GVar's rules over the tables of GameClient/Data, and what a bought product credits.
 [Collection("Engine")]
 public class GameRulesTests : IDisposable
 {
